@@ -1,0 +1,91 @@
+using draritra.PriceAdapterForPeltaRex;
+using Draritra.Models;
+using Newtonsoft.Json;
+using Plugin.LatestVersion;
+using System.Collections.Generic;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace draritra
+{
+    public partial class App : Application
+    {
+        // Data Container
+
+        //Main Facility Category List Of All Departments
+        public static List<Category> CategoriesList;
+        // Brnads Category From Departments
+        public static List<CompanyBrand> BrandList;
+        // My Wish List
+        public static List<Item> myWishList;
+        
+        // My Cart List
+        public static List<OrderItem> myCartList;
+        // Latest Products
+        public static List<Item> LatestItem;
+        // Intro
+        public static bool IntroShowed = false;
+        //Account
+        public static Client myAccount;
+        //Prices When Checkout
+        public static double OrderPrice;
+        public static double OrderDiscount;
+
+        public static Order Lastorder;
+
+
+        public App()
+        {
+            InitializeComponent();
+
+            // Every new App instance resets all shared static state, so the cart, wish list,
+            // account and last order are discarded. The lists start empty rather than null.
+            IntroShowed = false;
+            myAccount = new Client();
+            CategoriesList = new List<Category>();
+            
+            
+          
+            BrandList = new List<CompanyBrand>();
+            myWishList = new List<Item>();
+            myCartList = new List<OrderItem>();
+            LatestItem = new List<Item>();
+            Lastorder=new Order();
+            // Checkout totals start at zero until a checkout sets them.
+            OrderPrice = 0.00;
+            OrderDiscount = 0.00;
+            // First page loaded
+
+            #region Localization
+
+            Resources["DefaultStringResources"] = new Resx.AppResources();
+            #endregion
+            MainPage = GetMainPage();
+            CultureSettings.Initialize(new string[]
+            {
+                "en", // english
+                "ar", // arabic
+            });
+
+            // This must run after MainPage is assigned, because it is handed the current MainPage.
+            RtlSwapHelper.Initialize(MainPage);
+        }
+       
+
+        protected override void OnStart()
+        {
+        }
+      
+
+        /// <summary>
+        /// Each call builds a fresh RootMasterDetailPage, so assigning the result replaces the
+        /// navigation stack instead of reusing it.
+        /// </summary>
+        public static Page GetMainPage()
+        {
+            return new RootMasterDetailPage();
+        }
+
+    }
+}

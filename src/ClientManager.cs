@@ -1,0 +1,203 @@
+using AutoMapper;
+using draritra.OnlineServices;
+using Newtonsoft.Json;
+using Refit;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace draritra
+{
+    public class ClientManager
+    {
+        private static ClientManager defaultInstance = new ClientManager();
+       
+        public static ClientManager DefaultManager
+        {
+            get { return defaultInstance; }
+            private set
+            {
+                defaultInstance = value;
+            }
+        }
+
+        public string CurrentService => "https://draritra.odoo.com";
+
+        private IRegisterService apiResponse;
+        private ClientManager()
+        {
+            apiResponse = RestService.For<IRegisterService>(CurrentService);
+        }
+
+        public async Task<ClientModelResponseModelBase> ClientLoginAsync(
+            ClientLoginModel clientLoginModel)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var loginModel = new OdooClientLogin()
+                {
+                    @params = clientLoginModel
+                };
+                var modelToJson = JsonConvert.SerializeObject(loginModel);
+                var apiResponseModel = await apiResponse.ClientLogin(loginModel, token);
+                if (apiResponseModel != null)
+                {
+                    if (apiResponseModel?.result?.Model != null)
+                    {
+                        if (!(apiResponseModel.result.Model.isCorporate.HasValue && apiResponseModel.result.Model.isCorporate.Value))
+                        {
+                            var popup = new SimpleDialogNoTitleInverse("DrariTra", draritra.Resx.AppResources.StringCannotUseIndividualAccount);
+                            await PopupNavigation.Instance.PushAsync(popup);
+                            UserSettings.ClearAllData();
+                            return null;
+                        }
+                            
+
+                        App.myAccount = new Client();
+                        try
+                        {
+                            Mapper.Reset();
+                            Mapper.Initialize(cfg => cfg.CreateMap<ClientModel, Client>());
+                            Mapper.Map(apiResponseModel.result.Model, App.myAccount);
+                        }
+                        catch
+                        {
+                        }
+                        
+                        UserSettings.IsLoggedUser = true;
+                        UserSettings.UserName = (App.myAccount.firstName == null ? string.Empty : App.myAccount.firstName) + " " + (App.myAccount.lastName == null ? string.Empty : App.myAccount.lastName);
+                        UserSettings.Email = App.myAccount.email;
+                        UserSettings.ClientId = apiResponseModel.result.Model.id;
+                        UserSettings.ClientImage = string.IsNullOrEmpty(apiResponseModel.result.Model.imageName) ? "userImage.png" : apiResponseModel.result.Model.imageName;
+                        UserSettings.SerializedClient = JsonConvert.SerializeObject(apiResponseModel.result.Model);
+                        return apiResponseModel?.result;
+                    }
+                }
+                if (apiResponseModel?.result?.Errors.Count > 0)
+                {
+                    return apiResponseModel?.result;
+                }
+                var popup2 = new SimpleDialogNoTitleInverse("DrariTra", "Sorry we couldn't login now!");
+                await PopupNavigation.Instance.PushAsync(popup2);
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+        public async Task<ClientModelResponseModelBase> GetClientBySocialIdAsync(string FId)
+        {
+            try
+            {
+                var apiResponse = RestService.For<IRegisterService>("https://draritra.odoo.com");
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var apiResponseModel = await apiResponse.GetClientBySocialId(FId, token);
+                return apiResponseModel;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+        public async Task<ClientModelResponseModelBase> RegisterClientAsync(ClientModel clientModel)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                clientModel.name = clientModel.firstName + " " + clientModel.lastName;
+                var regitrationModel = new OdooClientModel()
+                {
+                    @params = clientModel
+                };
+                var modelToJson = JsonConvert.SerializeObject(regitrationModel);
+                var apiResponseModel = await apiResponse.RegisterNewClient(regitrationModel, token);
+                return apiResponseModel?.result;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }        
+        public async Task<ClientModelResponseModelBase> ActiviateClientAsync(ClientModel clientModel)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var regitrationModel = new OdooClientModel()
+                {
+                    @params = clientModel
+                };
+                var modelToJson = JsonConvert.SerializeObject(regitrationModel);
+                var apiResponseModel = await apiResponse.ActiviateNewClient(regitrationModel, token);
+                return apiResponseModel?.result;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+        public async Task<BooleanResponseModelBase> ForgetPasswordAsync(string mobile)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var apiResponseModel = await apiResponse.SendForgetPasswordCode(mobile, token);
+                return apiResponseModel;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+        public async Task<BooleanResponseModelBase> ResetPasswordAsync(ClientModel clientModel)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var resetModel = new OdooClientModel()
+                {
+                    @params = clientModel
+                };
+                var modelToJson = JsonConvert.SerializeObject(resetModel);
+                var apiResponseModel = await apiResponse.ResetPassword(resetModel, token);
+                return apiResponseModel?.result;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using draritra.OnlineServices;
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+using Refit;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace draritra
+{
+    public class CommonManager
+    {
+        private static CommonManager defaultInstance = new CommonManager();
+        public static CommonManager DefaultManager
+        {
+            get { return defaultInstance; }
+            private set
+            {
+                defaultInstance = value;
+            }
+        }
+        public string CurrentService => "https://draritra.odoo.com";
+        private ICommonService apiResponse;
+        private CommonManager()
+        {
+            apiResponse = RestService.For<ICommonService>(CurrentService);
+        }
+        public async Task<ContactUsModelResponseModelBase> SendContactUsMsgAsync(ContactUsModel contactUsModel)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(TimeSpan.FromSeconds(20));
+                var token = cts.Token;
+                var contactUsMsg = new OdooContactUsModel()
+                {
+                    @params = contactUsModel
+                };
+                var apiResponseModel = await apiResponse.SendContactUsMsg(contactUsMsg, token);
+                return apiResponseModel;
+            }
+            catch (ApiException ex)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            return null;
+        }
+    }
+}

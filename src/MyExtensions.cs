@@ -1,0 +1,6 @@
+namespace draritra
+{
+	public static partial class MyExtensions
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace draritra
+{
+    public partial class SegmentedTabResources : ResourceDictionary
+    {
+        public SegmentedTabResources()
+        {
+            // Loads the XAML templates and styles; without it this dictionary stays empty.
+            InitializeComponent();
+        }
+    }
+}

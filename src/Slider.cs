@@ -1,0 +1,8 @@
+namespace draritra
+{
+    public class Slider
+    {
+        public string Photo { get; set; }
+        public string Description { get; set; }
+    }
+}

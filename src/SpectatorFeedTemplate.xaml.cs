@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace draritra
+{
+  public partial class IOSTabResources : ResourceDictionary
+  {
+    public IOSTabResources()
+    {
+      // Loads the XAML; the converters and IconsFontFamily it uses come from elsewhere.
+      InitializeComponent ();
+    }
+  }
+}

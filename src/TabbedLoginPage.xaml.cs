@@ -1,0 +1,36 @@
+using System;
+using Xamarin.Forms;
+using draritra.Models.Response;
+
+namespace draritra
+{
+    public partial class TabbedLoginPage : ContentPage
+    {
+        public TabbedLoginPage()
+        {
+            InitializeComponent();
+            // Without a client, the view model takes a boolean flag instead.
+            BindingContext = new LoginViewModel(Navigation, true);
+        }
+
+        public TabbedLoginPage(Client client)
+        {
+            InitializeComponent();
+            BindingContext = new LoginViewModel(Navigation, client);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+
+        /// <summary>
+        /// Opens the picker each time the entry gains focus; nothing here unfocuses the entry, so
+        /// refocusing on return may push the page again.
+        /// </summary>
+        async void phoneCodeEntry_Focused(object sender, FocusEventArgs e)
+        {
+            await Navigation.PushAsync(new SearchCountryPage());
+        }
+    }
+}
