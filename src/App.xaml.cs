@@ -1,11 +1,5 @@
-using draritra.PriceAdapterForPeltaRex;
-using Draritra.Models;
-using Newtonsoft.Json;
-using Plugin.LatestVersion;
 using System.Collections.Generic;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
@@ -38,6 +32,7 @@ namespace draritra
         public App()
         {
             InitializeComponent();
+            Resources.Add("CheckboxHeartTemplate", new ControlTemplate(CreateCheckTemplateContent));
 
             // Every new App instance resets all shared static state, so the cart, wish list,
             // account and last order are discarded. The lists start empty rather than null.

@@ -5,10 +5,6 @@ namespace draritra {
         
         public partial class App : global::Xamarin.Forms.Application {
             
-            private void __InitComponentRuntime() {
-                global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(App));
-            }
-
             private static Grid CreateCheckTemplateContent() {
                 var root = new Grid();
                 var nameScope = new global::Xamarin.Forms.Internals.NameScope();

@@ -37,6 +37,11 @@ namespace draritra {
         _100ToMore = 4
     }
 
+    public enum Gender {
+        Male = 1,
+        Female = 2
+    }
+
     public enum NotificationType {
         Confirmation = 0,
         Notification = 1,

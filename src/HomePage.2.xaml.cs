@@ -4,6 +4,8 @@ namespace draritra
     {
         private sealed partial class CategoryItemTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 Xamarin.Forms.Grid item = new Xamarin.Forms.Grid();

@@ -13,6 +13,8 @@ namespace draritra
 	{
 		private sealed partial class nx
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one list cell: a two-column grid with the product image on the left and name,
 			/// price and brand stacked on the right. Each call returns a fresh tree with its own
@@ -58,8 +60,8 @@ namespace draritra
 				imageFrame.HorizontalOptions = LayoutOptions.Fill;
 				imageFrame.VerticalOptions = LayoutOptions.FillAndExpand;
 				imageFrame.Margin = new Thickness(5);
-				imageFrame.SetValue(Effects.ShadowProperty, true);
-				imageFrame.SetValue(Effects.CornerRadiusProperty, 3d);
+				imageFrame.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+				imageFrame.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 3d);
 				imageFrame.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
 
 				var image = new CachedImage();
@@ -130,7 +132,7 @@ namespace draritra
 				details.Children.Add(priceLabel);
 
 				var brandLabel = new Label();
-				brandLabel.SetBinding(Label.TextProperty, new Binding("BrandNameAr"));
+				brandLabel.SetBinding(Label.TextProperty, new Binding("BrandName"));
 				brandLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
 				brandLabel.Style = (Style)new StaticResourceExtension { Key = "LabelBoldStyle" }.ProvideValue(
 					CreateServiceProvider(new object[] { brandLabel, details, popularItem }, VisualElement.StyleProperty, nameScope));

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
 
@@ -23,9 +22,9 @@ namespace draritra
                 };
                 // Corner radius, shadow and shadow colour are Grial effect properties set on the
                 // outer grid, which carries the accent background.
-                Item.SetValue(Effects.CornerRadiusProperty, 10d);
-                Item.SetValue(Effects.ShadowProperty, true);
-                Item.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
+                Item.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 10d);
+                Item.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+                Item.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
                 Item.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
                 var Tap = new TapGestureRecognizer();

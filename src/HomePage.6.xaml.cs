@@ -3,6 +3,8 @@ namespace draritra {
     
     public partial class HomePage : global::Xamarin.Forms.ContentPage {
         private sealed partial class nw {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.Grid popularItem = new global::Xamarin.Forms.Grid();
                 global::Xamarin.Forms.Internals.NameScope nameScope = new global::Xamarin.Forms.Internals.NameScope();
@@ -109,7 +111,7 @@ namespace draritra {
                 details.Children.Add(priceLabel);
 
                 global::Xamarin.Forms.Label brandLabel = new global::Xamarin.Forms.Label();
-                brandLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("BrandName"));
+                brandLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("BrandNameAr"));
                 brandLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
                 brandLabel.Style = (global::Xamarin.Forms.Style)ProvideStaticResource("LabelBoldStyle", global::Xamarin.Forms.VisualElement.StyleProperty, nameScope, brandLabel, details, popularItem);
                 brandLabel.SetDynamicResource(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         /// <summary>
@@ -36,7 +35,7 @@ namespace draritra
 
             // This is a dynamic resource, so the gradient follows theme changes made while the
             // page is live.
-            blueRectangle.SetDynamicResource(Effects.BackgroundGradientProperty, "WalkthroughShadowBGGradient");
+            blueRectangle.SetDynamicResource(UXDivers.Grial.Effects.BackgroundGradientProperty, "WalkthroughShadowBGGradient");
             grid.Children.Add(blueRectangle);
 
             var stackView = new StackLayout()

@@ -1,4 +1,3 @@
-using draritra.ViewModel.HomeViewModel;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using UXDivers.Grial;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         private DataTemplate CreateBrandItemTemplate()
@@ -25,9 +23,9 @@ namespace draritra
                 {
                     brand.StyleId = "brand";
                 }
-                brand.SetValue(Effects.CornerRadiusProperty, 10d);
-                brand.SetValue(Effects.ShadowProperty, true);
-                brand.SetValue(Effects.ShadowIOSColorProperty, new Color(0d, 0d, 0d, 0.20000000298023224));
+                brand.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 10d);
+                brand.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+                brand.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0d, 0d, 0d, 0.20000000298023224));
                 brand.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
                 var tap = new TapGestureRecognizer();

@@ -1,10 +1,8 @@
-using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 using UXDivers.Grial;
 
 namespace draritra
@@ -129,7 +127,9 @@ namespace draritra
         /// </summary>
         async void SearchBar_Focused(object sender, FocusEventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
 
         /// <summary>
@@ -138,7 +138,9 @@ namespace draritra
         void ShowMoreTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             // Opens categories as a new root page, not pushed on this page's stack.
+#if CATEGORIES_PAGE
             MainMenuPage.OpenPageAsRoot(new NavigationPage(new CategoriesPage()));
+#endif
         }
 
         /// <summary>
@@ -146,7 +148,9 @@ namespace draritra
         /// </summary>
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
     }
 }

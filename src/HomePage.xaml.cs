@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using draritra.ViewModels;
 using System.Net.Http;
 using Newtonsoft.Json;
 using UXDivers.Grial;
 using Xamarin.Essentials;
-using FFImageLoading.Transformations;
 using CarouselView.FormsPlugin.Abstractions;
 using System.Windows.Input;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         /// <summary>
@@ -30,197 +27,6 @@ namespace draritra
         private Grid syncView;
         private ActivityIndicator syncIndicator;
 
-        public HomePage()
-        {
-            NavigationPage.SetHasNavigationBar(this, false);
-            this.Title = "Home";  
-            InitializeComponent();
-            ToolbarItems.Add(new ToolbarItem { Text = Labels.logout_button,  Command = new Command(OnLogoutClicked2) });
-        }
-
-        public void OnLogoutClicked2()
-        {
-            DrariTra.Logout();
-            return;
-        }
-
-        public void MenuIconTapGestureRecognizer_Tapped(object sender, EventArgs args)
-        {
-            try
-            {
-                // The MasterDetailPage sits three parents above the arrow on Android and four on
-                // other platforms, so the cast depends on this nesting depth.
-                if (Device.RuntimePlatform == Device.Android)
-                {
-                    // The flag mirrors whether the side menu is open, so each tap toggles it; if
-                    // it falls out of step with IsPresented, the next tap does nothing visible.
-                    if (DrariTra.menuIconTapped == false)
-                    {
-                        DrariTra.menuIconTapped = true;
-                        DrariTra.sideMenuViewModel.CloseOpenedView();
-                        ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent).IsPresented = true;
-                    }
-                    else
-                    {
-                        DrariTra.menuIconTapped = false;
-                        ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent).IsPresented = false;
-                    }
-                }
-                else
-                {
-                    if (DrariTra.menuIconTapped == false)
-                    {
-                        DrariTra.menuIconTapped = true;
-                        DrariTra.sideMenuViewModel.CloseOpenedView();
-                        ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent.Parent).IsPresented = true;
-                    }
-                    else
-                    {
-                        DrariTra.menuIconTapped = false;
-                        ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent.Parent).IsPresented = false;
-                    }
-                }
-                
-              
-            }
-            catch
-            {
-                // On any failure the menu is forced closed and the flag reset, so the next tap
-                // always starts from the closed state.
-                DrariTra.menuIconTapped = false;
-                if (Device.RuntimePlatform == Device.Android)
-                {
-                    ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent).IsPresented = false;
-                }
-                else
-                {
-                    ((MasterDetailPage)DrariTra.arrow.Parent.Parent.Parent.Parent).IsPresented = false;
-                }
-
-            }
-        }
-
-        /// <summary>
-        /// This function is to open cart when cart icon tapped
-        /// </summary>
-        public void CartTapGestureRecognizer_Tapped(object sender, EventArgs args)
-        {
-            // One cart popup is created lazily and reused; its list and labels are refreshed on
-            // every open so content and language stay current.
-            if (DrariTra.CartPopup == null)
-            {
-                DrariTra.CartPopup = new CartPopupPage();
-            }
-            DrariTra.CartPopup.menuRepeater.LoadData();
-            DrariTra.CartPopup.TitleLabel.Text = Draritra.Labels.my_cart_title;
-            DrariTra.CartPopup.ClearCartLabel.Text = Draritra.Labels.clear_cart_button;
-            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(DrariTra.CartPopup);
-            Analytics.TrackEvent("Contenu ajouté au panier ", new Dictionary<string, string> {
-                { "Page", "Home page" },
-                { "Action", " Item in my cart popup opened " },
-                { "Date", DateTime.UtcNow.ToString() } });
-            // The page is disabled while the popup is shown; only code outside this page can
-            // enable it again.
-            this.IsEnabled = false;
-        }
-
-        public void SearchBar_Focused(object sender, FocusEventArgs e)
-        {
-        }
-
-
-        public void CategoryTapGestureRecognizer_Tapped(object sender, EventArgs args)
-        {
-            try
-            {
-                try
-                {
-                    var viewCell = ((ContentView)sender);
-                    // The tapped cell is disabled during the call to block repeated taps, then
-                    // enabled again once the call returns.
-                    viewCell.IsEnabled = false;
-                    Category category = ((Category)viewCell.BindingContext);
-                    // A category with id 0 is tracked as the search entry rather than as a named
-                    // category.
-                    if(category.id==0)
-                    Analytics.TrackEvent("Recherche de produits", new Dictionary<string, string> {
-                    { "Page", "Home page" },
-                    { "Action", " search category opened" },
-                    { "Date", DateTime.UtcNow.ToString() } });
-                    else
-                    Analytics.TrackEvent("Recherche de produits", new Dictionary<string, string> {
-                    { "Page", "Home page" },
-                    { "Action", " Category " + category.Name + " opened" },
-                    { "Date", DateTime.UtcNow.ToString() } });
-
-                    // The page stays disabled after the tap, like the cart tap; this method never
-                    // enables it again.
-                    this.IsEnabled = false;
-                    DrariTra.homeViewModel.GetItemsOnCategory(category);
-                    viewCell.IsEnabled = true;
-                }
-                catch
-                {
-                    // A failure here, such as a sender that is not a ContentView or a null binding
-                    // context, replaces the whole app with the login page.
-                    App.Current.MainPage = new LoginPage();
-                }
-
-            }
-            catch 
-            {
-
-                App.Current.MainPage = new LoginPage();
-            }
-
-        }
-        /// <summary>
-        /// This function is to open item description
-        /// </summary>
-        public void ItemTapGestureRecognizer_Tapped(object sender, EventArgs args)
-        {
-            var viewcell = ((Grid)sender);
-            viewcell.IsEnabled = false;
-            CompanyListItem item=((Grid)sender).BindingContext as CompanyListItem;
-            // A company code of "0" marks an item opened from search; other items are tracked as
-            // opened from the product sheet.
-            if(item.CompanyCode=="0")
-            Analytics.TrackEvent("Recherche de produits", new Dictionary<string, string> {
-                { "Page", "Home page" },
-                { "Action", " produit "+ item.Name+ " ouvert (recherche) " },
-                { "Date", DateTime.UtcNow.ToString() } });
-            else
-            Analytics.TrackEvent("Contenu ajouté au panier ", new Dictionary<string, string> {
-                { "Page", "Home page" },
-                { "Action", " produit "+ item.Name+ " ouvert (fiche produit) " },
-                { "Date", DateTime.UtcNow.ToString() } });
-
-            Console.WriteLine("item name = " + item.Name);
-            DrariTra.homeViewModel.OpenItemDetailPage(item);
-            viewcell.IsEnabled = true;
-
-        }
-
-        public void BrandTapGestureRecognizer_Tapped(object sender, EventArgs args)
-        {
-            
-
-            var viewcell = ((Grid)sender);
-            viewcell.IsEnabled = false;
-            CompanyBrand Brand = ((Grid)sender).BindingContext as CompanyBrand;
-            // Only the tracking is guarded by this null check; a null brand still reaches the next
-            // call.
-            if(Brand!=null)
-                Analytics.TrackEvent("Recherche de produits", new Dictionary<string, string> {
-                        { "Page", "Home page" },
-                        { "Action", " Suppliers  " + Brand.BrandName + " selected " },
-                        { "Date", DateTime.UtcNow.ToString() } });
-
-            DrariTra.homeViewModel.GetItemsByBrand(Brand.Brands);
-            viewcell.IsEnabled = true;
-
-        }
-
         /// <summary>
         /// Resources are added before any control that uses them; bound controls depend on the
         /// binding context set elsewhere, such as IsBusy, Slides and CartitemCount.
@@ -229,15 +35,17 @@ namespace draritra
         {
             main = this;
 
-            var englishCategoryTemplate = new DataTemplate(LoadEnglishCategoryTemplate);
-            var arabicCategoryTemplate = new DataTemplate(LoadArabicCategoryTemplate);
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            var englishCategoryTemplate = new DataTemplate(new CategoryItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
+            var arabicCategoryTemplate = LoadDataTemplate();
             var categoryLangTemplateSelector = new LocalizationTemplateSelector
             {
                 EnglishTemplate = englishCategoryTemplate,
                 ArabicTemplate = arabicCategoryTemplate
             };
-            var englishItemTemplate = new DataTemplate(LoadEnglishItemTemplate);
-            var arabicItemTemplate = new DataTemplate(LoadArabicItemTemplate);
+            var englishItemTemplate = new DataTemplate(new nx { parentValues = new object[] { this } }.LoadDataTemplate);
+            var arabicItemTemplate = new DataTemplate(new nw { parentValues = new object[] { this } }.LoadDataTemplate);
             var itemLangTemplateSelector = new LocalizationTemplateSelector
             {
                 EnglishTemplate = englishItemTemplate,
@@ -275,7 +83,7 @@ namespace draritra
             header.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
             var headerGrid = new Grid { Margin = new Thickness(18, 40, 18, 0) };
-            headerGrid.SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
+            headerGrid.SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
             headerGrid.RowDefinitions.Add(new RowDefinition { Height = 44 });
 
             var searchBackground = new BoxView { Margin = new Thickness(0, 0, -8, 0) };
@@ -389,7 +197,7 @@ namespace draritra
             carousel.SetDynamicResource(CarouselViewControl.CurrentPageIndicatorTintColorProperty, "AccentColor");
             carousel.SetValue(CarouselViewControl.InterPageSpacingProperty, 0);
             carousel.SetValue(CarouselViewControl.OrientationProperty, CarouselViewOrientation.Horizontal);
-            carousel.SetValue(CarouselViewControl.ItemTemplateProperty, new DataTemplate(LoadSlideTemplate));
+            carousel.SetValue(CarouselViewControl.ItemTemplateProperty, BadgedItemTemplate);
             contentGrid.Children.Add(carousel);
 
             var sections = new StackLayout
@@ -404,14 +212,14 @@ namespace draritra
             brandListRepeater = new Repeater();
             brandListRepeater.SetBinding(VisualElement.IsVisibleProperty, new Binding("CompanyBrands.Count", converter: (IValueConverter)StaticResource("GreaterThanZeroConverter")));
             brandListRepeater.SetValue(Repeater.ScrollPaddingProperty, new Thickness(16, 10));
-            brandListRepeater.SetValue(Layout.PaddingProperty, new Thickness(10));
+            brandListRepeater.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10));
             brandListRepeater.SetBinding(Repeater.ItemsSourceProperty, "CompanyBrands");
             brandListRepeater.SetValue(Repeater.ScrollBarVisibilityProperty, ScrollBarVisibility.Never);
             brandListRepeater.SetValue(Repeater.SpacingProperty, 12d);
-            brandListRepeater.SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
+            brandListRepeater.SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
             brandListRepeater.HeightRequest = new OnIdiom<double> { Phone = 110, Tablet = 140 };
             brandListRepeater.SetValue(Repeater.ItemSizeProperty, (double)new OnIdiom<double> { Phone = 100, Tablet = 120 });
-            brandListRepeater.SetValue(Repeater.ItemTemplateProperty, new DataTemplate(LoadBrandTemplate));
+            brandListRepeater.SetValue(Repeater.ItemTemplateProperty, CreateBrandItemTemplate());
             sections.Children.Add(brandListRepeater);
 
             var categoriesCard = new CardView { Margin = new Thickness(10) };
@@ -445,11 +253,12 @@ namespace draritra
             };
             CategoriesListview.SetValue(Grid.ColumnSpacingProperty, 15d);
             CategoriesListview.SetValue(Grid.RowSpacingProperty, 10d);
-            CategoriesListview.SetValue(Layout.PaddingProperty, new Thickness(10));
+            CategoriesListview.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10));
             CategoriesListview.SetValue(GridView.ColumnCountProperty, 3);
             CategoriesListview.SetValue(GridView.RowCountProperty, 3);
             CategoriesListview.SetBinding(GridView.ItemsSourceProperty, "Categories");
             CategoriesListview.SetDynamicResource(VisualElement.BackgroundColorProperty, "MainWrapperBackgroundColor");
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("CategoriesListview", CategoriesListview);
             categoriesStack.Children.Add(CategoriesListview);
             categoriesCard.Children.Add(categoriesStack);
             sections.Children.Add(categoriesCard);
@@ -486,11 +295,12 @@ namespace draritra
             };
             PopularListview.SetValue(Grid.ColumnSpacingProperty, 2d);
             PopularListview.SetValue(Grid.RowSpacingProperty, 2d);
-            PopularListview.SetValue(Layout.PaddingProperty, new Thickness(10));
+            PopularListview.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10));
             PopularListview.SetBinding(GridView.RowCountProperty, OrientationInt(2, 2, 2, 2));
             PopularListview.SetBinding(GridView.ColumnCountProperty, OrientationInt(2, 2, 2, 2));
             PopularListview.SetBinding(GridView.ItemsSourceProperty, "PopularItems");
             PopularListview.SetDynamicResource(VisualElement.BackgroundColorProperty, "MainWrapperBackgroundColor");
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("PopularListview", PopularListview);
             popularStack.Children.Add(PopularListview);
             popularCard.Children.Add(popularStack);
             sections.Children.Add(popularCard);

@@ -89,4 +89,32 @@ namespace draritra
         public int ItemID { get; set; }
         public int Id { get; set; }
     }
+
+    public class Specs
+    {
+        public string Name { get; set; }
+        public string NameAr { get; set; }
+        public string MeasuringUnit { get; set; }
+        public int Id { get; set; }
+    }
+
+    public class Nation
+    {
+        public string Name { get; set; }
+        public string NameAr { get; set; }
+        public int Id { get; set; }
+    }
+
+    /// <summary>
+    /// A client's rating of an item, as the server returns it inside the item.
+    /// </summary>
+    public class ItemRate
+    {
+        public int Rate { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public int ClientID { get; set; }
+        public int ItemID { get; set; }
+        public int Id { get; set; }
+    }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace draritra
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Themes\\RTL\\LTRTheme.xaml")]
     public partial class LTRTheme : ResourceDictionary
     {
         public LTRTheme()

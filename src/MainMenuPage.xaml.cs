@@ -40,7 +40,9 @@ namespace draritra
                     App.myAccount = new Client();
                     UserSettings.ClearAllData();
                     // Pushed modally on top of this page instead of replacing the root.
+#if LOGIN_PAGE
                     await Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new LoginPage()));
+#endif
                 }
             }
             catch
@@ -51,7 +53,9 @@ namespace draritra
 
         private async void logInTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
+#if LOGIN_PAGE
             await Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new LoginPage()));
+#endif
         }
     }
 }

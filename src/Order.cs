@@ -31,6 +31,18 @@ namespace draritra
         public DateTime CreationDate { get; set; }
         public DateTime LastUpdatedDate { get; set; }
     }
+    /// <summary>
+    /// One line of an order as the server returns it, with its item.
+    /// </summary>
+    public class OrderItem
+    {
+        public int OrderID { get; set; }
+        public int ItemID { get; set; }
+        public double? ItemPrice { get; set; }
+        public double Quantity { get; set; }
+        public Item Item { get; set; }
+        public int Id { get; set; }
+    }
     public class OdooOrderModelResponseModelBase
     {
         public OrderModelResponseModelBase result { get; set; }

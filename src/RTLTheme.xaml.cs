@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace draritra
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Themes\\RTL\\RTLTheme.xaml")]
     public partial class RTLTheme : ResourceDictionary
     {
         public RTLTheme()

@@ -4,7 +4,6 @@ using UXDivers.Grial;
 using System;
 using System.Threading.Tasks;
 using draritra;
-using Xamanimation;
 using Plugin.LatestVersion;
 using Plugin.Settings;
 
@@ -18,6 +17,7 @@ namespace draritra
             InitializeComponent();
             // The menu gets this callback so that picking an entry replaces the detail area here.
             Master = new MainMenuPage(LaunchPageInDetail);
+            Detail = new NavigationPage(new HomePage());
             IsPresentedChanged += RootPage_IsPresentedChanged;   
             // Focus changes also refresh the menu, not only opening or closing the side pane.
             Focused += RootPage_IsPresentedChanged;

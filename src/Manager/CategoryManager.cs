@@ -39,7 +39,7 @@ namespace draritra.Manager
             }
         }
 
-        public string CurrentService => "https://shop.example";
+        public string CurrentService => Constant.ShopService("https://shop.example");
 
         /// <summary>
         /// Loads root categories into App.CategoriesList; the request is cancelled after 20

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using draritra.Resx;
+using UXDivers.Grial;
+using Xamarin.Forms;
+
+namespace draritra
+{
+    /// <summary>
+    /// Backs the side menu: its entries, each opening its page as the new detail root, and the
+    /// language labels.
+    /// </summary>
+    public class MainMenuViewModel : ObservableObject
+    {
+        private readonly INavigation _navigation;
+        private readonly Action<Page> _openPageAsRoot;
+
+        public MainMenuViewModel(INavigation navigation, Action<Page> openPageAsRoot) : base(false)
+        {
+            _navigation = navigation;
+            _openPageAsRoot = openPageAsRoot;
+            LoadEntries();
+            CultureSettings.CultureService.CurrentCultureChanged += (sender, args) => LoadEntries();
+        }
+
+        List<MainMenuEntry> _mainMenuEntries;
+        public List<MainMenuEntry> MainMenuEntries
+        {
+            get { return _mainMenuEntries; }
+            set { SetProperty(ref _mainMenuEntries, value); }
+        }
+
+        MainMenuEntry _mainMenuSelectedItem;
+        public MainMenuEntry MainMenuSelectedItem
+        {
+            get { return _mainMenuSelectedItem; }
+            set
+            {
+                if (SetProperty(ref _mainMenuSelectedItem, value) && value != null)
+                {
+                    _openPageAsRoot(new NavigationPage(value.CreatePage()));
+                    MainMenuSelectedItem = null;
+                }
+            }
+        }
+
+        public bool IsLtr => CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == LayoutDirection.Ltr;
+
+        public bool IsRtl => !IsLtr;
+
+        public bool IsIconFont => true;
+
+        void LoadEntries()
+        {
+            MainMenuEntries = new List<MainMenuEntry>
+            {
+                new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+            };
+            OnPropertyChanged(nameof(IsLtr));
+            OnPropertyChanged(nameof(IsRtl));
+        }
+    }
+
+    /// <summary>
+    /// One menu row: its title in the current language, its icon glyph and the page it opens.
+    /// </summary>
+    public class MainMenuEntry
+    {
+        public MainMenuEntry(string titleKey, string icon, Func<Page> createPage)
+        {
+            Name = AppResources.ResourceManager.GetString(titleKey, CultureSettings.CultureService.CurrentCulture);
+            Icon = icon;
+            CreatePage = createPage;
+        }
+
+        public string Name { get; }
+
+        public string Icon { get; }
+
+        public bool IsIconFont => true;
+
+        public Func<Page> CreatePage { get; }
+    }
+}

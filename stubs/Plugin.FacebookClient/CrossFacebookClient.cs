@@ -1,0 +1,34 @@
+// Stand-in for Plugin.FacebookClient: a Facebook sign-in that has no signed-in user until a test names one, and signs out on Logout.
+namespace Plugin.FacebookClient
+{
+    public interface IFacebookClient
+    {
+        bool IsLoggedIn { get; }
+        void Logout();
+    }
+
+    public static class CrossFacebookClient
+    {
+        static readonly IFacebookClient current = new FacebookClientStandIn();
+
+        public static IFacebookClient Current => current;
+
+        // Test switches.
+        /// <summary>Id of the signed-in Facebook user; null or empty means nobody is signed in.</summary>
+        public static string SignedInUserId { get; set; }
+
+        /// <summary>How many times Logout was called.</summary>
+        public static int LogoutCount { get; set; }
+
+        sealed class FacebookClientStandIn : IFacebookClient
+        {
+            public bool IsLoggedIn => !string.IsNullOrEmpty(SignedInUserId);
+
+            public void Logout()
+            {
+                LogoutCount++;
+                SignedInUserId = null;
+            }
+        }
+    }
+}

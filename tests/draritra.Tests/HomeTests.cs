@@ -1,0 +1,25 @@
+using System.Linq;
+using UXDivers.Grial;
+using Xunit;
+
+namespace draritra.Tests
+{
+    public class HomeTests
+    {
+        [Fact]
+        public void HomeShowsTheServersCategoriesBrandsAndLatestItems()
+        {
+            var app = Phone.StartApp();
+            var home = Phone.Screen(app);
+
+            Phone.WaitUntil(() => Phone.Texts(home).Contains("Accessories") && Phone.Texts(home).Contains("Samsung Split AC 1.5HP"), "the categories and latest items");
+            var texts = Phone.Texts(home);
+            Assert.Contains("Home Appliances", texts);
+            Assert.Contains("Accessories", texts);
+            Assert.DoesNotContain("Refrigerators", texts);
+            Assert.Contains("Bosch No Frost Fridge 505L", texts);
+            var brands = Phone.Views(home).OfType<Repeater>().Single();
+            Assert.Equal(new[] { "Bosch", "Samsung", "LG" }, brands.ItemsSource.Cast<CompanyBrand>().Select(b => b.Name));
+        }
+    }
+}
