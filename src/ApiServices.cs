@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using System.Threading;
-using draritra.Utils;
-using draritra.Pages;
 using Rg.Plugins.Popup.Services;
 using draritra.OnlineServices;
 using Refit;
@@ -43,7 +41,7 @@ namespace draritra
         {
             get
             {
-                return "https://store.example";
+                return Constant.ShopService("https://store.example");
             }
         }
 
@@ -174,7 +172,7 @@ namespace draritra
         {
             get
             {
-                return "https://store.example";
+                return Constant.ShopService("https://store.example");
             }
         }
 
@@ -384,7 +382,7 @@ namespace draritra
         {
             get
             {
-                return "https://store.example";
+                return Constant.ShopService("https://store.example");
             }
         }
 

@@ -195,7 +195,7 @@ namespace draritra
             try
             {
                 IsBusy = true;
-                var app = RestService.For<OnlineServices.ICountriesService>("https://draritra.odoo.com");
+                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
 
 
                 var cts = new System.Threading.CancellationTokenSource();
@@ -250,7 +250,7 @@ namespace draritra
             {
                 IsBusy = true;
 
-                var app = RestService.For<OnlineServices.ICountriesService>("https://draritra.odoo.com");
+                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var response = await app.GetCountryCities(CountryId, cts.Token);
@@ -300,7 +300,7 @@ namespace draritra
             {
                 IsBusy = true;
 
-                var app = RestService.For<OnlineServices.ICountriesService>("https://draritra.odoo.com");
+                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var response = await app.GetCity(CityId, cts.Token);
@@ -374,7 +374,7 @@ namespace draritra
                 clientModel.cityID = SelectedCity.Id;
                 clientModel.address = Address;
 
-                var app = RestService.For<OnlineServices.IAccountServices>("https://draritra.odoo.com");
+                var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 

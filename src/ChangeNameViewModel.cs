@@ -140,7 +140,7 @@ namespace draritra
                 clientModel.firstName = Name;
                 clientModel.lastName = LastName;
 
-                var app = RestService.For<OnlineServices.IAccountServices>("https://draritra.odoo.com");
+                var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 

@@ -22,7 +22,7 @@ namespace draritra
             }
         }
 
-        public string CurrentService => "https://draritra.odoo.com";
+        public string CurrentService => Constant.ShopService("https://draritra.odoo.com");
 
         private IRegisterService apiResponse;
         private ClientManager()
@@ -96,7 +96,7 @@ namespace draritra
         {
             try
             {
-                var apiResponse = RestService.For<IRegisterService>("https://draritra.odoo.com");
+                var apiResponse = RestService.For<IRegisterService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;

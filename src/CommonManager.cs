@@ -19,7 +19,7 @@ namespace draritra
                 defaultInstance = value;
             }
         }
-        public string CurrentService => "https://draritra.odoo.com";
+        public string CurrentService => Constant.ShopService("https://draritra.odoo.com");
         private ICommonService apiResponse;
         private CommonManager()
         {

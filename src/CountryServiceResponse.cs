@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace draritra
 {
     /// <summary>
@@ -6,5 +8,9 @@ namespace draritra
     public class CountryServiceResponse
     {
         public Country Result { get; set; }
+    }
+    public class CountryListServiceResponse
+    {
+        public List<Country> Result { get; set; }
     }
 }

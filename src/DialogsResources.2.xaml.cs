@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DialogsResources : ResourceDictionary
     {
-        public DialogsResources()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks in this dictionary first, then the application's resources; a missing key throws,
         /// so base styles and fonts must be registered before this dictionary is built.

@@ -20,7 +20,7 @@ namespace draritra
         {
             _navigation = navigation;
             LoadAllDataCommand = new Command(async () => await LoadAllData());
-            LoadClientDataCommand = new Command(() => CartitemCount = UserSettings.CartCount);
+            LoadClientDataCommand = new Command(async () => await LoadClientData());
         }
 
         /// <summary>
@@ -61,6 +61,19 @@ namespace draritra
         {
             get { return _isBusy; }
             set { SetProperty(ref _isBusy, value); }
+        }
+
+        /// <summary>
+        /// The logged-in client's cart and wish list; the badge shows the cart's line count.
+        /// </summary>
+        async Task LoadClientData()
+        {
+            if (UserSettings.IsLoggedUser && UserSettings.ClientId != 0)
+            {
+                await OrdersManager.DefaultManager.GetCartItems();
+                await FavoriteManager.DefaultManager.GetWishListItemsAsync();
+            }
+            CartitemCount = UserSettings.CartCount;
         }
 
         async Task LoadAllData()

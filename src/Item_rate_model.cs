@@ -36,4 +36,9 @@ namespace draritra
         public List<string> Errors { get; set; }
         public ItemRateModel Model { get; set; }
     }
+    public class ItemRateListServiceResponse
+    {
+        public List<string> Errors { get; set; }
+        public List<ItemRate> Result { get; set; }
+    }
 }

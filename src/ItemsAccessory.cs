@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace draritra
 {
     /// <summary>
@@ -11,5 +13,10 @@ namespace draritra
         public Item ParentItem { get; set; }
         public Item ChildItem { get; set; }
         public int Id { get; set; }
+    }
+    public class ItemsAccessoryListServiceResponse
+    {
+        public List<string> Errors { get; set; }
+        public List<ItemsAccessory> Result { get; set; }
     }
 }

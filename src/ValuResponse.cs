@@ -15,4 +15,13 @@ namespace draritra
         public string Payment_url { get; set; }
         public int P_id { get; set; }
     }
+    /// <summary>
+    /// Asks the Valu gateway for a pay page for one order.
+    /// </summary>
+    public class ValuRequest
+    {
+        public string Reference_no { get; set; }
+        public string Amount { get; set; }
+        public string Currency { get; set; }
+    }
 }

@@ -16,6 +16,30 @@ namespace draritra
         public int Id { get; set; }
     }
     /// <summary>
+    /// A voucher of the shop, bought with points.
+    /// </summary>
+    public class Voucher
+    {
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public double Points { get; set; }
+        public double Amount { get; set; }
+        public VoucherType VoucherType { get; set; }
+        public int ValidDurationByMonth { get; set; }
+        public bool? ByAnotherSupplier { get; set; }
+        public int Id { get; set; }
+    }
+    public class ClientVoucherListServiceResponse
+    {
+        public List<string> Errors { get; set; }
+        public List<ClientVoucher> Result { get; set; }
+    }
+    public class VoucherListServiceResponse
+    {
+        public List<string> Errors { get; set; }
+        public List<Voucher> Result { get; set; }
+    }
+    /// <summary>
     /// Carries errors and a result but no success flag.
     /// </summary>
     public class ClientVoucherServiceResponse

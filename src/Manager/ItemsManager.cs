@@ -34,7 +34,7 @@ namespace draritra.Manager
             }
         }
 
-        public string CurrentService => "https://shop.example";
+        public string CurrentService => Constant.ShopService("https://shop.example");
 
 
         /// <summary>

@@ -20,6 +20,26 @@ namespace draritra.Tests
             Assert.Contains("Bosch No Frost Fridge 505L", texts);
             var brands = Phone.Views(home).OfType<Repeater>().Single();
             Assert.Equal(new[] { "Bosch", "Samsung", "LG" }, brands.ItemsSource.Cast<CompanyBrand>().Select(b => b.Name));
+            Assert.False(Phone.Views(home).OfType<Badge>().Single().IsVisible);
+        }
+
+        [Fact]
+        public void CartBadgeShowsTheLoggedInClientsCartLines()
+        {
+            UserSettings.ClientId = 3;
+            UserSettings.IsLoggedUser = true;
+            try
+            {
+                var app = Phone.StartApp();
+
+                var badge = Phone.Views(Phone.Screen(app)).OfType<Badge>().Single();
+                Phone.WaitUntil(() => badge.Text == "2", "the cart badge");
+                Assert.True(badge.IsVisible);
+            }
+            finally
+            {
+                UserSettings.ClearAllData();
+            }
         }
     }
 }
