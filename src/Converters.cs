@@ -47,4 +47,20 @@ namespace draritra
     public class HidePriceConverter : GreaterThanZeroConverter
     {
     }
+
+    /// <summary>
+    /// True when the item with this Id is on the client's wish list (App.myWishList).
+    /// </summary>
+    public class FavorietConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is int id && App.myWishList != null && App.myWishList.Exists(i => i.Id == id);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
 }

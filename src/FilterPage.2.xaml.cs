@@ -12,7 +12,6 @@ using UXDivers.Grial;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FilterPage : ContentPage
     {
         /// <summary>
@@ -23,8 +22,8 @@ namespace draritra
         {
             var resources = new ResourceDictionary();
             resources.SetAndLoadSource(
-                new Uri("/Styles/TabControl/AndroidTabResources.xaml", UriKind.RelativeOrAbsolute),
-                "Styles/TabControl/AndroidTabResources.xaml",
+                new Uri("/AndroidTabResources.xaml", UriKind.RelativeOrAbsolute),
+                "AndroidTabResources.xaml",
                 typeof(FilterPage).GetTypeInfo().Assembly,
                 null);
             resources.Add("IsFavorietItemConverter", new FavorietConverter());
@@ -133,7 +132,7 @@ namespace draritra
             filterView.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
             var filterScroll = new ScrollView { Padding = new Thickness(0d, 0d, 0d, 30d) };
-            filterScroll.SetValue(Effects.IgnoreIOSSafeAreaOnScrollViewProperty, IOSSafeArea.All);
+            filterScroll.SetValue(UXDivers.Grial.Effects.IgnoreIOSSafeAreaOnScrollViewProperty, IOSSafeArea.All);
 
             var tabHost = new Grid();
             tabHost.SetDynamicResource(BackgroundColorProperty, "AndroidTabStripBackgroundColor");
@@ -164,11 +163,7 @@ namespace draritra
                 Margin = new Thickness(10d)
             };
             categoriesList.SetBinding(ListView.ItemsSourceProperty, "CategoryViews");
-            var categoriesLoader = new ms();
-            var categoriesTemplate = new DataTemplate(categoriesLoader.LoadDataTemplate);
-            categoriesLoader.parentValues = new object[] { categoriesTemplate, categoriesList, categoriesTab, tabControl, tabHost, filterScroll, filterView, null, this };
-            categoriesLoader.root = this;
-            categoriesList.ItemTemplate = categoriesTemplate;
+            categoriesList.ItemTemplate = CreateFilterItemTemplate();
             categoriesTab.SetValue(TabItem.ContentProperty, categoriesList);
             tabControl.Tabs.Add(categoriesTab);
 
@@ -186,11 +181,7 @@ namespace draritra
                 Margin = new Thickness(10d)
             };
             brandsList.SetBinding(ListView.ItemsSourceProperty, "BrandViews");
-            var brandsLoader = new mt();
-            var brandsTemplate = new DataTemplate(brandsLoader.LoadDataTemplate);
-            brandsLoader.parentValues = new object[] { brandsTemplate, brandsList, brandsTab, tabControl, tabHost, filterScroll, filterView, null, this };
-            brandsLoader.root = this;
-            brandsList.ItemTemplate = brandsTemplate;
+            brandsList.ItemTemplate = CreateFilterItemTemplate();
             brandsTab.SetValue(TabItem.ContentProperty, brandsList);
             tabControl.Tabs.Add(brandsTab);
 
@@ -228,11 +219,7 @@ namespace draritra
             specsList.SetValue(GridView.RowCountProperty, 1);
             specsList.SetBinding(GridView.ItemsSourceProperty, new Binding("SpecsFilterListView", BindingMode.OneWay));
             specsList.SetValue(GridView.ItemHeightAutoProperty, false);
-            var specsLoader = new mu();
-            var specsTemplate = new DataTemplate(specsLoader.LoadDataTemplate);
-            specsLoader.parentValues = new object[] { specsTemplate, specsList, specsScroll, specsGrid, specsTab, tabControl, tabHost, filterScroll, filterView, null, this };
-            specsLoader.root = this;
-            specsList.SetValue(GridView.ItemTemplateProperty, specsTemplate);
+            specsList.SetValue(GridView.ItemTemplateProperty, new DataTemplate(LoadSpecsGridItem));
             specsScroll.Content = specsList;
             specsGrid.Children.Add(specsScroll);
 
@@ -248,11 +235,7 @@ namespace draritra
             valuesList.SetValue(GridView.ColumnCountProperty, 2);
             valuesList.SetBinding(GridView.ItemsSourceProperty, "Values");
             valuesList.SetValue(GridView.ItemHeightAutoProperty, true);
-            var valuesLoader = new mv();
-            var valuesTemplate = new DataTemplate(valuesLoader.LoadDataTemplate);
-            valuesLoader.parentValues = new object[] { valuesTemplate, valuesList, specsGrid, specsTab, tabControl, tabHost, filterScroll, filterView, null, this };
-            valuesLoader.root = this;
-            valuesList.SetValue(GridView.ItemTemplateProperty, valuesTemplate);
+            valuesList.SetValue(GridView.ItemTemplateProperty, new DataTemplate(LoadFilterItemTemplate));
             specsGrid.Children.Add(valuesList);
 
             specsTab.SetValue(TabItem.ContentProperty, specsGrid);
@@ -310,10 +293,6 @@ namespace draritra
             busyGrid.Children.Add(indicator);
 
             var rootGrid = new Grid();
-            categoriesLoader.parentValues[7] = rootGrid;
-            brandsLoader.parentValues[7] = rootGrid;
-            specsLoader.parentValues[9] = rootGrid;
-            valuesLoader.parentValues[8] = rootGrid;
             rootGrid.Children.Add(filterView);
             rootGrid.Children.Add(busyGrid);
 

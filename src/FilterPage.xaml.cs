@@ -8,6 +8,13 @@ namespace draritra
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FilterPage : ContentPage
     {
+        FilterPage main;
+        Label TitleLbL;
+        Badge CartCount;
+        Grid FilterView;
+        UXDivers.Grial.GridView specsGridList;
+        ActivityIndicator syncIndicator;
+
         public FilterPage(List<SpecsFilterDTO> specsFilters, List<Category> category, List<CompanyBrand> brands, string searchTxt)
         {
             InitializeComponent();
@@ -19,7 +26,9 @@ namespace draritra
         async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
             // Each tap pushes a new cart page onto the stack.
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
     }
 }

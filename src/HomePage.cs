@@ -127,9 +127,7 @@ namespace draritra
         /// </summary>
         async void SearchBar_Focused(object sender, FocusEventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
 
         /// <summary>

@@ -1,5 +1,3 @@
-using draritra.Views.Common;
-using draritra.Views.Filter;
 using FFImageLoading.Forms;
 using Xamanimation;
 using Xamarin.Forms;
@@ -15,6 +13,10 @@ namespace draritra
         {
             InitializeComponent();
             ItemslistView.ItemTemplate = new DataTemplate(CreateProductItemCell);
+            // The template must be assigned after InitializeComponent so that AutoListView and the
+            // page resources exist.
+            AutoListView.ItemTemplate = CreateAutoItemTemplate();
+            BindingContext = new SearchViewModel(Navigation);
         }
 
         /// <summary>

@@ -1,21 +1,11 @@
-using draritra.Services;
 using FFImageLoading.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SearchPage : ContentPage
 {
-	public SearchPage ()
-	{
-		InitializeComponent ();
-		// The template must be assigned after InitializeComponent so that AutoListView and the
-		// page resources exist.
-		AutoListView.ItemTemplate = CreateAutoItemTemplate ();
-	}
-
 	private DataTemplate CreateAutoItemTemplate ()
 	{
 		return new DataTemplate (() =>
@@ -116,17 +106,6 @@ public partial class SearchPage : ContentPage
 
 			return new ViewCell { View = autoItem };
 		});
-	}
-
-	/// <summary>
-	/// Page resources are checked first and application resources are the fallback; a key missing
-	/// from both makes the indexer throw rather than return null.
-	/// </summary>
-	private object FindStaticResource (string key)
-	{
-		if (Resources != null && Resources.TryGetValue (key, out var value))
-			return value;
-		return Application.Current.Resources[key];
 	}
 }
 }

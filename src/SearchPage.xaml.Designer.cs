@@ -4,10 +4,12 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace draritra {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\FilterSearch\\SearchPage.xaml")]
     public partial class SearchPage : global::Xamarin.Forms.ContentPage {
 
         private sealed partial class my {
+            internal object[] parentValues;
+            internal SearchPage root;
+
             internal object LoadDataTemplate() {
                 ViewCell productCell = new ViewCell();
                 Grid productItem = new Grid();

@@ -1,6 +1,5 @@
 using System;
 using UXDivers.Grial;
-using FFImageLoading.Transformations;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
@@ -10,6 +9,14 @@ namespace draritra
 {
     public partial class SearchPage : ContentPage
     {
+        SearchPage main;
+        Label TitleLbL;
+        Badge CartCount;
+        SearchBar searchBar;
+        ListView ItemslistView;
+        ListView AutoListView;
+        ActivityIndicator syncIndicator;
+
         /// <summary>
         /// Builds the page in code; the template selector reads both item templates back from
         /// Resources, so they must be added first.
@@ -18,7 +25,7 @@ namespace draritra
         {
             main = this;
             Resources = new ResourceDictionary();
-            Resources.SetAndLoadSource(new Uri("/Styles/TabControl/AndroidTabResources.xaml", UriKind.RelativeOrAbsolute), "Styles/TabControl/AndroidTabResources.xaml", typeof(SearchPage).Assembly, null);
+            Resources.SetAndLoadSource(new Uri("/AndroidTabResources.xaml", UriKind.RelativeOrAbsolute), "AndroidTabResources.xaml", typeof(SearchPage).Assembly, null);
             Resources.Add("IsFavorietItemConverter", new FavorietConverter());
             Resources.Add("hidePriceConverter", new HidePriceConverter());
             Resources.Add("englishItemTemplate", new DataTemplate(() =>
@@ -29,7 +36,6 @@ namespace draritra
                     Padding = new Thickness(10, 6),
                     Margin = new Thickness(0)
                 };
-                EnglishItemTemplateGrid.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command((obj) => itemTapGestureRecognizer_Tapped(obj)) });
                 EnglishItemTemplateGrid.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
                 Grid EnglishitemContent = new Grid
                 {
@@ -47,11 +53,6 @@ namespace draritra
                 };
                 RMImage.BackgroundColor = Color.Transparent;
                 RMImage.HeightRequest = 130; RMImage.WidthRequest = 130;
-                RMImage.SetBinding(Image.SourceProperty, new Binding
-                {
-                    Source = AppModel.DataModel,
-                    Converter = new UriImageSourceConverter("pImage", "productDefaultImage.png", "ProductsImage")
-                });
                 RMImage.Aspect = Aspect.AspectFill;
                 RMImage.StyleId = "RMImage";
                 Grid.SetColumn(RMImage, 0);
@@ -92,7 +93,6 @@ namespace draritra
                 };
                 ViewCountlabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
                 ViewCountlabel.TextType = TextType.Text;
-                ViewCountlabel.SetBinding(Label.TextProperty, new Binding { Source = AppModel.DataModel, Path = "LocalizedCode[StringViews]" });
                 ViewCountlabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
                 ViewCountlabel.FontSize = 10;
 
@@ -131,7 +131,6 @@ namespace draritra
                     Padding = new Thickness(10, 6),
                     Margin = new Thickness(0)
                 };
-                ArabicItemTemplateGrid.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command((obj) => itemTapGestureRecognizer_Tapped(obj)) });
                 ArabicItemTemplateGrid.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
                 Grid ArabicitemContent = new Grid
                 {
@@ -148,11 +147,6 @@ namespace draritra
                     HeightRequest = 130,
                     WidthRequest = 130
                 };
-                RMImage.SetBinding(Image.SourceProperty, new Binding {
-                    Source = AppModel.DataModel,
-                    Converter = new UriImageSourceConverter("pImage", "productDefaultImage.png", "ProductsImage")
-
-                });
                 RMImage.Aspect = Aspect.AspectFill;
                 RMImage.StyleId = "RMImage";
                 Grid.SetColumn(RMImage, 1);
@@ -190,7 +184,6 @@ namespace draritra
                 };
                 ViewCountlabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
                 ViewCountlabel.TextType = TextType.Text;
-                ViewCountlabel.SetBinding(Label.TextProperty, new Binding { Source = AppModel.DataModel, Path = "LocalizedCode[StringViews]" });
                 ViewCountlabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
                 ViewCountlabel.FontSize = 10;
 
@@ -267,7 +260,6 @@ namespace draritra
                     ButtonStrokeOpacity = 1,
                     IsEnabled = true
                 };
-                checkcircleLime.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command((obj) => checkBoxTap(obj)) });
 
                 var checkingIMG = new Image()
                 {
@@ -298,7 +290,7 @@ namespace draritra
             titleView.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
             titleView.VerticalOptions = LayoutOptions.FillAndExpand;
             titleView.HorizontalOptions = LayoutOptions.FillAndExpand;
-            titleView.RowDefinitions.Add(new RowDefinition { Height = Device.OnIdiom(44, 50) });
+            titleView.RowDefinitions.Add(new RowDefinition { Height = new OnIdiom<GridLength> { Phone = 44, Tablet = 50 } });
             titleView.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             titleView.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
             TitleLbL = new Label();
@@ -388,7 +380,7 @@ namespace draritra
             SmmLabel.Opacity = 0.8;
             SmmLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
             SmmLabel.SetBinding(Label.TextProperty, new Binding("ItemsCount"));
-            SmmLabel.FontSize = Device.OnIdiom(11, 14);
+            SmmLabel.FontSize = new OnIdiom<double> { Phone = 11, Tablet = 14 };
             SmmLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
             SearchingMessageGrid.Children.Add(SmmLabel);
 
@@ -488,7 +480,6 @@ namespace draritra
                 invoiceflexLayout.Children.Add(nameLabel);
 
                 totalInvoiceGrid.Children.Add(invoiceflexLayout);
-                totalInvoiceGrid.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command((obj) => OnSearch_TapOrSubmit(obj)) });
                 return new ViewCell { View = totalInvoiceGrid };
             });
             DataShowingGrid.Children.Add(AutoListView);
@@ -547,6 +538,13 @@ namespace draritra
             ContentGrid.Children.Add(BusyGrid);
 
             Content = ContentGrid;
+        }
+
+        async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+#if CART_PAGE
+            await Navigation.PushAsync(new CartListPage());
+#endif
         }
 
         static Binding Translate(string key)

@@ -117,6 +117,24 @@ namespace draritra.Manager
         }
 
         /// <summary>
+        /// Categories whose name holds the typed text, as search suggestions; null on any failure.
+        /// </summary>
+        public async Task<CategoryDTOListServiceResponse> GetAutoCompleteListAsync(string searchText)
+        {
+            var source = new CancellationTokenSource();
+            source.CancelAfter(TimeSpan.FromSeconds(20));
+            try
+            {
+                return await apiResponse.GetAutoCompleteList(searchText, source.Token);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Runs a filtered search, then removes brands and items whose brand is named "0" or listed
         /// in Constant.unAvilableBrand.
         /// </summary>

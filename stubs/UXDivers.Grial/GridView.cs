@@ -13,7 +13,9 @@ namespace UXDivers.Grial
     /// <see cref="RowCount"/> set, it has that many rows; otherwise one column. Rows are
     /// <see cref="ItemHeight"/> high when that is positive, else sized to their content.
     /// The cells are rebuilt whenever the items, the template or these numbers change, including
-    /// changes inside an INotifyCollectionChanged source. Spacing and padding are the Grid's.
+    /// changes inside an INotifyCollectionChanged source. <see cref="ItemHeightAuto"/> sizes rows to
+    /// their content whatever ItemHeight says; a positive <see cref="ItemWidth"/> fixes the columns'
+    /// width. Spacing and padding are the Grid's.
     /// </summary>
     public class GridView : Grid
     {
@@ -36,6 +38,26 @@ namespace UXDivers.Grial
         public static readonly BindableProperty ItemHeightProperty =
             BindableProperty.Create(nameof(ItemHeight), typeof(double), typeof(GridView), -1d,
                 propertyChanged: OnLayoutPropertyChanged);
+
+        public static readonly BindableProperty ItemWidthProperty =
+            BindableProperty.Create(nameof(ItemWidth), typeof(double), typeof(GridView), -1d,
+                propertyChanged: OnLayoutPropertyChanged);
+
+        public static readonly BindableProperty ItemHeightAutoProperty =
+            BindableProperty.Create(nameof(ItemHeightAuto), typeof(bool), typeof(GridView), false,
+                propertyChanged: OnLayoutPropertyChanged);
+
+        public double ItemWidth
+        {
+            get => (double)GetValue(ItemWidthProperty);
+            set => SetValue(ItemWidthProperty, value);
+        }
+
+        public bool ItemHeightAuto
+        {
+            get => (bool)GetValue(ItemHeightAutoProperty);
+            set => SetValue(ItemHeightAutoProperty, value);
+        }
 
         public IEnumerable ItemsSource
         {
@@ -107,9 +129,9 @@ namespace UXDivers.Grial
                 int rows = (items.Count + columns - 1) / columns;
 
                 for (int c = 0; c < columns; c++)
-                    ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                    ColumnDefinitions.Add(new ColumnDefinition { Width = ItemWidth > 0 ? new GridLength(ItemWidth) : GridLength.Star });
 
-                var rowHeight = ItemHeight > 0 ? new GridLength(ItemHeight) : GridLength.Auto;
+                var rowHeight = !ItemHeightAuto && ItemHeight > 0 ? new GridLength(ItemHeight) : GridLength.Auto;
                 for (int r = 0; r < rows; r++)
                     RowDefinitions.Add(new RowDefinition { Height = rowHeight });
 

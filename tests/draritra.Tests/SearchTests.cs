@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ShopServer;
+using UXDivers.Grial;
+using Xamarin.Forms;
+using Xunit;
+
+namespace draritra.Tests
+{
+    public class SearchTests
+    {
+        /// <summary>Home's search bar gets the focus: the search page opens.</summary>
+        static SearchPage OpenSearch(App app)
+        {
+            var bar = Phone.Views(Phone.Screen(app)).OfType<SearchBar>().Single();
+            var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+            ((IVisualElementController)bar).SetValueFromRenderer(key, true);
+            Phone.WaitUntil(() => Phone.Screen(app) is SearchPage, "the search page");
+            return (SearchPage)Phone.Screen(app);
+        }
+
+        static List<ListView> Lists(Page page) => Phone.Views(page).OfType<ListView>().ToList();
+
+        static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+
+        static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+        /// <summary>Types the text and taps the suggestion with this name.</summary>
+        static void Search(SearchPage page, string text, string suggestion)
+        {
+            Phone.Views(page).OfType<SearchBar>().Single().Text = text;
+            var auto = Lists(page)[1];
+            Phone.WaitUntil(() => auto.IsVisible && auto.ItemsSource.Cast<CategoryDTO>().Any(c => c.Name == suggestion), "the suggestions");
+            var index = auto.ItemsSource.Cast<CategoryDTO>().ToList().FindIndex(c => c.Name == suggestion);
+            Tap(Row(auto, index));
+            Phone.WaitUntil(() => !auto.IsVisible && !((SearchViewModel)page.BindingContext).IsBusy && Lists(page)[0].ItemsSource != null, "the results");
+        }
+
+        static List<string> Results(SearchPage page) => Lists(page)[0].ItemsSource.Cast<Item>().Select(i => i.Name).ToList();
+
+        [Fact]
+        public void SearchSuggestsShowsCountPagesOnAndShowsNoResults()
+        {
+            var store = ShopServerHost.StoreOf(Phone.Server);
+            var extra = Enumerable.Range(1, 10).Select(n => new ItemRow { Id = 900 + n, CompanyBrandID = 3, Name = "LG Washer " + n, NameAr = "غسالة " + n, CategoryIDs = { 21 } }).ToList();
+            store.Locked(() => { store.Data.Items.AddRange(extra); return 0; });
+            try
+            {
+                var page = OpenSearch(Phone.StartApp());
+
+                Search(page, "Wash", "Washing Machines");
+                Assert.Equal(10, Results(page).Count);
+                Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg" }, Results(page).Take(2));
+                Assert.Contains("12", Phone.Texts(page));
+                var more = (Button)Lists(page)[0].Footer;
+                Assert.True(more.IsVisible);
+                more.SendClicked();
+                Phone.WaitUntil(() => Results(page).Count == 12, "the next page");
+                Assert.False(more.IsVisible);
+                Assert.Contains("غسالة 10", Phone.Texts(Row(Lists(page)[0], 11)));
+
+                Search(page, "Acc", "Accessories");
+                Assert.Empty(Results(page));
+                var noResults = Phone.Views(page).OfType<Grid>().Single(g => g.Children.OfType<StackLayout>().Any(s => s.Children.OfType<Image>().Any()) && g.IsVisible);
+                Assert.Contains("No results", string.Join(" ", Phone.Texts(noResults)));
+            }
+            finally
+            {
+                store.Locked(() => store.Data.Items.RemoveAll(i => i.Id > 900));
+            }
+        }
+
+        [Fact]
+        public void AResultRowAsksForTheProductsDetails()
+        {
+            var page = OpenSearch(Phone.StartApp());
+            Search(page, "Refri", "Refrigerators");
+
+            Assert.Equal(new[] { "Bosch No Frost Fridge 505L", "Samsung Twin Cooling Fridge 430L" }, Results(page));
+            var tap = Row(Lists(page)[0], 1).GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+            Assert.Same(((SearchViewModel)page.BindingContext).GotoItemDetailsCommand, tap.Command);
+            Assert.Equal(102, ((Item)tap.CommandParameter).Id);
+            // ProductDetailPage joins the build with the catalogue issue (PRODUCT_DETAIL_PAGE).
+        }
+
+        [Fact]
+        public void FilterByBrandAndSpecValueBringsTheServersResults()
+        {
+            var app = Phone.StartApp();
+            var page = OpenSearch(app);
+            Search(page, "Wash", "Washing Machines");
+            Tap(Phone.Views(page).OfType<Label>().Single(l => l.Text == "\uE9FA"));
+            Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page");
+            var filter = Phone.Screen(app);
+            var tabs = Phone.Views(filter).OfType<TabItem>().ToList();
+
+            Assert.Equal(new[] { "Washing Machines" }, Lists(filter).Single().ItemsSource.Cast<FilterOption>().Select(c => c.Name));
+            Tap(tabs[1]);
+            var brands = Lists(filter).Single();
+            Assert.Equal(new[] { "Bosch", "LG" }, brands.ItemsSource.Cast<FilterOption>().Select(b => b.Name));
+            Tap(Phone.Views(Row(brands, 0)).OfType<Checkbox>().Single());
+            Tap(tabs[2]);
+            var specs = Phone.Views(filter).OfType<GridView>().First();
+            Tap((View)specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
+            var white = Phone.Views(filter).OfType<GridView>().Last().Children.Single(v => Phone.Texts(v).Contains("White"));
+            Tap(Phone.Views(white).OfType<Checkbox>().Single());
+            Phone.Views(filter).OfType<Button>().Single().SendClicked();
+
+            Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count == 1, "the filtered results");
+            Assert.Equal(new[] { "Bosch Serie 4 Washer 8kg" }, Results(page));
+            Assert.Contains("1", Phone.Texts(page));
+        }
+    }
+}
