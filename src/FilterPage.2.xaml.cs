@@ -1,10 +1,5 @@
 using System;
-using System.Linq;
 using Xamarin.Forms;
-using System.Linq.Expressions;
-using System.Security.Authentication;
-using Xamanimation;
-using CarouselView.FormsPlugin.Abstractions;
 using System.Reflection;
 
 using Xamarin.Forms.Xaml;

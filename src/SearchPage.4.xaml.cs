@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {

@@ -1,7 +1,5 @@
 using System;
 using UXDivers.Grial;
-using FFImageLoading.Forms;
-using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
