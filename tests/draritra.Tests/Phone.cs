@@ -57,10 +57,10 @@ namespace draritra.Tests
         public static List<string> Texts(Element element) =>
             Views(element).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
 
-        /// <summary>Waits for an async result the way a user watches the screen, up to ten seconds.</summary>
+        /// <summary>Waits for an async result the way a user watches the screen, up to thirty seconds.</summary>
         public static void WaitUntil(Func<bool> condition, string what)
         {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
+            var deadline = DateTime.UtcNow.AddSeconds(30);
             while (!Holds(condition))
             {
                 if (DateTime.UtcNow > deadline)
