@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
-using FFImageLoading.Forms;
-using UXDivers.Grial;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
@@ -17,7 +13,7 @@ namespace draritra
         {
             InitializeComponent();
             myOrder = order;
-            WebView.Source = "https://payments-backend.example/MobilePayment/PayPage?OrderId="+quote+ App.Lastorder.Id.ToString()
+            WebView.Source = Constant.ShopService("https://payments-backend.example") + "/MobilePayment/PayPage?OrderId="+quote+ App.Lastorder.Id.ToString()
                 +quote+"&OrderNumber="+quote+ App.Lastorder.OrderNumber + quote + "&TotalPaid=" + quote+((double)App.Lastorder.TotalPaid.Value).ToString("0.##") + quote;
         }
         protected override void OnAppearing()
@@ -54,8 +50,8 @@ namespace draritra
             {
                 try
                 {
-                    order.orderStatus = (int?)OrderStatus.Submitted;
-                    order.paymentMethod = (int?)PaymentMethod.Electronic;
+                    order.orderStatus = (int)OrderStatus.Submitted;
+                    order.paymentMethod = (int?)Payment.CrediteCard;
                     OrderModelResponseModelBase orderResponse = await OrdersManager.DefaultManager.UpdateOrder(order);
                     if (orderResponse.IsSubmittedSuccessfully)
                     {

@@ -1,12 +1,6 @@
-using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZXing;
-using ZXing.Mobile;
-using static draritra.Orderbase;
-using static draritra.BaseModel;
 using UXDivers.Grial;
-using FFImageLoading.Forms;
 
 namespace draritra
 {
@@ -16,31 +10,6 @@ namespace draritra
         private Label TitleLbL;
         private ListView cartlistView;
         private ActivityIndicator syncIndicator;
-
-        public CartListPage()
-        {
-            InitializeComponent();
-        }
-
-        protected override void OnAppearing()
-        {
-            try
-            {
-                // IsRunning is two-way bound to IsBusy, so setting it to false here also writes
-                // false back to IsBusy and hides the busy overlay.
-                if (syncIndicator.IsRunning)
-                {
-                    syncIndicator.IsRunning = false;
-                }
-                else
-                {
-                    syncIndicator.IsRunning = false;
-                }
-            }
-            catch (Exception ex)
-            {
-            }
-        }
 
         /// <summary>
         /// Turns a localization key into a binding without XAML, passing no service provider.
@@ -73,7 +42,7 @@ namespace draritra
         {
             main = this;
             ResourceDictionary pageResources = new ResourceDictionary();
-            pageResources.Add("intToBool", new IntToBoolConverter());
+            pageResources.Add("intToBool", new IntToBool2Converter());
             Resources = pageResources;
             SetDynamicResource(BackgroundColorProperty, "SecondaryPageBackgroundColor");
             SetBinding(TitleProperty, Translate("PageTtitleCartList"));
@@ -139,17 +108,8 @@ namespace draritra
             cartlistView.SetBinding(ListView.FooterProperty, new Binding("."));
             cartlistView.SetDynamicResource(BackgroundColorProperty, "MainWrapperBackgroundColor");
 
-            FooterTemplateLoader footerLoader = new FooterTemplateLoader();
-            DataTemplate footerTemplate = new DataTemplate(footerLoader.LoadDataTemplate);
-            footerLoader.parentValues = new object[] { footerTemplate, cartlistView, listGrid, contentGrid, this };
-            footerLoader.root = this;
-            cartlistView.FooterTemplate = footerTemplate;
-
-            ItemTemplateLoader itemLoader = new ItemTemplateLoader();
-            DataTemplate itemTemplate = new DataTemplate(itemLoader.LoadDataTemplate);
-            itemLoader.parentValues = new object[] { itemTemplate, cartlistView, listGrid, contentGrid, this };
-            itemLoader.root = this;
-            cartlistView.ItemTemplate = itemTemplate;
+            cartlistView.FooterTemplate = CreateCheckoutFooterTemplate();
+            cartlistView.ItemTemplate = new DataTemplate(CreateCartItemCell);
 
             listGrid.Children.Add(cartlistView);
             contentGrid.Children.Add(listGrid);

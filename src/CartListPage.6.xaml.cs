@@ -1,18 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-
-using draritra.Services;
-using draritra.Helpers;
-using draritra.DTO.Util;
-using draritra.CustomRenders;
-using draritra.Models.Products;
-using draritra.Services.Products;
-using draritra.DTO.Order;
 using FFImageLoading.Forms;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartListPage : ContentPage
     {
         /// <summary>
@@ -44,7 +35,7 @@ namespace draritra
             Grid.SetColumn(detailsGrid, 0);
             Grid.SetColumnSpan(detailsGrid, 2);
             detailsGrid.SetDynamicResource(View.MarginProperty, "CartListMargin");
-            detailsGrid.SetDynamicResource(Layout.PaddingProperty, "CartListPadding");
+            detailsGrid.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CartListPadding");
             detailsGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
             detailsGrid.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
             detailsGrid.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);

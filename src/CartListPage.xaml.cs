@@ -1,4 +1,3 @@
-using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -14,9 +13,11 @@ namespace draritra
 
         public async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+#if PRODUCT_DETAIL_PAGE
             // The detail page gets the cart entry's Item, not the OrderItem wrapping it.
             var productDetailPage = new ProductDetailPage((((ListView)sender).SelectedItem as OrderItem).Item);
             await Navigation.PushAsync(productDetailPage);
+#endif
         }
 
         protected override void OnAppearing()
@@ -30,7 +31,9 @@ namespace draritra
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
 
         private async void AddOrderButton_Clicked(object sender, System.EventArgs e)

@@ -1,19 +1,11 @@
 using AutoMapper;
-using Plugin.LatestVersion;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
-using Refit;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 
@@ -195,14 +187,15 @@ namespace draritra
 
                     if (App.myCartList.Count > 0)
                     {
-                        // The mapping is rebuilt on every call and only Order→OrderModel and
-                        // OrderItem→OrderItemModel are configured. The mapped copy is edited, so
+                        // The mapping (order, lines and shipping data) is rebuilt on every call.
+                        // The mapped copy is edited, so
                         // App.Lastorder keeps its old quantity until LoadData reloads it.
                         Mapper.Reset();
                         var config = new MapperConfiguration(cfg =>
                         {
                             cfg.CreateMap<Order, OrderModel>();
                             cfg.CreateMap<OrderItem, OrderItemModel>();
+                            cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                         });
                         IMapper iMapper = config.CreateMapper();
                         var source = iMapper.Map<Order, OrderModel>(App.Lastorder);
@@ -255,7 +248,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
 
         }
@@ -277,6 +272,7 @@ namespace draritra
                         {
                             cfg.CreateMap<Order, OrderModel>();
                             cfg.CreateMap<OrderItem, OrderItemModel>();
+                            cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                         });
                         IMapper iMapper = config.CreateMapper();
                         var source = iMapper.Map<Order, OrderModel>(App.Lastorder);
@@ -318,7 +314,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
         }
         public async void RemoveFromCartList(OrderItem value)
@@ -366,7 +364,7 @@ namespace draritra
         /// </summary>
         protected override void OnCultureChanged(CultureInfo culture)
         {
-            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
             {
                 LoadEnData();
             }
@@ -387,7 +385,7 @@ namespace draritra
 
             // A left-to-right layout uses the English texts. Any other direction uses the Arabic
             // swap.
-            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
             {
                 LoadEnData();
             }
@@ -576,6 +574,7 @@ namespace draritra
                 {
                     cfg.CreateMap<Order, OrderModel>();
                     cfg.CreateMap<OrderItem, OrderItemModel>();
+                    cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                 });
                 IMapper iMapper = config.CreateMapper();
                 var source = iMapper.Map<Order, OrderModel>(App.Lastorder);
@@ -591,7 +590,7 @@ namespace draritra
 
                 await OrdersManager.DefaultManager.GetCartItems();
 
-                if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+                if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
                 {
                     LoadEnData();
                 }

@@ -148,9 +148,7 @@ namespace draritra
         /// </summary>
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -10,7 +10,7 @@ namespace draritra
         {
             if (value == null)
                 return false;
-            return (int) value > 0;
+            return System.Convert.ToDouble(value) > 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

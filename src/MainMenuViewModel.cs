@@ -55,6 +55,8 @@ namespace draritra
             MainMenuEntries = new List<MainMenuEntry>
             {
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleMyOrders), "\uE9F6", () => new MyOrderPage()),
+                new MainMenuEntry(nameof(AppResources.PageTtitleFavoriteList), "\uE9B8", () => new WishListPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));

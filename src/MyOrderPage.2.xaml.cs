@@ -1,8 +1,6 @@
-using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using UXDivers.Grial;
-using Rg.Plugins.Popup.Extensions;
 namespace draritra
 {
     public partial class MyOrderPage : ContentPage
@@ -12,11 +10,6 @@ namespace draritra
         Badge CartCount;
         ListView orderList;
         ActivityIndicator syncIndicator;
-
-        public MyOrderPage()
-        {
-            InitializeComponent();
-        }
 
         void InitializeComponent()
         {
@@ -150,8 +143,12 @@ namespace draritra
                 SeparatorVisibility = SeparatorVisibility.None,
                 HasUnevenRows = false,
                 RowHeight = 220,
-                ItemTemplate = new DataTemplate(LoadOrderItemTemplate)
             };
+            orderList.ItemTemplate = new DataTemplate(new oq { parentValues = new object[] { orderList, listGrid, rootGrid, this }, root = this }.LoadDataTemplate);
+            // The row template reaches the list by the name "orderList".
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("orderList", orderList);
             orderList.SetBinding(ListView.ItemsSourceProperty, "Orders");
             listGrid.Children.Add(orderList);
             rootGrid.Children.Add(listGrid);
@@ -243,67 +240,5 @@ namespace draritra
             };
             return ((IMarkupExtension<Binding>)size).ProvideValue(null);
         }
-
-        protected override void OnAppearing()
-        {
-            // Asks for a cart-count refresh each time the page shows, but only for logged-in
-            // users, so guests' badges are never updated here.
-            if (Settings.IsLogin)
-                MessagingCenter.Send(this, NotifierMessagingKeys.CartItemCountKey, Settings.IsLogin);
-        }
-
-        #region Event
-
-        async void SearchTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
-        {
-            try
-            {
-                if (App.IsLogin)
-                {
-                    await Application.Current.MainPage.Navigation.PushAsync(new SearchPage());
-                }
-                else
-                {
-                    // Guests get a yes/no prompt, and the login popup opens only on yes.
-                    if (await Application.Current.MainPage.DisplayAlert(AppLang.StringGuestTitle, AppLang.StringGuestDescription, AppLang.StringYes, AppLang.StringNo))
-                        await Application.Current.MainPage.Navigation.PushPopupAsync(new PopupLoginMyAccountViewPage());
-                }
-            }
-            catch (Exception ex)
-            {
-                DataLogs.WriteNow($"MyOrderPage-Error]-[SearchTapGestureRecognizer_Tapped]-[{ex.Message}]");
-            }
-        }
-
-        async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
-        {
-            try
-            {
-                // Any text on the clipboard sends the user to order checkout, not the cart; the
-                // cart page opens only when the clipboard is empty.
-                if (Xamarin.Essentials.Clipboard.HasText)
-                {
-                    // An order barcode already stored is kept, so the clipboard is read only when
-                    // none is set.
-                    if (string.IsNullOrEmpty(Settings.OrderBarcode))
-                    {
-                        var clipBoard = await Xamarin.Essentials.Clipboard.GetTextAsync();
-                        Settings.OrderBarcode = clipBoard;
-                    }
-                    await Application.Current.MainPage.Navigation.PushAsync(new OrderCheckOutPage());
-                }
-                else
-                {
-                    await Application.Current.MainPage.Navigation.PushAsync(new CartItemsPage());
-                }
-            }
-            catch (Exception)
-            {
-                // If a clipboard or navigation step throws, the tap still opens the cart instead
-                // of doing nothing.
-                await Application.Current.MainPage.Navigation.PushAsync(new CartItemsPage());
-            }
-        }
-        #endregion
     }
 }

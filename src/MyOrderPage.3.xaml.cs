@@ -12,6 +12,9 @@ namespace draritra
 	{
 		private sealed partial class oq
 		{
+			internal object[] parentValues;
+			internal MyOrderPage root;
+
 			internal object LoadDataTemplate()
 			{
 				var orderItem = new Grid();

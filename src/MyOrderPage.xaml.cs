@@ -1,5 +1,3 @@
-using System;
-using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace draritra
@@ -42,7 +40,9 @@ namespace draritra
 
         async void SearchTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
         async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {

@@ -8,6 +8,13 @@ namespace draritra
 {
     public partial class OrderDetailsPage : ContentPage
     {
+        Label TitleLbL;
+        Grid SearchIcon;
+        Badge CartCount;
+        ListView itemListView;
+        Grid syncIndicatorGrid;
+        ActivityIndicator syncIndicator;
+
         /// <summary>
         /// Builds the page in code; binds to Orders[0], so an empty Orders list leaves fields
         /// blank.
@@ -122,15 +129,15 @@ namespace draritra
             cartLabel.SetBinding(VisualElement.WidthRequestProperty, OnOrientation(30, 30, 35, 35));
             cartGrid.Children.Add(cartLabel);
 
-            CartCount = new global::Badge
+            CartCount = new Badge
             {
                 StyleId = "CartCount",
                 Style = (Style)StaticResource("DashboardBadgeStyle")
             };
-            CartCount.SetBinding(global::Badge.TextProperty, "CartitemCount", BindingMode.TwoWay);
-            CartCount.SetDynamicResource(global::Badge.TextColorProperty, "OverImageTextColor");
-            CartCount.SetDynamicResource(global::Badge.BackgroundColorProperty, "AccentColor");
-            CartCount.SetValue(global::Badge.AutoHideProperty, true);
+            CartCount.SetBinding(Badge.TextProperty, "CartitemCount", BindingMode.TwoWay);
+            CartCount.SetDynamicResource(Badge.TextColorProperty, "OverImageTextColor");
+            CartCount.SetDynamicResource(Badge.BackgroundColorProperty, "AccentColor");
+            CartCount.SetValue(Badge.AutoHideProperty, true);
             CartCount.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
             CartCount.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
             CartCount.SetDynamicResource(VisualElement.TranslationXProperty, "DashboardItemBadgeTranslationX");

@@ -10,6 +10,8 @@ namespace draritra {
     public partial class OrderDetailsPage : global::Xamarin.Forms.ContentPage {
         
         private sealed partial class ov {
+            internal object[] parentValues;
+            internal OrderDetailsPage root;
             
             internal object LoadDataTemplate() {
                 var cell = new ViewCell();

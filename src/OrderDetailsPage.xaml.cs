@@ -25,7 +25,9 @@ namespace draritra
         }
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if SEARCH_PAGE
              await Navigation.PushAsync(new SearchPage());
+#endif
         }
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
@@ -35,6 +37,7 @@ namespace draritra
 
         private async void itemListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+#if PRODUCT_DETAIL_PAGE
             try
             {
                 var myItem = ((ListView)sender).SelectedItem;
@@ -58,6 +61,7 @@ namespace draritra
             {
 
             }
+#endif
 
         }
 

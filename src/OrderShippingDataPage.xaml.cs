@@ -15,9 +15,21 @@ namespace draritra
 			BindingContext = new OrderShippingViewModel(Navigation);
 		}
 
+#if SEARCH_COUNTRY_PAGE
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			// Back from the country list: the picked dialling code goes before the contact phone.
+			if (SearchCountryPage.countryPhoneCode != null)
+				((OrderShippingViewModel)BindingContext).CountryPrefix = SearchCountryPage.countryPhoneCode.Code;
+		}
+#endif
+
 		async void SearchTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
 		{
+#if SEARCH_PAGE
 			await Navigation.PushAsync(new SearchPage());
+#endif
 		}
 
 		async void MapTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
@@ -29,7 +41,9 @@ namespace draritra
 		async void PhoneCodeEntry_Focused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			// This runs on every focus, so refocusing the entry opens the country list again.
+#if SEARCH_COUNTRY_PAGE
 			await Navigation.PushAsync(new SearchCountryPage());
+#endif
 		}
 	}
 }

@@ -1,5 +1,3 @@
-using draritra.Manager;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -143,6 +141,7 @@ namespace draritra
         /// </summary>
         public async void GoToItem(ItemViewModel value)
         {
+#if PRODUCT_DETAIL_PAGE
             try
             {
                 if (value != null)
@@ -152,6 +151,7 @@ namespace draritra
                 }
             }
             catch { }
+#endif
         }
 
         /// <summary>
@@ -159,6 +159,7 @@ namespace draritra
         /// </summary>
         public async void ReviewItemItem(ItemViewModel value)
         {
+#if REVIEW_PAGE
             try
             {
                 if (value != null)
@@ -167,6 +168,7 @@ namespace draritra
                 }
             }
             catch { }
+#endif
         }
 
         /// <summary>
@@ -258,7 +260,7 @@ namespace draritra
             CartitemCount = App.myCartList.Count;
             // Left-to-right cultures get the English formatting and right-to-left cultures get the
             // Arabic formatting.
-            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == LayoutDirection.LeftToRight)
+            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == LayoutDirection.Ltr)
             {
                 LoadEnData();
             }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Essentials;
 
 namespace draritra
 {	
@@ -94,8 +93,8 @@ namespace draritra
             {
                
                 IsBusy = true;
-                order.orderStatus = (int)OrderStatus.آجل;
-                order.paymentMethod = (int)PaymentMethod.Card;
+                order.orderStatus = (int)OrderStatus.Submitted;
+                order.paymentMethod = (int)Payment.Vlau;
                 var response = await OrdersManager.DefaultManager.UpdateOrder(order);
                 IsBusy = false;
 

@@ -6,6 +6,8 @@ namespace draritra {
     public partial class WishListPage : global::Xamarin.Forms.ContentPage {
         
         private sealed partial class WishItemTemplate {
+            internal object[] parentValues;
+            internal WishListPage root;
             
             /// <summary>
             /// Builds one wish-list card: a ViewCell wrapping an outer Grid and a 3-column, 4-row

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
@@ -14,6 +13,30 @@ namespace draritra
         public WishListPage()
         {
             InitializeComponent();
+            // The XAML's own row templates bind fields Item lacks; the rows are the code-built cells.
+            var selector = (LocalizationTemplateSelector)Resources["FavouritLangTemplateSelector"];
+            selector.EnglishTemplate = new DataTemplate(new WishItemTemplate { parentValues = new object[] { wishlistView, this }, root = this }.LoadDataTemplate);
+            selector.ArabicTemplate = new DataTemplate(CreateWishItemCell);
+            BindingContext = new WishListViewModel(Navigation);
+        }
+
+        public async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+#if PRODUCT_DETAIL_PAGE
+            await Navigation.PushAsync(new ProductDetailPage(((ListView)sender).SelectedItem as Item));
+#endif
+        }
+
+        private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+#if SEARCH_PAGE
+            await Navigation.PushAsync(new SearchPage());
+#endif
+        }
+
+        private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new CartListPage());
         }
 
         /// <summary>

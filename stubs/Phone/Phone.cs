@@ -1,12 +1,13 @@
 // Stand-in for the phone and the Xamarin.Forms platform renderer: it gives Xamarin.Forms its
 // platform services (main thread, timers, ticker, sizes), answers alerts and shows pages the way
-// a renderer would (appearing and disappearing), and registers the platform classes the app asks
+// a renderer would (appearing and disappearing, a shown WebView loading its address), and registers the platform classes the app asks
 // DependencyService for. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -74,6 +75,7 @@ namespace draritra.Phone
             if (page == null)
                 return;
             ((IPageController)page).SendAppearing();
+            LoadWebViews(page);
             if (page is NavigationPage navigation)
             {
                 navigation.Pushed += (sender, args) => ((IPageController)args.Page).SendAppearing();
@@ -83,6 +85,46 @@ namespace draritra.Phone
                     ((IPageController)navigation.CurrentPage).SendAppearing();
                 };
             }
+        }
+
+        static readonly ConditionalWeakTable<WebView, object> loadedWebViews = new ConditionalWeakTable<WebView, object>();
+        static readonly HttpClient browser = new HttpClient();
+
+        /// <summary>
+        /// A WebView on a shown page loads its address once, as the platform's browser would:
+        /// Navigating, then the request (following redirects), then Navigated with the address it
+        /// landed on.
+        /// </summary>
+        static void LoadWebViews(Element element)
+        {
+            if (element is WebView web && web.Source is UrlWebViewSource source && !loadedWebViews.TryGetValue(web, out _))
+            {
+                loadedWebViews.Add(web, source);
+                Load(web, source);
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                LoadWebViews(child);
+        }
+
+        static async void Load(WebView web, UrlWebViewSource source)
+        {
+            web.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, source.Url));
+            string url = source.Url;
+            var result = WebNavigationResult.Success;
+            try
+            {
+                using (var response = await browser.GetAsync(source.Url))
+                {
+                    url = response.RequestMessage.RequestUri.ToString();
+                    if (!response.IsSuccessStatusCode)
+                        result = WebNavigationResult.Failure;
+                }
+            }
+            catch (Exception)
+            {
+                result = WebNavigationResult.Failure;
+            }
+            web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url, result));
         }
 
         class CloseApplication : ICloseApplication

@@ -30,6 +30,9 @@ namespace UXDivers.Grial
 
         public static void SetShadowIOSColor(BindableObject view, Color value) => view.SetValue(ShadowIOSColorProperty, value);
 
+        public static readonly BindableProperty ShadowSizeProperty =
+            BindableProperty.CreateAttached("ShadowSize", typeof(float), typeof(Effects), 0f);
+
         public static readonly BindableProperty BackgroundGradientProperty =
             BindableProperty.CreateAttached("BackgroundGradient", typeof(LinearGradient), typeof(Effects), null);
 

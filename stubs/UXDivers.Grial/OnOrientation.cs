@@ -17,6 +17,27 @@ namespace UXDivers.Grial
         public T PortraitTablet { get; set; }
         public T LandscapeTablet { get; set; }
 
+        /// <summary>Sets every value; values named after it (Portrait, Landscape...) override it.</summary>
+        public T Default
+        {
+            get { return PortraitPhone; }
+            set { PortraitPhone = LandscapePhone = PortraitTablet = LandscapeTablet = value; }
+        }
+
+        /// <summary>Sets the portrait value of both idioms.</summary>
+        public T Portrait
+        {
+            get { return PortraitPhone; }
+            set { PortraitPhone = value; PortraitTablet = value; }
+        }
+
+        /// <summary>Sets the landscape value of both idioms.</summary>
+        public T Landscape
+        {
+            get { return LandscapePhone; }
+            set { LandscapePhone = value; LandscapeTablet = value; }
+        }
+
         /// <summary>The value for the current idiom in portrait.</summary>
         public T GetValue()
         {
@@ -41,6 +62,11 @@ namespace UXDivers.Grial
 
     /// <summary>An int (column and row counts) per idiom and orientation.</summary>
     public class OnOrientationInt : OnOrientation<int>
+    {
+    }
+
+    /// <summary>A Thickness (margins) per idiom and orientation.</summary>
+    public class OnOrientationThickness : OnOrientation<Thickness>
     {
     }
 }

@@ -26,8 +26,7 @@ namespace draritra.Tests
         [Fact]
         public void CartBadgeShowsTheLoggedInClientsCartLines()
         {
-            UserSettings.ClientId = 3;
-            UserSettings.IsLoggedUser = true;
+            Phone.LogIn(3);
             try
             {
                 var app = Phone.StartApp();

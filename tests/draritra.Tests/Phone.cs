@@ -41,6 +41,14 @@ namespace draritra.Tests
             return app;
         }
 
+        /// <summary>A client who logged in earlier on this phone: the settings the app reads when it opens.</summary>
+        public static void LogIn(int clientId)
+        {
+            _ = started;
+            UserSettings.ClientId = clientId;
+            UserSettings.IsLoggedUser = true;
+        }
+
         public static MasterDetailPage Root(App app) => (MasterDetailPage)app.MainPage;
 
         public static Page Screen(App app) => ((NavigationPage)Root(app).Detail).CurrentPage;
