@@ -78,7 +78,11 @@ namespace draritra.Phone
             LoadWebViews(page);
             if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (sender, args) => ((IPageController)args.Page).SendAppearing();
+                navigation.Pushed += (sender, args) =>
+                {
+                    ((IPageController)args.Page).SendAppearing();
+                    LoadWebViews(args.Page);
+                };
                 navigation.Popped += (sender, args) =>
                 {
                     ((IPageController)args.Page).SendDisappearing();

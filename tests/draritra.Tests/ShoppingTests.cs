@@ -42,6 +42,7 @@ namespace draritra.Tests
                 Store.Data.Orders.Add(order = new OrderRow { Id = 9000 + Store.Data.Orders.Count, ClientID = clientId, OrderNumber = "DT-T" + Store.Data.Orders.Count, CreationDate = DateTime.UtcNow, LastUpdatedDate = DateTime.UtcNow });
             order.Lines = lines.Select((l, i) => new LineRow { Id = order.Id * 10 + i, ItemID = l.item, Quantity = l.qty, Price = Store.Data.Items.First(x => x.Id == l.item).Price }).ToList();
             order.ClientVoucherID = null;
+            Store.Data.ShippingData.Single(s => s.Id == 1).SetDefaultAddress = true;
             Store.Data.ShippingData.RemoveAll(s => s.OrderID == order.Id);
             return order;
         });
@@ -92,6 +93,145 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.CartList.Count == 1, "the deleted line");
             Assert.Equal(109, vm.CartList.Single().ItemID);
             Assert.Equal(1260, vm.Totalprice);
+        }
+
+        [Fact]
+        public void CartPicksAVoucherAndAppliesAndRemovesAPromoCode()
+        {
+            OpenCart(1, (109, 3));
+            var app = StartAs(1);
+            var vm = (CartListViewModel)OpenCartFromHome(app).BindingContext;
+            Phone.WaitUntil(() => vm.ClientVoucher?.Count > 1, "the client's vouchers");
+
+            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off");
+            Phone.WaitUntil(() => vm.TotalDiscount == 500, "the voucher's discount");
+            Assert.Equal(760, vm.Totalprice);
+
+            vm.PromoCode = " ";
+            vm.OnApplyPromoCodeCommand.Execute(null);
+            Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the blank code's message");
+            Assert.Contains("Please Enter Valid PromoCode!", LastPopupText());
+
+            vm.PromoCode = "WELCOME5";
+            vm.OnApplyPromoCodeCommand.Execute(null);
+            Phone.WaitUntil(() => vm.SelectedVoucher?.Voucher?.Title == "Welcome 5%" && vm.TotalDiscount == 63, "the promo code's discount");
+            Assert.Equal(1197, vm.Totalprice);
+
+            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0);
+            Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the promo code removed");
+            Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == 0).ClientVoucherID));
+            Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
+        }
+
+        [Fact]
+        public void WishListListsFavouritesAddsOneToTheCartAndRemovesIt()
+        {
+            Store.Locked(() => { if (!Store.Data.Favorites.Any(f => f.ClientID == 2)) Store.Data.Favorites.Add(new FavoriteRow { Id = 9100, ClientID = 2, ItemID = 105 }); return 0; });
+            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID == 2 && o.OrderStatus == 0));
+            var app = StartAs(2);
+            var page = Assert.IsType<WishListPage>(OpenMenuEntry(app, "Favorites"));
+            var vm = (WishListViewModel)page.BindingContext;
+            Phone.WaitUntil(() => vm.WishList?.Count == 1, "the wish list");
+            var item = vm.WishList.Single();
+            Assert.Equal("Samsung Split AC 1.5HP", item.Name);
+
+            vm.AddProductToCartListCommand.Execute(item);
+            Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
+            Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == 0).Lines.Single().ItemID));
+            vm.AddProductToCartListCommand.Execute(item);
+            Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
+
+            Phone.Screen(app).Navigation.PopAsync();
+            vm.RemoveProductToWishListCommand.Execute(item);
+            Phone.WaitUntil(() => vm.IsNoWishItem, "the empty wish list");
+            Assert.DoesNotContain(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 2);
+        }
+
+        /// <summary>From the cart's checkout button to the shipping data page, once the default address shows.</summary>
+        static OrderShippingDataPage Checkout(App app)
+        {
+            var cart = OpenCartFromHome(app);
+            var footer = Phone.Views(cart).OfType<ListView>().Single().FooterElement;
+            Phone.Views(footer).OfType<Button>().Single().SendClicked();
+            Phone.WaitUntil(() => Phone.Screen(app) is OrderShippingDataPage, "the shipping data page");
+            var page = (OrderShippingDataPage)Phone.Screen(app);
+            var vm = (OrderShippingViewModel)page.BindingContext;
+            Phone.WaitUntil(() => vm.SelectedCity?.Name == "Cairo" && !vm.IsBusy, "the default address");
+            return page;
+        }
+
+        static Button PageButton(Page page, int index) => Phone.Views(page).OfType<Button>().ElementAt(index);
+
+        [Fact]
+        public void CheckoutSavesShippingDataComputesTheFeeAndPaysCash()
+        {
+            var order = OpenCart(1, (109, 3));
+            var app = StartAs(1);
+            var page = Checkout(app);
+            var vm = (OrderShippingViewModel)page.BindingContext;
+            Assert.Equal("12 Tahrir St.", vm.Address);
+            Assert.Equal("+20", vm.CountryPrefix);
+
+            Phone.Views(page).OfType<Entry>().ElementAt(3).Text = "01005556666";
+            PageButton(page, 0).SendClicked();
+            Phone.WaitUntil(() => vm.ShippingFees > 0 && !vm.IsBusy, "the shipping fee");
+            Assert.Equal(40 + 2 * 3, vm.ShippingFees); // 2.4 kg to Cairo: base fee + per started kg
+            Assert.Equal(1260 + 46, vm.TotalPrice);
+            var saved = Store.Locked(() => Store.Data.ShippingData.Single(s => s.OrderID == order.Id));
+            Assert.Equal(("+20", "01005556666", 1, "12 Tahrir St."), (saved.CountryPrefix, saved.ContactPhone, saved.CityID, saved.Address));
+
+            PageButton(page, 1).SendClicked();
+            Phone.WaitUntil(() => Phone.Screen(app) is HomePage && PopupNavigation.Instance.PopupStack.Count == 1, "home after the order");
+            Assert.Contains("Your order has been added successfully", LastPopupText());
+            Assert.Equal((1, (int?)1), (order.OrderStatus, order.PaymentMethod));
+            Assert.Empty(App.myCartList);
+        }
+
+        [Fact]
+        public void CardPaymentPageShowsTheFailureWhenTheGatewayAnswersUnpaid()
+        {
+            var order = OpenCart(1, (107, 1));
+            var app = StartAs(1);
+            var page = Checkout(app);
+
+            PageButton(page, 2).SendClicked();
+            Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the payment's failure");
+            Assert.Contains("Sorry we couldn't submit your order now!", LastPopupText());
+            Assert.Equal(0, order.OrderStatus);
+            Assert.Contains(Store.Locked(() => Store.Payments.ToList()), p => p.OrderID == order.Id && p.Gateway == "card" && !p.Paid);
+        }
+
+        [Fact]
+        public void ValuPaymentAnsweredPaidSubmitsTheOrderAndEmptiesTheCart()
+        {
+            var order = OpenCart(1, (110, 2));
+            ShopServerHost.PaymentsAnswerPaid = true;
+            var app = StartAs(1);
+            var page = Checkout(app);
+
+            PageButton(page, 3).SendClicked();
+            Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the paid order");
+            Assert.Contains("Your order has been added successfully", LastPopupText());
+            Assert.Equal((1, (int?)(int)Payment.Vlau), (order.OrderStatus, order.PaymentMethod));
+            Assert.Empty(App.myCartList);
+        }
+
+        [Fact]
+        public void MyOrdersListsTheClientsOrdersAndADeliveredOrderOffersReviews()
+        {
+            var app = StartAs(1);
+            var page = Assert.IsType<MyOrderPage>(OpenMenuEntry(app, "My Orders"));
+            var vm = (OrdersViewModel)page.BindingContext;
+            Phone.WaitUntil(() => vm.Orders?.Count > 0, "the client's orders");
+            var delivered = vm.Orders.Single(o => o.Id == 501);
+            Assert.Equal(("Delivered", Store.Locked(() => Store.Totals(Store.FindOrder(501)).Paid)), (delivered.Status, delivered.OrderPrice));
+
+            vm.OrderSelectedCommand.Execute(delivered);
+            Phone.WaitUntil(() => Phone.Screen(app) is OrderDetailsPage, "the order's details");
+            var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
+            Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
+            Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
+            Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
         }
     }
 }
