@@ -187,15 +187,14 @@ namespace draritra
 
                     if (App.myCartList.Count > 0)
                     {
-                        // The mapping (order, lines and shipping data) is rebuilt on every call.
-                        // The mapped copy is edited, so
+                        // The mapping is rebuilt on every call and only Order→OrderModel and
+                        // OrderItem→OrderItemModel are configured. The mapped copy is edited, so
                         // App.Lastorder keeps its old quantity until LoadData reloads it.
                         Mapper.Reset();
                         var config = new MapperConfiguration(cfg =>
                         {
                             cfg.CreateMap<Order, OrderModel>();
                             cfg.CreateMap<OrderItem, OrderItemModel>();
-                            cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                         });
                         IMapper iMapper = config.CreateMapper();
                         var source = iMapper.Map<Order, OrderModel>(App.Lastorder);
@@ -272,7 +271,6 @@ namespace draritra
                         {
                             cfg.CreateMap<Order, OrderModel>();
                             cfg.CreateMap<OrderItem, OrderItemModel>();
-                            cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                         });
                         IMapper iMapper = config.CreateMapper();
                         var source = iMapper.Map<Order, OrderModel>(App.Lastorder);
@@ -574,7 +572,6 @@ namespace draritra
                 {
                     cfg.CreateMap<Order, OrderModel>();
                     cfg.CreateMap<OrderItem, OrderItemModel>();
-                    cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                 });
                 IMapper iMapper = config.CreateMapper();
                 var source = iMapper.Map<Order, OrderModel>(App.Lastorder);

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace draritra
@@ -46,5 +47,21 @@ namespace draritra
     /// </summary>
     public class HidePriceConverter : GreaterThanZeroConverter
     {
+    }
+
+    /// <summary>
+    /// The favourite heart: true when the item Id is in the client's wish list (App.myWishList).
+    /// </summary>
+    public class FavorietConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is int id && App.myWishList?.Any(w => w.Id == id) == true;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Services;
 using System;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace draritra

@@ -200,7 +200,6 @@ namespace draritra
             {
                 cfg.CreateMap<Order, OrderModel>();
                 cfg.CreateMap<OrderItem, OrderItemModel>();
-                cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
             });
             var order = config.CreateMapper().Map<Order, OrderModel>(App.Lastorder);
             return order;

@@ -124,7 +124,6 @@ namespace draritra
                     {
                         cfg.CreateMap<Order, OrderModel>();
                         cfg.CreateMap<OrderItem, OrderItemModel>();
-                        cfg.CreateMap<OrderShippingData, OrderShippingDataModel>();
                     });
                     var order = config.CreateMapper().Map<Order, OrderModel>(App.Lastorder);
                     order.orderItems.Add(new OrderItemModel { orderID = App.Lastorder.Id, itemID = value.Id, itemPrice = value.ItemPrice, quantity = 1 });

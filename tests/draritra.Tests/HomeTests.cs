@@ -32,8 +32,7 @@ namespace draritra.Tests
                 var app = Phone.StartApp();
 
                 var badge = Phone.Views(Phone.Screen(app)).OfType<Badge>().Single();
-                Phone.WaitUntil(() => badge.Text == "2", "the cart badge");
-                Assert.True(badge.IsVisible);
+                Phone.WaitUntil(() => badge.Text == "2" && badge.IsVisible, "the cart badge");
             }
             finally
             {

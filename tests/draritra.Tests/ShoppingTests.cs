@@ -22,6 +22,9 @@ namespace draritra.Tests
         public void Dispose()
         {
             ShopServerHost.PaymentsAnswerPaid = false;
+            // The store back as seeded for the other tests: client 3's cart, no open carts for 1 and 2.
+            OpenCart(3, (104, 1), (109, 3));
+            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID != 3 && o.OrderStatus == 0));
             UserSettings.ClearAllData();
         }
 
@@ -31,7 +34,16 @@ namespace draritra.Tests
             Phone.LogIn(clientId);
             var app = Phone.StartApp();
             App.myAccount.id = clientId;
+            HomeLoaded(app);
             return app;
+        }
+
+        /// <summary>Waits for Home's own loading, so none of it runs on into the next test's app start.</summary>
+        static void HomeLoaded(App app)
+        {
+            Phone.WaitUntil(() => Phone.Screen(app) is HomePage, "Home");
+            var home = (HomeViewModel)Phone.Screen(app).BindingContext;
+            Phone.WaitUntil(() => home.PopularItems != null && !home.IsBusy, "Home's data");
         }
 
         /// <summary>The client's open cart on the server holds just these lines, with no voucher or shipping data.</summary>
@@ -140,6 +152,8 @@ namespace draritra.Tests
             Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == 0).Lines.Single().ItemID));
             vm.AddProductToCartListCommand.Execute(item);
             Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
+            var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
+            Phone.WaitUntil(() => cartVm.CartList?.Count == 1 && !cartVm.IsBusy, "the cart's line");
 
             Phone.Screen(app).Navigation.PopAsync();
             vm.RemoveProductToWishListCommand.Execute(item);
@@ -182,6 +196,7 @@ namespace draritra.Tests
 
             PageButton(page, 1).SendClicked();
             Phone.WaitUntil(() => Phone.Screen(app) is HomePage && PopupNavigation.Instance.PopupStack.Count == 1, "home after the order");
+            HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
             Assert.Equal((1, (int?)1), (order.OrderStatus, order.PaymentMethod));
             Assert.Empty(App.myCartList);
@@ -196,6 +211,7 @@ namespace draritra.Tests
 
             PageButton(page, 2).SendClicked();
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the payment's failure");
+            HomeLoaded(app);
             Assert.Contains("Sorry we couldn't submit your order now!", LastPopupText());
             Assert.Equal(0, order.OrderStatus);
             Assert.Contains(Store.Locked(() => Store.Payments.ToList()), p => p.OrderID == order.Id && p.Gateway == "card" && !p.Paid);
@@ -211,6 +227,7 @@ namespace draritra.Tests
 
             PageButton(page, 3).SendClicked();
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the paid order");
+            HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
             Assert.Equal((1, (int?)(int)Payment.Vlau), (order.OrderStatus, order.PaymentMethod));
             Assert.Empty(App.myCartList);
