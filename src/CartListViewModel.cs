@@ -1,19 +1,11 @@
 using AutoMapper;
-using Plugin.LatestVersion;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
-using Refit;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 
@@ -255,7 +247,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
 
         }
@@ -318,7 +312,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
         }
         public async void RemoveFromCartList(OrderItem value)
@@ -366,7 +362,7 @@ namespace draritra
         /// </summary>
         protected override void OnCultureChanged(CultureInfo culture)
         {
-            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
             {
                 LoadEnData();
             }
@@ -387,7 +383,7 @@ namespace draritra
 
             // A left-to-right layout uses the English texts. Any other direction uses the Arabic
             // swap.
-            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+            if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
             {
                 LoadEnData();
             }
@@ -591,7 +587,7 @@ namespace draritra
 
                 await OrdersManager.DefaultManager.GetCartItems();
 
-                if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
+                if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
                 {
                     LoadEnData();
                 }

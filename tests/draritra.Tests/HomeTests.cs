@@ -26,15 +26,13 @@ namespace draritra.Tests
         [Fact]
         public void CartBadgeShowsTheLoggedInClientsCartLines()
         {
-            UserSettings.ClientId = 3;
-            UserSettings.IsLoggedUser = true;
+            Phone.LogIn(3);
             try
             {
                 var app = Phone.StartApp();
 
                 var badge = Phone.Views(Phone.Screen(app)).OfType<Badge>().Single();
-                Phone.WaitUntil(() => badge.Text == "2", "the cart badge");
-                Assert.True(badge.IsVisible);
+                Phone.WaitUntil(() => badge.Text == "2" && badge.IsVisible, "the cart badge");
             }
             finally
             {
