@@ -31,9 +31,7 @@ namespace draritra
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
 
         private async void AddOrderButton_Clicked(object sender, System.EventArgs e)

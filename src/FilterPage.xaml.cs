@@ -25,9 +25,7 @@ namespace draritra
         async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
             // Each tap pushes a new cart page onto the stack.
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -40,9 +40,7 @@ namespace draritra
 
         async void SearchTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
         async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {

@@ -27,9 +27,7 @@ namespace draritra
 
 		async void SearchTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
 		{
-#if SEARCH_PAGE
 			await Navigation.PushAsync(new SearchPage());
-#endif
 		}
 
 		async void MapTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)

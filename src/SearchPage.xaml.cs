@@ -540,9 +540,7 @@ namespace draritra
 
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
 
         static Binding Translate(string key)
