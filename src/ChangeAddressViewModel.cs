@@ -209,7 +209,7 @@ namespace draritra
                 // In left-to-right layouts the names are shown as received. Otherwise NameAr and
                 // Name are swapped so that Name, which the list shows, holds the Arabic text. The
                 // swap only happens when an Arabic name exists.
-                if (CultureSettings.LayoutDirectionService.LayoutDirection == LayoutDirection.LeftToRight)
+                if (CultureSettings.LayoutDirectionService.LayoutDirection == LayoutDirection.Ltr)
                 {
                     if (response?.Result.Count > 0)
                     {
@@ -260,7 +260,7 @@ namespace draritra
                 this.Cities = new ObservableCollection<City>();
 
 
-                if (CultureSettings.LayoutDirectionService.LayoutDirection == LayoutDirection.LeftToRight)
+                if (CultureSettings.LayoutDirectionService.LayoutDirection == LayoutDirection.Ltr)
                 {
                     if (response?.Result.Count > 0)
                     {

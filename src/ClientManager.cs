@@ -48,33 +48,7 @@ namespace draritra
                 {
                     if (apiResponseModel?.result?.Model != null)
                     {
-                        if (!(apiResponseModel.result.Model.isCorporate.HasValue && apiResponseModel.result.Model.isCorporate.Value))
-                        {
-                            var popup = new SimpleDialogNoTitleInverse("DrariTra", draritra.Resx.AppResources.StringCannotUseIndividualAccount);
-                            await PopupNavigation.Instance.PushAsync(popup);
-                            UserSettings.ClearAllData();
-                            return null;
-                        }
-                            
-
-                        App.myAccount = new Client();
-                        try
-                        {
-                            Mapper.Reset();
-                            Mapper.Initialize(cfg => cfg.CreateMap<ClientModel, Client>());
-                            Mapper.Map(apiResponseModel.result.Model, App.myAccount);
-                        }
-                        catch
-                        {
-                        }
-                        
-                        UserSettings.IsLoggedUser = true;
-                        UserSettings.UserName = (App.myAccount.firstName == null ? string.Empty : App.myAccount.firstName) + " " + (App.myAccount.lastName == null ? string.Empty : App.myAccount.lastName);
-                        UserSettings.Email = App.myAccount.email;
-                        UserSettings.ClientId = apiResponseModel.result.Model.id;
-                        UserSettings.ClientImage = string.IsNullOrEmpty(apiResponseModel.result.Model.imageName) ? "userImage.png" : apiResponseModel.result.Model.imageName;
-                        UserSettings.SerializedClient = JsonConvert.SerializeObject(apiResponseModel.result.Model);
-                        return apiResponseModel?.result;
+                        return await SignIn(apiResponseModel.result);
                     }
                 }
                 if (apiResponseModel?.result?.Errors.Count > 0)
@@ -91,6 +65,41 @@ namespace draritra
             {
             }
             return null;
+        }
+
+        /// <summary>
+        /// Keeps a client the server logged in (by phone or social id) as the app's account;
+        /// individual accounts are refused.
+        /// </summary>
+        public async Task<ClientModelResponseModelBase> SignIn(ClientModelResponseModelBase result)
+        {
+            if (!(result.Model.isCorporate.HasValue && result.Model.isCorporate.Value))
+            {
+                var popup = new SimpleDialogNoTitleInverse("DrariTra", draritra.Resx.AppResources.StringCannotUseIndividualAccount);
+                await PopupNavigation.Instance.PushAsync(popup);
+                UserSettings.ClearAllData();
+                return null;
+            }
+                
+
+            App.myAccount = new Client();
+            try
+            {
+                Mapper.Reset();
+                Mapper.Initialize(cfg => cfg.CreateMap<ClientModel, Client>());
+                Mapper.Map(result.Model, App.myAccount);
+            }
+            catch
+            {
+            }
+            
+            UserSettings.IsLoggedUser = true;
+            UserSettings.UserName = (App.myAccount.firstName == null ? string.Empty : App.myAccount.firstName) + " " + (App.myAccount.lastName == null ? string.Empty : App.myAccount.lastName);
+            UserSettings.Email = App.myAccount.email;
+            UserSettings.ClientId = result.Model.id;
+            UserSettings.ClientImage = string.IsNullOrEmpty(result.Model.imageName) ? "userImage.png" : result.Model.imageName;
+            UserSettings.SerializedClient = JsonConvert.SerializeObject(result.Model);
+            return result;
         }
         public async Task<ClientModelResponseModelBase> GetClientBySocialIdAsync(string FId)
         {

@@ -1,31 +1,34 @@
-using Newtonsoft.Json;
 using System;
 using System.Threading.Tasks;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using draritra.UI;
 
 namespace draritra
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage : ContentPage
     {
-        
+        Label forgetPasswordLbL;
+        ActivityIndicator syncIndicator;
+        Grid syncIndicatorGrid;
 
         public LoginPage()
         {
             InitializeComponent();
+            BindingContext = new LoginViewModel(Navigation);
+            // Seeds the static phone code shared with SearchCountryPage before the picker is ever
+            // opened.
+            SearchCountryPage.countryPhoneCode = new CountriesListViewModel(Navigation).DefaultCountry;
             
             this.SetValue(NavigationPage.HasNavigationBarProperty, false);
 
-            Title = GrialKit.Localizer[AuthConstants.language, "PageTitleLogin"];
             Device.SetFlags(new string[] { "Brush_Experimental", "Shapes_Experimental" });
             BackgroundColor = (Color)Application.Current.Resources["BasePageColor"];
 
             this.Appearing += LoginPage_Appearing;
-            // The forgot-password label carries two taps: this handler pushes the page directly,
-            // while the earlier one binds to ForgetPasswordCommand, so both may fire.
+            // The forgot-password label also binds ForgetPasswordCommand, which the view model
+            // does not offer, so this tap alone opens the page.
             forgetPasswordLbL.GestureRecognizers.Add(new TapGestureRecognizer()
             {
                 Command = new Command(async () =>
@@ -276,7 +279,7 @@ namespace draritra
                 Spacing = 20,
                 Children = { signInLabel, form, loginButton, socialLabel, socialButtons }
             };
-            cardContent.SetDynamicResource(Layout.PaddingProperty, "RegistrationCardsRegistrationTemplatePadding");
+            cardContent.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "RegistrationCardsRegistrationTemplatePadding");
 
             var scroll = new ScrollView
             {
@@ -396,28 +399,9 @@ namespace draritra
 
         private void LoginPage_Appearing(object sender, EventArgs e)
         {
-            AnalyticsService.TrackPage(AuthConstants.AdJourneyTitle);
-            AnalyticsService.TrackPage(AuthConstants.UXLoginTitle);
-
             // Hides the busy overlay each time the page appears, whatever the bound IsBusy value
             // last set it to.
             syncIndicatorGrid.IsVisible = false;
-
-            AnalyticsService.TrackEvent(AuthConstants.UXLoginTitle);
-            AnalyticsService.TrackEvent("Login");
-
-            // On iOS, records the current main page title for the platform side and notifies the
-            // page handler, if one is set, with that title.
-            if (Device.OS == TargetPlatform.iOS)
-            {
-                if (TransferDataManager.FromOStoAppDelegate == null)
-                    TransferDataManager.FromOStoAppDelegate = new UIAppleAuthDetails();
-                TransferDataManager.FromOStoAppDelegate.wasAuthSuccessfull = true;
-                TransferDataManager.FromOStoAppDelegate.navPageTitle = ((ContentPage)(App.Current.MainPage)).Title;
-                var handler = Constant.pageHandler;
-                if (handler != null)
-                    handler.Invoke(Constant.navPageMSG, new PageStatus { currentPageTitle = ((ContentPage)(App.Current.MainPage)).Title });
-            }
         }
 
         protected override void OnAppearing()
@@ -431,7 +415,7 @@ namespace draritra
             // completes before the push does.
             Device.BeginInvokeOnMainThread(() =>
             {
-            Navigation.PushAsync(new ForgotPasswordPage());
+            Navigation.PushAsync(new ForgetPasswordPage());
             });
         }
     }

@@ -1,26 +1,10 @@
 using System;
 using Xamarin.Forms;
-using System.Net.Http;
-
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
     public partial class LoginPage : ContentPage
     {
-        public LoginPage()
-        {
-            InitializeComponent();
-            BindingContext = new LoginViewModel(Navigation);
-            // Seeds the static phone code shared with SearchCountryPage before the picker is ever
-            // opened.
-            SearchCountryPage.countryPhoneCode = new CountriesListViewModel(Navigation).DefaultCountry;
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-        }
-
         protected override bool OnBackButtonPressed()
         {
             base.OnBackButtonPressed();

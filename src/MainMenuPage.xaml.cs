@@ -40,9 +40,7 @@ namespace draritra
                     App.myAccount = new Client();
                     UserSettings.ClearAllData();
                     // Pushed modally on top of this page instead of replacing the root.
-#if LOGIN_PAGE
                     await Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new LoginPage()));
-#endif
                 }
             }
             catch
@@ -53,9 +51,7 @@ namespace draritra
 
         private async void logInTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
-#if LOGIN_PAGE
             await Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(new LoginPage()));
-#endif
         }
     }
 }

@@ -55,6 +55,9 @@ namespace draritra
             MainMenuEntries = new List<MainMenuEntry>
             {
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateName), "\uE9CB", () => new UpdateClientNamePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateDefaultAddress), "\uE9B4", () => new UpdateClientAddressPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleChangePassword), "\uE98D", () => new UpdateClientPasswordPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using draritra.Models.Response;
 
 namespace draritra
 {
@@ -22,6 +21,8 @@ namespace draritra
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Shows the code picked on SearchCountryPage, which the login and sign-up numbers take.
+            phoneCodeEntry.Text = SearchCountryPage.countryPhoneCode?.Code;
         }
 
         /// <summary>

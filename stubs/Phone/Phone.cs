@@ -9,6 +9,7 @@ using System.Net.Http;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using draritra.IServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -27,6 +28,12 @@ namespace draritra.Phone
         /// <summary>Set when the app asked the platform to close it.</summary>
         public static bool Closed { get; set; }
 
+        /// <summary>The Apple account signed in on the device; null (the default) means nobody.</summary>
+        public static AppleAccount AppleUser { get; set; }
+
+        /// <summary>The Google account signed in on the device; null (the default) means nobody.</summary>
+        public static AppleAccount GoogleUser { get; set; }
+
         public static void Init()
         {
             if (initialized)
@@ -37,6 +44,8 @@ namespace draritra.Phone
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
+            DependencyService.Register<IAppleSignInService, AppleSignIn>();
+            DependencyService.Register<IGoogleSignInService, GoogleSignIn>();
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(PhoneDevice), Page.AlertSignalName, (page, args) =>
             {
                 lock (Alerts)
@@ -91,6 +100,22 @@ namespace draritra.Phone
             {
                 Closed = true;
             }
+        }
+
+        /// <summary>Sign in with Apple is offered on iOS only, so this Android phone has none.</summary>
+        class AppleSignIn : IAppleSignInService
+        {
+            public bool IsAvailable => Device.RuntimePlatform == Device.iOS;
+
+            public Task<AppleSignInCredentialState> GetCredentialStateAsync(string userId) =>
+                Task.FromResult(AppleUser?.UserId == userId ? AppleSignInCredentialState.Authorized : AppleSignInCredentialState.NotFound);
+
+            public Task<AppleAccount> SignInAsync() => Task.FromResult(AppleUser);
+        }
+
+        class GoogleSignIn : IGoogleSignInService
+        {
+            public Task<AppleAccount> SignInAsync() => Task.FromResult(GoogleUser);
         }
 
         class PhoneInfo : DeviceInfo

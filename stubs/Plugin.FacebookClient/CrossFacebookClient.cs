@@ -1,9 +1,13 @@
 // Stand-in for Plugin.FacebookClient: a Facebook sign-in that has no signed-in user until a test names one, and signs out on Logout.
+using System.Threading.Tasks;
+
 namespace Plugin.FacebookClient
 {
     public interface IFacebookClient
     {
         bool IsLoggedIn { get; }
+        string UserId { get; }
+        Task<bool> LoginAsync();
         void Logout();
     }
 
@@ -23,6 +27,11 @@ namespace Plugin.FacebookClient
         sealed class FacebookClientStandIn : IFacebookClient
         {
             public bool IsLoggedIn => !string.IsNullOrEmpty(SignedInUserId);
+
+            public string UserId => SignedInUserId;
+
+            /// <summary>Succeeds only when a user is signed in on the device.</summary>
+            public Task<bool> LoginAsync() => Task.FromResult(IsLoggedIn);
 
             public void Logout()
             {

@@ -43,4 +43,9 @@ namespace UXDivers.Grial
     public class OnOrientationInt : OnOrientation<int>
     {
     }
+
+    /// <summary>Layout options per idiom and orientation.</summary>
+    public class OnOrientationLayoutOptions : OnOrientation<LayoutOptions>
+    {
+    }
 }
