@@ -37,7 +37,8 @@ namespace draritra
             // Every new App instance resets all shared static state, so the cart, wish list,
             // account and last order are discarded. The lists start empty rather than null.
             IntroShowed = false;
-            myAccount = new Client();
+            // A logged-in client's account is read back from the one stored at login.
+            myAccount = string.IsNullOrEmpty(UserSettings.SerializedClient) ? new Client() : Newtonsoft.Json.JsonConvert.DeserializeObject<Client>(UserSettings.SerializedClient);
             CategoriesList = new List<Category>();
             
             

@@ -174,7 +174,9 @@ namespace draritra
                 // The order matters here. Countries must be loaded first, and the country is then
                 // found from the city already selected. The lookup is by CountryID, so the
                 // account's own city has to be fetched before this line.
-                SelectedCountry = Countries.Where(c => c.Id == SelectedCity?.CountryID).FirstOrDefault();
+                // Set without the setter's own city load: the load below is awaited before the city
+                // is picked, and a second load finishing later would clear that pick.
+                SetProperty(ref _selectedCountry, Countries.Where(c => c.Id == SelectedCity?.CountryID).FirstOrDefault(), nameof(SelectedCountry));
                 // If no country matched, `.Value` on the null Id throws. That exception ends
                 // LoadData before the city is selected.
                 await GetCountyCities((SelectedCountry?.Id).Value);
@@ -396,6 +398,8 @@ namespace draritra
                         App.myAccount = mapper.Map<ClientModel, Client>(clientModel);
                     }
                     catch { }
+                    // Stored as at login, so the account keeps the new address after a restart.
+                    UserSettings.SerializedClient = Newtonsoft.Json.JsonConvert.SerializeObject(clientModel);
 
                     try
                     {

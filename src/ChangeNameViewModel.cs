@@ -161,6 +161,9 @@ namespace draritra
                         App.myAccount = mapper.Map<ClientModel, Client>(clientModel);
                     }
                     catch { }
+                    // Stored as at login, so the menu and the account keep the new name after a restart.
+                    UserSettings.UserName = clientModel.firstName + " " + clientModel.lastName;
+                    UserSettings.SerializedClient = Newtonsoft.Json.JsonConvert.SerializeObject(clientModel);
 
                     try
                     {

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Threading;
@@ -59,8 +60,12 @@ namespace draritra.Phone
         /// </summary>
         public static void Start(Application app)
         {
+            // The caller acts as the phone's UI thread: what the app awaits from here resumes on
+            // the main thread, one piece of work at a time.
+            SynchronizationContext.SetSynchronizationContext(MainThread);
             app.SendStart();
             Show(app.MainPage);
+            app.ModalPushed += (sender, args) => Show(args.Modal);
             if (app.MainPage is MasterDetailPage root)
             {
                 Show(root.Master);
@@ -78,19 +83,69 @@ namespace draritra.Phone
             }
         }
 
+        /// <summary>Marks a page as having a renderer, as the platform does, so its alerts show.</summary>
+        static void Render(Page page)
+        {
+            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, true);
+        }
+
         static void Show(Page page)
         {
             if (page == null)
                 return;
+            Render(page);
             ((IPageController)page).SendAppearing();
             if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (sender, args) => ((IPageController)args.Page).SendAppearing();
+                foreach (var shown in navigation.Pages)
+                    Render(shown);
+                navigation.Pushed += (sender, args) =>
+                {
+                    var stack = ((INavigationPageController)navigation).Pages.ToList();
+                    if (stack.Count > 1)
+                        ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    Render(args.Page);
+                    ((IPageController)args.Page).SendAppearing();
+                };
                 navigation.Popped += (sender, args) =>
                 {
                     ((IPageController)args.Page).SendDisappearing();
                     ((IPageController)navigation.CurrentPage).SendAppearing();
                 };
+            }
+        }
+
+        static readonly MainThreadContext MainThread = new MainThreadContext();
+
+        /// <summary>The phone's main thread: runs posted work in order on one thread.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> queue = new System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)>();
+
+            public MainThreadContext()
+            {
+                new Thread(Run) { IsBackground = true, Name = "Phone main thread" }.Start();
+            }
+
+            void Run()
+            {
+                SetSynchronizationContext(this);
+                foreach (var (callback, state) in queue.GetConsumingEnumerable())
+                {
+                    try
+                    {
+                        callback(state);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Unhandled on the main thread: " + e);
+                    }
+                }
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                queue.Add((d, state));
             }
         }
 
