@@ -115,16 +115,20 @@ namespace draritra.Phone
             }
         }
 
-        static readonly MainThreadContext MainThread = new MainThreadContext();
+        /// <summary>The phone's main thread; Send runs work there and waits for it.</summary>
+        public static readonly SynchronizationContext MainThread = new MainThreadContext();
 
         /// <summary>The phone's main thread: runs posted work in order on one thread.</summary>
         sealed class MainThreadContext : SynchronizationContext
         {
             readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> queue = new System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)>();
 
+            readonly Thread thread;
+
             public MainThreadContext()
             {
-                new Thread(Run) { IsBackground = true, Name = "Phone main thread" }.Start();
+                thread = new Thread(Run) { IsBackground = true, Name = "Phone main thread" };
+                thread.Start();
             }
 
             void Run()
@@ -146,6 +150,37 @@ namespace draritra.Phone
             public override void Post(SendOrPostCallback d, object state)
             {
                 queue.Add((d, state));
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (Thread.CurrentThread == thread)
+                {
+                    d(state);
+                    return;
+                }
+                Exception error = null;
+                using (var done = new ManualResetEventSlim())
+                {
+                    Post(_ =>
+                    {
+                        try
+                        {
+                            d(state);
+                        }
+                        catch (Exception e)
+                        {
+                            error = e;
+                        }
+                        finally
+                        {
+                            done.Set();
+                        }
+                    }, null);
+                    done.Wait();
+                }
+                if (error != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
             }
         }
 

@@ -62,6 +62,9 @@ namespace draritra.Tests
             }
         }
 
+        /// <summary>Acts on the phone's main thread, where the user's touches arrive.</summary>
+        static void OnMain(System.Action action) => PhoneDevice.MainThread.Send(_ => action(), null);
+
         static void ClosePopups()
         {
             while (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -233,6 +236,7 @@ namespace draritra.Tests
                 Assert.Contains("Your password has been reset!", Phone.Texts(PopupNavigation.Instance.PopupStack.Last()).Last());
                 ClosePopups();
 
+                Wait(() => Top(app) is NavigationPage, "the login after the reset");
                 var login = Assert.IsType<LoginPage>(((NavigationPage)Top(app)).CurrentPage);
                 LogIn(login, "01223334444", "Secret#123");
                 Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the login with the new password");
@@ -288,11 +292,14 @@ namespace draritra.Tests
                 var address = Open<UpdateClientAddressPage>(app, "Update Default Address");
                 var pickers = Phone.Views(address).OfType<Picker>().ToList();
                 Wait(() => (pickers[1].SelectedItem as City)?.Name == "Alexandria", "the client's city");
-                pickers[0].SelectedIndex = pickers[0].ItemsSource.Cast<Country>().ToList().FindIndex(c => c.Name == "Saudi Arabia");
+                OnMain(() => pickers[0].SelectedIndex = pickers[0].ItemsSource.Cast<Country>().ToList().FindIndex(c => c.Name == "Saudi Arabia"));
                 Wait(() => pickers[1].ItemsSource?.Cast<City>().Any(c => c.Name == "Riyadh") == true, "the Saudi cities");
-                pickers[1].SelectedIndex = pickers[1].ItemsSource.Cast<City>().ToList().FindIndex(c => c.Name == "Riyadh");
-                Phone.Views(address).OfType<Entry>().Single().Text = "King Fahd Rd";
-                Phone.Views(address).OfType<Button>().Single().Command.Execute(null);
+                OnMain(() =>
+                {
+                    pickers[1].SelectedIndex = pickers[1].ItemsSource.Cast<City>().ToList().FindIndex(c => c.Name == "Riyadh");
+                    Phone.Views(address).OfType<Entry>().Single().Text = "King Fahd Rd";
+                    Phone.Views(address).OfType<Button>().Single().Command.Execute(null);
+                });
                 Wait(() => !((ChangeAddressViewModel)address.BindingContext).IsBusy, "the address to be saved");
 
                 app = Phone.StartApp();

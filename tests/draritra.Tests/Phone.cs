@@ -36,8 +36,14 @@ namespace draritra.Tests
         {
             _ = started;
             PhoneDevice.Alerts.Clear();
-            var app = new App();
-            PhoneDevice.Start(app);
+            App app = null;
+            // The phone opens the app on its main thread; the test then acts as that thread does.
+            PhoneDevice.MainThread.Send(_ =>
+            {
+                app = new App();
+                PhoneDevice.Start(app);
+            }, null);
+            SynchronizationContext.SetSynchronizationContext(PhoneDevice.MainThread);
             return app;
         }
 
