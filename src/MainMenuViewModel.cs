@@ -57,6 +57,9 @@ namespace draritra
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleMyOrders), "\uE9F6", () => new MyOrderPage()),
                 new MainMenuEntry(nameof(AppResources.PageTtitleFavoriteList), "\uE9B8", () => new WishListPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateName), "\uE9CB", () => new UpdateClientNamePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateDefaultAddress), "\uE9B4", () => new UpdateClientAddressPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleChangePassword), "\uE98D", () => new UpdateClientPasswordPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));

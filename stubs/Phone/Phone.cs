@@ -5,11 +5,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using draritra.IServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -28,6 +30,12 @@ namespace draritra.Phone
         /// <summary>Set when the app asked the platform to close it.</summary>
         public static bool Closed { get; set; }
 
+        /// <summary>The Apple account signed in on the device; null (the default) means nobody.</summary>
+        public static AppleAccount AppleUser { get; set; }
+
+        /// <summary>The Google account signed in on the device; null (the default) means nobody.</summary>
+        public static AppleAccount GoogleUser { get; set; }
+
         public static void Init()
         {
             if (initialized)
@@ -38,6 +46,8 @@ namespace draritra.Phone
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
+            DependencyService.Register<IAppleSignInService, AppleSignIn>();
+            DependencyService.Register<IGoogleSignInService, GoogleSignIn>();
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(PhoneDevice), Page.AlertSignalName, (page, args) =>
             {
                 lock (Alerts)
@@ -51,8 +61,12 @@ namespace draritra.Phone
         /// </summary>
         public static void Start(Application app)
         {
+            // The caller acts as the phone's UI thread: what the app awaits from here resumes on
+            // the main thread, one piece of work at a time.
+            SynchronizationContext.SetSynchronizationContext(MainThread);
             app.SendStart();
             Show(app.MainPage);
+            app.ModalPushed += (sender, args) => Show(args.Modal);
             if (app.MainPage is MasterDetailPage root)
             {
                 Show(root.Master);
@@ -70,16 +84,29 @@ namespace draritra.Phone
             }
         }
 
+        /// <summary>Marks a page as having a renderer, as the platform does, so its alerts show.</summary>
+        static void Render(Page page)
+        {
+            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, true);
+        }
+
         static void Show(Page page)
         {
             if (page == null)
                 return;
+            Render(page);
             ((IPageController)page).SendAppearing();
             LoadWebViews(page);
             if (page is NavigationPage navigation)
             {
+                foreach (var shown in navigation.Pages)
+                    Render(shown);
                 navigation.Pushed += (sender, args) =>
                 {
+                    var stack = ((INavigationPageController)navigation).Pages.ToList();
+                    if (stack.Count > 1)
+                        ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    Render(args.Page);
                     ((IPageController)args.Page).SendAppearing();
                     LoadWebViews(args.Page);
                 };
@@ -131,12 +158,97 @@ namespace draritra.Phone
             web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url, result));
         }
 
+        /// <summary>The phone's main thread; Send runs work there and waits for it.</summary>
+        public static readonly SynchronizationContext MainThread = new MainThreadContext();
+
+        /// <summary>The phone's main thread: runs posted work in order on one thread.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)> queue = new System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)>();
+
+            readonly Thread thread;
+
+            public MainThreadContext()
+            {
+                thread = new Thread(Run) { IsBackground = true, Name = "Phone main thread" };
+                thread.Start();
+            }
+
+            void Run()
+            {
+                SetSynchronizationContext(this);
+                foreach (var (callback, state) in queue.GetConsumingEnumerable())
+                {
+                    try
+                    {
+                        callback(state);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Unhandled on the main thread: " + e);
+                    }
+                }
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                queue.Add((d, state));
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (Thread.CurrentThread == thread)
+                {
+                    d(state);
+                    return;
+                }
+                Exception error = null;
+                using (var done = new ManualResetEventSlim())
+                {
+                    Post(_ =>
+                    {
+                        try
+                        {
+                            d(state);
+                        }
+                        catch (Exception e)
+                        {
+                            error = e;
+                        }
+                        finally
+                        {
+                            done.Set();
+                        }
+                    }, null);
+                    done.Wait();
+                }
+                if (error != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+            }
+        }
+
         class CloseApplication : ICloseApplication
         {
             public void CloseApp()
             {
                 Closed = true;
             }
+        }
+
+        /// <summary>Sign in with Apple is offered on iOS only, so this Android phone has none.</summary>
+        class AppleSignIn : IAppleSignInService
+        {
+            public bool IsAvailable => Device.RuntimePlatform == Device.iOS;
+
+            public Task<AppleSignInCredentialState> GetCredentialStateAsync(string userId) =>
+                Task.FromResult(AppleUser?.UserId == userId ? AppleSignInCredentialState.Authorized : AppleSignInCredentialState.NotFound);
+
+            public Task<AppleAccount> SignInAsync() => Task.FromResult(AppleUser);
+        }
+
+        class GoogleSignIn : IGoogleSignInService
+        {
+            public Task<AppleAccount> SignInAsync() => Task.FromResult(GoogleUser);
         }
 
         class PhoneInfo : DeviceInfo
