@@ -247,9 +247,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
 
         }
@@ -312,9 +310,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
         }
         public async void RemoveFromCartList(OrderItem value)

@@ -15,7 +15,6 @@ namespace draritra
 			BindingContext = new OrderShippingViewModel(Navigation);
 		}
 
-#if SEARCH_COUNTRY_PAGE
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
@@ -23,7 +22,6 @@ namespace draritra
 			if (SearchCountryPage.countryPhoneCode != null)
 				((OrderShippingViewModel)BindingContext).CountryPrefix = SearchCountryPage.countryPhoneCode.Code;
 		}
-#endif
 
 		async void SearchTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
 		{
@@ -39,9 +37,7 @@ namespace draritra
 		async void PhoneCodeEntry_Focused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			// This runs on every focus, so refocusing the entry opens the country list again.
-#if SEARCH_COUNTRY_PAGE
 			await Navigation.PushAsync(new SearchCountryPage());
-#endif
 		}
 	}
 }

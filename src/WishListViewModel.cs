@@ -104,9 +104,7 @@ namespace draritra
                 return;
             if (!(UserSettings.IsLoggedUser && UserSettings.ClientId != 0))
             {
-#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
                 return;
             }
             if (App.myCartList?.Where(c => c.Item?.Id == value.Id).ToList().Count > 0)
