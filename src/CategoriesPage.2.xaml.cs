@@ -1,4 +1,3 @@
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -6,6 +5,12 @@ namespace draritra
 {
     public partial class CategoriesPage : ContentPage
     {
+        Label TitleLbL;
+        Grid SearchIcon;
+        Badge CartCount;
+        UXDivers.Grial.GridView CategoriesGridView;
+        ActivityIndicator syncIndicator;
+
         private void InitializeComponent()
         {
             var resources = new ResourceDictionary();
@@ -13,14 +18,10 @@ namespace draritra
             resources.Add("ListToGroupsConverter", new ListToGroupsConverter());
             resources.Add("intToBool", new IntToBool2Converter());
 
-            var englishTemplateLoader = new lv { root = this };
-            var englishCategoryTemplate = new DataTemplate(englishTemplateLoader.LoadDataTemplate);
-            englishTemplateLoader.parentValues = new object[] { englishCategoryTemplate, resources, this };
+            var englishCategoryTemplate = new DataTemplate(LoadDataTemplate);
             resources.Add("englishCategoryTemplate", englishCategoryTemplate);
 
-            var arabicTemplateLoader = new lw { root = this };
-            var arabicCategoryTemplate = new DataTemplate(arabicTemplateLoader.LoadDataTemplate);
-            arabicTemplateLoader.parentValues = new object[] { arabicCategoryTemplate, resources, this };
+            var arabicCategoryTemplate = CreateCategoryItemTemplate();
             resources.Add("arabicCategoryTemplate", arabicCategoryTemplate);
 
             var categoryTemplateSelector = new LocalizationTemplateSelector
@@ -198,7 +199,7 @@ namespace draritra
             {
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            CategoriesGridView.SetValue(Layout.PaddingProperty, new Thickness(10d));
+            CategoriesGridView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10d));
             CategoriesGridView.SetValue(Grid.ColumnSpacingProperty, 10d);
             CategoriesGridView.SetValue(Grid.RowSpacingProperty, 10d);
             CategoriesGridView.SetBinding(UXDivers.Grial.GridView.ColumnCountProperty, ToBinding(new UXDivers.Grial.OnOrientationInt

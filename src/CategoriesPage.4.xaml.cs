@@ -1,19 +1,11 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
-using UXDivers.Grial;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategoriesPage : ContentPage
     {
-        public CategoriesPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateCategoryItemTemplate()
         {
             return new DataTemplate(() =>
@@ -24,9 +16,9 @@ namespace draritra
                     Margin = new Thickness(5),
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
-                cat.SetValue(Effects.CornerRadiusProperty, 10d);
-                cat.SetValue(Effects.ShadowProperty, true);
-                cat.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
+                cat.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 10d);
+                cat.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+                cat.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
                 // A dynamic resource follows theme changes at runtime, unlike a value read once.
                 cat.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 

@@ -47,4 +47,36 @@ namespace draritra
     public class HidePriceConverter : GreaterThanZeroConverter
     {
     }
+
+    /// <summary>
+    /// True when a count is above one ("see all" only for more than one sub-category).
+    /// </summary>
+    public class GreaterThanOneConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value != null && System.Convert.ToDouble(value, CultureInfo.InvariantCulture) > 1;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// True when the item id is in the client's wish list (the filled heart).
+    /// </summary>
+    public class FavorietConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is int id && App.myWishList != null && App.myWishList.Exists(i => i.Id == id);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
 }

@@ -138,9 +138,7 @@ namespace draritra
         void ShowMoreTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             // Opens categories as a new root page, not pushed on this page's stack.
-#if CATEGORIES_PAGE
             MainMenuPage.OpenPageAsRoot(new NavigationPage(new CategoriesPage()));
-#endif
         }
 
         /// <summary>

@@ -243,6 +243,9 @@ namespace draritra
             categoriesTitle.SetBinding(Label.FontSizeProperty, OrientationDouble(16, 18, 20, 22));
             categoriesTitle.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
             categoriesTitleStack.Children.Add(categoriesTitle);
+            var showMoreTap = new TapGestureRecognizer();
+            showMoreTap.Tapped += ShowMoreTapGestureRecognizer_Tapped;
+            categoriesTitleStack.GestureRecognizers.Add(showMoreTap);
             categoriesStack.Children.Add(categoriesTitleStack);
 
             CategoriesListview = new GridView

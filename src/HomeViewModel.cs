@@ -15,12 +15,18 @@ namespace draritra
 
         public ICommand LoadAllDataCommand { get; private set; }
         public ICommand LoadClientDataCommand { get; private set; }
+        public ICommand CategorySelectedCommand { get; private set; }
+        public ICommand BrandSelectedCommand { get; private set; }
+        public ICommand PopularItemSelectedCommand { get; private set; }
 
         public HomeViewModel(INavigation navigation) : base(true)
         {
             _navigation = navigation;
             LoadAllDataCommand = new Command(async () => await LoadAllData());
             LoadClientDataCommand = new Command(async () => await LoadClientData());
+            CategorySelectedCommand = new Command(async category => await CategoriesViewModel.OpenCategory(_navigation, category as Category, 0));
+            BrandSelectedCommand = new Command(async brand => await CompanyBrandViewModel.OpenBrand(_navigation, brand as CompanyBrand));
+            PopularItemSelectedCommand = new Command(async item => await _navigation.PushAsync(new ProductDetailPage(item as Item)));
         }
 
         /// <summary>

@@ -116,5 +116,11 @@ namespace draritra
         public int ClientID { get; set; }
         public int ItemID { get; set; }
         public int Id { get; set; }
+        /// <summary>
+        /// The reviewer's name, the stars and the date, as a review card shows them.
+        /// </summary>
+        public string Name { get; set; }
+        public int RateValue { get; set; }
+        public DateTime RateDate { get; set; }
     }
 }

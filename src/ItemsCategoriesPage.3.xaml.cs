@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ItemsCategoriesPage : ContentPage
 	{
 		private sealed partial class ProductItemTemplate
@@ -25,10 +24,10 @@ namespace draritra
 					RowSpacing = 2
 				};
 				productItem.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
-				productItem.SetValue(Effects.CornerRadiusProperty, 5d);
-				productItem.SetValue(Effects.ShadowProperty, true);
-				productItem.SetValue(Effects.ShadowIOSColorProperty, new Color(0d, 0d, 0d, 0.4));
-				productItem.SetValue(Effects.ShadowSizeProperty, 3f);
+				productItem.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+				productItem.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+				productItem.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0d, 0d, 0d, 0.4));
+				productItem.SetValue(UXDivers.Grial.Effects.ShadowSizeProperty, 3f);
 				// The whole card opens the product. The cart and heart taps are separate
 				// recognizers on inner views, each bound to its own command.
 				productItem.GestureRecognizers.Add(CreateTapGesture(cell, productItem, "ItemSelectedCommand"));
@@ -65,7 +64,7 @@ namespace draritra
 				{
 					FallbackValue = FindResource("LoadingIcon")
 				});
-				productImage.SetValue(Effects.CornerRadiusProperty, 2d);
+				productImage.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 2d);
 				contentGrid.Children.Add(productImage);
 
 				var nameLabel = new Label
@@ -136,8 +135,8 @@ namespace draritra
 					HorizontalOptions = LayoutOptions.FillAndExpand
 				};
 				addToCartButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
-				addToCartButton.SetValue(Effects.CornerRadiusProperty, 5d);
-				addToCartButton.SetValue(Effects.ShadowProperty, true);
+				addToCartButton.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+				addToCartButton.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
 				addToCartButton.GestureRecognizers.Add(CreateTapGesture(cell, productItem, "AddProductToCartListCommand"));
 
 				var addToCartContent = new StackLayout
@@ -177,7 +176,7 @@ namespace draritra
 					HeightRequest = new OnIdiom<double> { Tablet = 45, Phone = 35 }
 				};
 				favoriteButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "MainWrapperBackgroundColor");
-				favoriteButton.SetValue(Effects.CornerRadiusProperty, 5d);
+				favoriteButton.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
 				favoriteButton.SetDynamicResource(View.HorizontalOptionsProperty, "LayoutDirectionInverseHorizontalOptions");
 
 				var checkbox = new Checkbox

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemsCategoriesPage : ContentPage
     {
         /// <summary>
@@ -22,10 +21,10 @@ namespace draritra
                 RowSpacing = 2
             };
             productItem.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
-            productItem.SetValue(Effects.CornerRadiusProperty, 5d);
-            productItem.SetValue(Effects.ShadowProperty, true);
-            productItem.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
-            productItem.SetValue(Effects.ShadowSizeProperty, 3f);
+            productItem.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+            productItem.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+            productItem.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
+            productItem.SetValue(UXDivers.Grial.Effects.ShadowSizeProperty, 3f);
 
             var itemTap = new TapGestureRecognizer();
             // The tap recognizer takes the list's BindingContext, the page view model, so the
@@ -69,7 +68,7 @@ namespace draritra
                 Converter = (IValueConverter)LookupStaticResource("ImageUrlConverte"),
                 FallbackValue = LookupStaticResource("LoadingIcon")
             });
-            icon.SetValue(Effects.CornerRadiusProperty, 2d);
+            icon.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 2d);
             content.Children.Add(icon);
 
             var nameLabel = new Label
@@ -137,8 +136,8 @@ namespace draritra
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             cartButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
-            cartButton.SetValue(Effects.CornerRadiusProperty, 5d);
-            cartButton.SetValue(Effects.ShadowProperty, true);
+            cartButton.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+            cartButton.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
 
             var cartTap = new TapGestureRecognizer();
             // Same pattern as the card tap: the command comes from the page view model, the
@@ -188,7 +187,7 @@ namespace draritra
                 HeightRequest = new OnIdiom<double> { Phone = 35, Tablet = 45 }
             };
             wishButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "MainWrapperBackgroundColor");
-            wishButton.SetValue(Effects.CornerRadiusProperty, 5d);
+            wishButton.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
             wishButton.SetDynamicResource(View.HorizontalOptionsProperty, "LayoutDirectionInverseHorizontalOptions");
 
             var checkbox = new Checkbox

@@ -3,7 +3,6 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using UXDivers.Grial;
 using Xamanimation;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -16,6 +16,9 @@ namespace draritra
     {
         private sealed partial class ps
         {
+            internal object[] parentValues;
+            internal ItemsCategoriesPage root;
+
             internal object LoadDataTemplate()
             {
                 var product = new Grid();
@@ -242,9 +245,7 @@ namespace draritra
             {
                 foreach (var parent in parentValues)
                 {
-                    // IsResourcesCreated is checked first so the lookup does not create an empty
-                    // dictionary on every parent it inspects.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
                         return value;
                 }
                 if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var applicationValue))

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,9 +9,8 @@ namespace draritra
     public partial class ItemsCategoriesPage : ContentPage
     {
         ItemsViewModel vm;
-        public ItemsCategoriesPage(List<Item> _products, string _categoryName)
+        public ItemsCategoriesPage(List<Item> _products, string _categoryName) : this()
         {
-            InitializeComponent();
             // Added in this order, so picker index 0 means price low to high and index 1 means
             // high to low.
             SortPicker.Items.Add(Resx.AppResources.StringPriceLowToHigh);
@@ -43,7 +41,7 @@ namespace draritra
 
         async void OnProductTapped(object sender, EventArgs e)
         {
-            ProductDetailPage page = new ProductDetailPage(BindingContext as Item);
+            ProductDetailPage page = new ProductDetailPage((sender as BindableObject).BindingContext as Item);
             await Navigation.PushAsync(page);
         }
 
@@ -55,12 +53,16 @@ namespace draritra
 
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
 
         async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }       
     }
 }

@@ -55,6 +55,8 @@ namespace draritra
             MainMenuEntries = new List<MainMenuEntry>
             {
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleCategories), "\uE8F0", () => new CategoriesPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleBrands), "\uE8F1", () => new CompanyBrandPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));

@@ -7,14 +7,8 @@ using System.Windows.Input;
 using AutoMapper;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using Xamanimation;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Linq;
-
-using draritra;
-
-using System.Xml.Serialization;
 
 namespace draritra
 {
@@ -92,7 +86,7 @@ namespace draritra
                             {
                                 // The wish list is fetched again after a successful change; the
                                 // result isn't read here.
-                                var items = await FavoriteManager.DefaultManager.GetWishListItemsAsync();
+                                await FavoriteManager.DefaultManager.GetWishListItemsAsync();
                                 return;
                             }
                             else
@@ -131,7 +125,7 @@ namespace draritra
                             var response = await FavoriteManager.DefaultManager.AddItemClientFavourite(request);
                             if (response?.IsSubmittedSuccessfully == true)
                             {
-                                var items = await FavoriteManager.DefaultManager.GetWishListItemsAsync();
+                                await FavoriteManager.DefaultManager.GetWishListItemsAsync();
                                 return;
                             }
                             else
@@ -155,7 +149,11 @@ namespace draritra
 
             }
             else
+            {
+#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
+            }
         }
 
         public async Task AddToCartList(Item value)
@@ -174,7 +172,9 @@ namespace draritra
                             // instead.
                             if (App.myCartList?.Where(c => c.Item.Id == value.Id).ToList().Count > 0)
                             {
+#if CART_PAGE
                                 await Navigation.PushAsync(new CartListPage());
+#endif
                                 return;
                             }
                             else
@@ -205,7 +205,7 @@ namespace draritra
                                 var response = await OrdersManager.DefaultManager.UpdateOrder(newLastOrder);
                                 if (response?.IsSubmittedSuccessfully == true)
                                 {
-                                    var items = await OrdersManager.DefaultManager.GetCartItems();
+                                    await OrdersManager.DefaultManager.GetCartItems();
                                 }
                                 else
                                 {
@@ -236,7 +236,7 @@ namespace draritra
                             var newOrder = new OrderModel()
                             {
                                 clientID = UserSettings.ClientId,
-                                orderStatus = (int)OrderStatus.InCart,
+                                orderStatus = (int)OrderStatus.NotSubmitted,
                                 orderItems = new System.Collections.Generic.List<OrderItemModel>()
                              {
                                  new OrderItemModel()
@@ -246,7 +246,7 @@ namespace draritra
                                                 quantity =1
                                             }
                              },
-                                paymentMethod = (int)PaymentMethods.Cash,
+                                paymentMethod = (int)Payment.Cash,
                             };
 
                             // The JSON body built here isn't passed on; AddOrder receives the
@@ -265,7 +265,11 @@ namespace draritra
                 ((this.Parent.BindingContext as ProductViewModel)).CartitemCount =App.myCartList.Count;
             }
             else
+            {
+#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
+            }
 
         }
 

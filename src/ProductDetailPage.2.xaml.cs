@@ -1,36 +1,11 @@
 using System;
-using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ProductDetailPage : ContentPage
 	{
-        private bool isBarVisible;
-        private UserViewModel userViewModel;
-        private FavoriteViewModel favoriteViewModel;
-        private ProductDetailViewModel viewModel;
-        
-        public ProductDetailPage (int id, int? CatId = null)
-        {
-            userViewModel = new UserViewModel();
-            viewModel = new ProductDetailViewModel(Navigation, id, CatId);
-            favoriteViewModel = new FavoriteViewModel(Navigation, id);
-
-            BindingContext = viewModel;
-            
-			InitializeComponent();
-           
-            scroll.MaxValue = 350f;
-
-            // The product is usually not loaded yet here, so the null checks fall back to false;
-            // OnAppearing sets both again once data arrives.
-            SetCheckboxVisibility(viewModel.product?.Compare ?? false);
-            SetNavigationBarVisibility(viewModel.product?.Compare ?? false);
-        }
-
         /// <summary>
         /// Shows the indicator for the lifetime of a scope and hides it on Dispose; with
         /// showIndicator false it never touches the indicator.
@@ -99,100 +74,6 @@ namespace draritra
 
                 return new ViewCell { View = grid };
             });
-        }
-
-        private async void AddClicked(object sender, EventArgs e)
-        {
-            // Disabled while the request runs so repeated taps cannot add the item twice.
-            AddBtn.IsEnabled = false;
-            AddBtn.Source = "loader.png";
-            var add = await viewModel.AddToCart();
-
-            AddBtn.Source = "add_to_cart.png";
-            AddBtn.IsEnabled = true;
-
-            if (add)
-            {
-                await DisplayAlert("Success", "Item added to cart successfuly", "Ok");
-                await viewModel.GetCartCount(Navigation);
-                if (App.ShowCart)
-                {
-                    // With App.ShowCart set, this page is replaced by the cart rather than the
-                    // cart being stacked on top of it.
-                    await Navigation.PopAsync();
-                    await Navigation.PushAsync(new ShoppingCartPage());
-                }              
-            }
-
-        }
-
-        private void RemoveClicked(object sender, EventArgs e)
-        {
-            viewModel.Remove();
-        }
-
-        private void PushProduct(object sender, EventArgs e)
-        {
-            // ClassId must hold an integer product id; int.Parse throws on anything else.
-            if (viewModel.RelatedLists.Count > 0)
-            {
-                int product_id = int.Parse(((Button)sender).ClassId);
-                Navigation.PushModalAsync(new ProductDetailPage(product_id));
-            }
-            
-        }
-        protected override async void OnAppearing()
-        {
-            base.OnAppearing();
-
-            NavigationPage.SetHasNavigationBar(this, !viewModel.product.Compare);
-
-            var localImageScope = new ActivityIndicatorScope(syncIndicator, true);
-
-            // The cart count is started in parallel with the product load and is not awaited.
-            var userTask = Task.Run(() =>
-            {
-                viewModel.GetCartCount(Navigation);
-            });
-
-            await viewModel.GetData();
-            syncView.IsVisible = false;
-
-            SetCheckboxVisibility(viewModel.product.Compare);
-            SetNavigationBarVisibility(viewModel.product.Compare);
-
-            // An empty or missing name hides the title label instead of showing a blank one.
-            if((viewModel.product?.Name != null) && (viewModel.product.Name != ""))
-            {
-                TitleLbL.IsVisible = true;
-                TitleLbL.Text = viewModel.product.Name;
-            }
-            else
-            {
-                TitleLbL.IsVisible = false;
-            }
-        }
-
-        private void SetCheckboxVisibility(bool compare)
-        {
-            checkbox.IsVisible = compare;
-        }
-
-        private void SetNavigationBarVisibility(bool compare)
-        {
-            if (compare)
-            {
-                // Saves the current bar state before hiding it, so a later call with compare false
-                // can put it back.
-                isBarVisible = NavigationPage.GetHasNavigationBar(this);
-                NavigationPage.SetHasNavigationBar(this, false);
-            }
-            else
-            {
-                // Restores whatever was saved; isBarVisible starts false, so with no earlier
-                // compare call the bar is hidden.
-                NavigationPage.SetHasNavigationBar(this, isBarVisible);
-            }
         }
     }
 }

@@ -1,12 +1,6 @@
-using CarouselView.FormsPlugin.Abstractions;
-using FFImageLoading.Forms;
-using FFImageLoading.Svg.Forms;
-using Xamanimation;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using UXDivers.Grial;
-using Grid = Xamarin.Forms.Grid;
 
 namespace draritra
 {

@@ -1,10 +1,4 @@
-using draritra.Utils;
-using draritra.Views;
-using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
 using UXDivers.Grial;
-using Xamanimation;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -12,14 +6,8 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductDetailPage : ContentPage
     {
-	    public ProductDetailPage ()
-		{
-			InitializeComponent ();
-		}
-
         private DataTemplate CreateCommentsToggleTemplate()
         {
             return new DataTemplate(() =>

@@ -1,4 +1,3 @@
-using draritra.ViewModel;
 using Refit;
 using System;
 using System.Collections.Generic;
@@ -24,14 +23,14 @@ namespace draritra
         int qty=1;
         public ProductDetailPage()
         {
-            InitializeComponent();
+            InitializeTemplates();
             // The badge shows the cart size at the moment the page is built. OnBuy updates it
             // through the view model.
             CartCount.Text = App.myCartList.Count.ToString();
         }
         public ProductDetailPage(Item product)
         {
-            InitializeComponent();
+            InitializeTemplates();
             CartCount.Text = App.myCartList.Count.ToString();
             item = product;
             itemView = new ItemView();
@@ -40,16 +39,26 @@ namespace draritra
         }
         public ProductDetailPage(ItemView product)
         {
-            InitializeComponent();
+            InitializeTemplates();
             CartCount.Text = App.myCartList.Count.ToString();
             itemView = product;
         }
         public ProductDetailPage(ItemView product,bool ShowReview)
         {
-            InitializeComponent();
+            InitializeTemplates();
             CartCount.Text = App.myCartList.Count.ToString();
             itemView = product;
             ReviewGrid.IsVisible = ShowReview;
+        }
+        /// <summary>
+        /// The specs, accessories and reviews lists take the templates built in code.
+        /// </summary>
+        void InitializeTemplates()
+        {
+            InitializeComponent();
+            SpecsList.ItemTemplate = new LocalizationTemplateSelector { EnglishTemplate = CreateValueItemTemplate(), ArabicTemplate = LoadDataTemplate() };
+            AccessoriesList.ItemTemplate = productCardTemplate;
+            ReviewsList.ItemTemplate = reviewTemplate;
         }
         protected override void OnAppearing()
         {
@@ -197,7 +206,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
         }
         public async Task AddToCartList(Item value)
@@ -222,7 +233,9 @@ namespace draritra
                                 // is then not applied.
                                 if (App.myCartList?.Where(c => c.Item.Id == value.Id).ToList()?.Count > 0)
                                 {
+#if CART_PAGE
                                     await Navigation.PushAsync(new CartListPage());
+#endif
                                 }
                                 else
                                 {
@@ -308,7 +321,9 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
 
         }
@@ -320,16 +335,22 @@ namespace draritra
             }
             else
             {
+#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
+#endif
             }
         }
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
     }
 }

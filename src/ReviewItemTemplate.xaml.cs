@@ -14,8 +14,6 @@ namespace draritra
         {
             try
             {
-                // The page receives null if the card's binding context is not a Rate.
-                await Navigation.PushAsync(new ReviewDetailsPage(this.BindingContext as Rate));
             }
             catch {}
         }

@@ -1,22 +1,13 @@
-using System;
-using draritra.Services;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using UXDivers.Grial;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SubCategoriesPage : ContentPage
     {
-	    public SubCategoriesPage()
-	    {
-		    InitializeComponent();
-	    }
-
         private DataTemplate CreateSubCategoryItemTemplate()
         {
             return new DataTemplate(() =>
@@ -77,33 +68,6 @@ namespace draritra
 
                 return catItem;
             });
-        }
-
-        private object FindResource(string key)
-        {
-            // Page resources take precedence over application resources with the same key.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
-        private sealed class ValueTargetProvider : IServiceProvider, IProvideValueTarget
-        {
-            public ValueTargetProvider(object targetObject, object targetProperty)
-            {
-                TargetObject = targetObject;
-                TargetProperty = targetProperty;
-            }
-
-            public object TargetObject { get; }
-
-            public object TargetProperty { get; }
-
-            public object GetService(Type serviceType)
-            {
-                // Only the target service is supplied; any other request gets null.
-                return serviceType == typeof(IProvideValueTarget) ? this : null;
-            }
         }
     }
 }

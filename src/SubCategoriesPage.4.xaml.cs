@@ -1,4 +1,3 @@
-using draritra.Models.Home;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using UXDivers.Grial;
@@ -7,14 +6,13 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SubCategoriesPage : ContentPage
 	{
 		/// <summary>
 		/// Builds one reusable cell holding both layouts: a plain card for a leaf category and a
 		/// header plus horizontal strip for a category with children.
 		/// </summary>
-		private ViewCell CreateCategoryCell()
+		private ViewCell CreateArabicCategoryCell()
 		{
 			var cell = new ViewCell();
 			var container = new Grid();
@@ -31,9 +29,9 @@ namespace draritra
 			categoryCard.SetBinding(VisualElement.IsVisibleProperty,
 				new Binding("Childs.Count", converter: (IValueConverter)GetStaticResource("EqualZeroConverter")));
 			categoryCard.HorizontalOptions = LayoutOptions.CenterAndExpand;
-			categoryCard.SetValue(Effects.CornerRadiusProperty, 10d);
-			categoryCard.SetValue(Effects.ShadowProperty, true);
-			categoryCard.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
+			categoryCard.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 10d);
+			categoryCard.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+			categoryCard.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
 			categoryCard.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
 			var categoryTap = new TapGestureRecognizer();
@@ -90,10 +88,10 @@ namespace draritra
 				new Binding("Childs.Count", converter: (IValueConverter)GetStaticResource("GreaterThanZeroConverter")));
 			item.VerticalOptions = LayoutOptions.FillAndExpand;
 			item.Margin = new Thickness(0, 0, 0, 20);
-			item.SetValue(Effects.CornerRadiusProperty, 5d);
-			item.SetValue(Effects.ShadowProperty, true);
-			item.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
-			item.SetValue(Effects.ShadowSizeProperty, 3f);
+			item.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+			item.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+			item.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
+			item.SetValue(UXDivers.Grial.Effects.ShadowSizeProperty, 3f);
 			item.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
 			item.HorizontalOptions = LayoutOptions.FillAndExpand;
 			// Header and its background have no row set, so both sit in row 0 at a fixed 60 or 70.
@@ -160,12 +158,12 @@ namespace draritra
 			// so the first row of padding tucks under the header.
 			childList.Margin = new Thickness(0, -10, 0, 0);
 			childList.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
-			childList.SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
+			childList.SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
 			childList.HeightRequest = new OnIdiom<double> { Phone = 240, Tablet = 300 };
 			// The cast resolves OnIdiom for the running device. Items are sized to the same value
 			// as HeightRequest, for example 240 on a phone, so each item fills the strip's height.
 			childList.SetValue(Repeater.ItemSizeProperty, (double)new OnIdiom<double> { Phone = 240, Tablet = 300 });
-			childList.SetValue(Repeater.ItemTemplateProperty, new DataTemplate(CreateSubCategoryItem));
+			childList.SetValue(Repeater.ItemTemplateProperty, CreateSubCategoryTemplate());
 			item.Children.Add(childList);
 
 			container.Children.Add(item);

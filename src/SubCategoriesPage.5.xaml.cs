@@ -1,24 +1,14 @@
 using System;
-using draritra.ViewModels;
-using draritra.ViewModels.Enums;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
-using FFImageLoading.Work;
 using UXDivers.Grial;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SubCategoriesPage : ContentPage
     {
-        public SubCategoriesPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateSubCategoryTemplate()
         {
             return new DataTemplate(() =>

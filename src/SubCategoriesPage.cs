@@ -1,4 +1,3 @@
-using System;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using UXDivers.Grial;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SubCategoriesPage : Xamarin.Forms.ContentPage
     {
         /// <summary>
@@ -52,7 +50,7 @@ namespace draritra
         /// row whose Childs is null or unresolvable gets neither visibility binding applied and
         /// keeps the default, so both may show.
         /// </summary>
-        private object CreateCategoryCell()
+        private object CreateEnglishCategoryCell()
         {
             var cell = new ViewCell();
             var container = new Grid();
@@ -64,9 +62,9 @@ namespace draritra
             cat.HeightRequest = new OnIdiom<double> { Phone = 200, Tablet = 300 };
             cat.SetBinding(VisualElement.IsVisibleProperty, new Binding("Childs.Count", converter: (IValueConverter)FindStaticResource("EqualZeroConverter")));
             cat.HorizontalOptions = LayoutOptions.CenterAndExpand;
-            cat.SetValue(Effects.CornerRadiusProperty, 10d);
-            cat.SetValue(Effects.ShadowProperty, true);
-            cat.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
+            cat.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 10d);
+            cat.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+            cat.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.2));
             cat.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
             var categoryTap = new TapGestureRecognizer();
@@ -121,10 +119,10 @@ namespace draritra
             item.SetBinding(VisualElement.IsVisibleProperty, new Binding("Childs.Count", converter: (IValueConverter)FindStaticResource("GreaterThanZeroConverter")));
             item.VerticalOptions = LayoutOptions.FillAndExpand;
             item.Margin = new Thickness(0, 0, 0, 20);
-            item.SetValue(Effects.CornerRadiusProperty, 5d);
-            item.SetValue(Effects.ShadowProperty, true);
-            item.SetValue(Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
-            item.SetValue(Effects.ShadowSizeProperty, 3f);
+            item.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 5d);
+            item.SetValue(UXDivers.Grial.Effects.ShadowProperty, true);
+            item.SetValue(UXDivers.Grial.Effects.ShadowIOSColorProperty, new Color(0, 0, 0, 0.4));
+            item.SetValue(UXDivers.Grial.Effects.ShadowSizeProperty, 3f);
             item.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
             item.HorizontalOptions = LayoutOptions.FillAndExpand;
             // The header row is 60 high on phones and 70 on tablets; the strip takes the rest.
@@ -190,14 +188,14 @@ namespace draritra
             // BasePageColor background overlaps the rounded header's lower edge.
             childList.Margin = new Thickness(0, -10, 0, 0);
             childList.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
-            childList.SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
+            childList.SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Left | IOSSafeArea.Right);
             childList.HeightRequest = new OnIdiom<double> { Phone = 240, Tablet = 300 };
             // The OnIdiom value is cast to double once, when the cell is built; it matches
             // HeightRequest, giving square items of 240 on phones and 300 on tablets.
             childList.SetValue(Repeater.ItemSizeProperty, (double)new OnIdiom<double> { Phone = 240, Tablet = 300 });
             // Each child gets a fresh view from CreateSubCategoryView; its binding context is the
             // child item, not the category.
-            childList.SetValue(Repeater.ItemTemplateProperty, new DataTemplate(CreateSubCategoryView));
+            childList.SetValue(Repeater.ItemTemplateProperty, CreateSubCategoryItemTemplate());
             item.Children.Add(childList);
 
             container.Children.Add(item);

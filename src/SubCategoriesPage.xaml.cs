@@ -11,7 +11,7 @@ namespace draritra
 
         public SubCategoriesPage ()
 		{
-			InitializeComponent ();
+			InitializeTemplates();
             this.BindingContext = vm = new CategoriesViewModel(Navigation);
             TitleLbL.Text = Resx.AppResources.PageTitleCategories;
         }
@@ -20,25 +20,36 @@ namespace draritra
         /// </summary>
         public SubCategoriesPage(List<Category> subCaterory, string parentCatName)
         {
-            InitializeComponent();
+            InitializeTemplates();
             // Navigation sits at a different position in each view-model call here; that argument
             // order picks the matching view-model overload, so keep it when editing.
             this.BindingContext = vm = new CategoriesViewModel(subCaterory, Navigation,parentCatName);
         }
         public SubCategoriesPage(List<Category> subCaterory, List<Item> ParentItems, string parentCatName)
         {
-            InitializeComponent();
+            InitializeTemplates();
             this.BindingContext = vm = new CategoriesViewModel(subCaterory, ParentItems, parentCatName, Navigation);
         }
         public SubCategoriesPage(List<Category> subCaterory, string parentCatName, int BrandId)
         {
-            InitializeComponent();
+            InitializeTemplates();
             this.BindingContext = vm = new CategoriesViewModel(subCaterory, Navigation, parentCatName, BrandId);
         }
         public SubCategoriesPage(List<Category> subCaterory, List<Item> ParentItems, string parentCatName, int BrandId)
         {
-            InitializeComponent();
+            InitializeTemplates();
             this.BindingContext = vm = new CategoriesViewModel(subCaterory, ParentItems, parentCatName, Navigation, BrandId);
+        }
+        /// <summary>
+        /// The XAML's two category templates are empty: the cells are built in code, so they are
+        /// handed to the language selector the list uses.
+        /// </summary>
+        void InitializeTemplates()
+        {
+            InitializeComponent();
+            var selector = (LocalizationTemplateSelector)Resources["CategoryLangTemplateSelector"];
+            selector.EnglishTemplate = new DataTemplate(CreateEnglishCategoryCell);
+            selector.ArabicTemplate = new DataTemplate(CreateArabicCategoryCell);
         }
         /// <summary>
         /// Returning true swallows the default pop, so back replaces the stack with a fresh Home
@@ -60,12 +71,16 @@ namespace draritra
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
 
         private void LeftTapGestureRecognizer_Tapped(object sender, EventArgs e)

@@ -66,6 +66,60 @@ namespace draritra.Manager
         }
 
         /// <summary>
+        /// One product with its specs; null on any failure.
+        /// </summary>
+        public async Task<ItemServiceResponse> GetItemDetailsAsync(int Id)
+        {
+            var source = new CancellationTokenSource();
+            source.CancelAfter(TimeSpan.FromSeconds(20));
+            try
+            {
+                return await apiResponse.GetItemDetails(Id, source.Token);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The accessories sold with a product; null on any failure.
+        /// </summary>
+        public async Task<ItemsAccessoryListServiceResponse> GetRelatedAccessoriesAsync(int itemID)
+        {
+            var source = new CancellationTokenSource();
+            source.CancelAfter(TimeSpan.FromSeconds(20));
+            try
+            {
+                return await apiResponse.GetRelatedAccessories(itemID, source.Token);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The clients' reviews of a product; null on any failure.
+        /// </summary>
+        public async Task<ItemRateListServiceResponse> GetItemRatesAsync(int itemID)
+        {
+            var source = new CancellationTokenSource();
+            source.CancelAfter(TimeSpan.FromSeconds(20));
+            try
+            {
+                return await apiResponse.GetItemRates(itemID, source.Token);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Wraps the model in the "params" envelope the backend expects and returns only the inner
         /// result.
         /// </summary>

@@ -76,7 +76,13 @@ namespace draritra.Phone
             ((IPageController)page).SendAppearing();
             if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (sender, args) => ((IPageController)args.Page).SendAppearing();
+                navigation.Pushed += (sender, args) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    if (stack.Count > 1)
+                        ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    ((IPageController)args.Page).SendAppearing();
+                };
                 navigation.Popped += (sender, args) =>
                 {
                     ((IPageController)args.Page).SendDisappearing();

@@ -30,6 +30,13 @@ namespace UXDivers.Grial
 
         public static void SetShadowIOSColor(BindableObject view, Color value) => view.SetValue(ShadowIOSColorProperty, value);
 
+        public static readonly BindableProperty ShadowSizeProperty =
+            BindableProperty.CreateAttached("ShadowSize", typeof(float), typeof(Effects), 0f);
+
+        public static float GetShadowSize(BindableObject view) => (float)view.GetValue(ShadowSizeProperty);
+
+        public static void SetShadowSize(BindableObject view, float value) => view.SetValue(ShadowSizeProperty, value);
+
         public static readonly BindableProperty BackgroundGradientProperty =
             BindableProperty.CreateAttached("BackgroundGradient", typeof(LinearGradient), typeof(Effects), null);
 

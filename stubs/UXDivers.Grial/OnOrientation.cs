@@ -16,6 +16,8 @@ namespace UXDivers.Grial
         public T LandscapePhone { get; set; }
         public T PortraitTablet { get; set; }
         public T LandscapeTablet { get; set; }
+        public T PortraitDesktop { get; set; }
+        public T LandscapeDesktop { get; set; }
 
         /// <summary>The value for the current idiom in portrait.</summary>
         public T GetValue()
@@ -41,6 +43,11 @@ namespace UXDivers.Grial
 
     /// <summary>An int (column and row counts) per idiom and orientation.</summary>
     public class OnOrientationInt : OnOrientation<int>
+    {
+    }
+
+    /// <summary>Layout options per idiom and orientation.</summary>
+    public class OnOrientationLayoutOptions : OnOrientation<LayoutOptions>
     {
     }
 }

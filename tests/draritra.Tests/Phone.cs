@@ -22,6 +22,10 @@ namespace draritra.Tests
         static readonly object started = StartOnce();
         public static WebApplication Server;
 
+        /// <summary>Runs at load, so a test that sets a setting before starting the app writes it to the run's folder.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Load() => _ = started;
+
         static object StartOnce()
         {
             Environment.SetEnvironmentVariable("PHONE_DATA_DIR", Path.Combine(Path.GetTempPath(), "draritra-tests-" + Guid.NewGuid().ToString("N")));
