@@ -49,6 +49,22 @@ namespace draritra
     }
 
     /// <summary>
+    /// True when a count is above one ("see all" only for more than one sub-category).
+    /// </summary>
+    public class GreaterThanOneConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value != null && System.Convert.ToDouble(value, CultureInfo.InvariantCulture) > 1;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
     /// True when the item with this Id is on the client's wish list (App.myWishList).
     /// </summary>
     public class FavorietConverter : IValueConverter

@@ -55,6 +55,8 @@ namespace draritra
             MainMenuEntries = new List<MainMenuEntry>
             {
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleCategories), "\uE8F0", () => new CategoriesPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleBrands), "\uE8F1", () => new CompanyBrandPage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleMyOrders), "\uE9F6", () => new MyOrderPage()),
                 new MainMenuEntry(nameof(AppResources.PageTtitleFavoriteList), "\uE9B8", () => new WishListPage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleUpdateName), "\uE9CB", () => new UpdateClientNamePage()),

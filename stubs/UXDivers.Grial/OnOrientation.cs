@@ -16,6 +16,8 @@ namespace UXDivers.Grial
         public T LandscapePhone { get; set; }
         public T PortraitTablet { get; set; }
         public T LandscapeTablet { get; set; }
+        public T PortraitDesktop { get; set; }
+        public T LandscapeDesktop { get; set; }
 
         /// <summary>Sets every value; values named after it (Portrait, Landscape...) override it.</summary>
         public T Default
