@@ -13,11 +13,9 @@ namespace draritra
 
         public async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-#if PRODUCT_DETAIL_PAGE
             // The detail page gets the cart entry's Item, not the OrderItem wrapping it.
             var productDetailPage = new ProductDetailPage((((ListView)sender).SelectedItem as OrderItem).Item);
             await Navigation.PushAsync(productDetailPage);
-#endif
         }
 
         protected override void OnAppearing()

@@ -81,15 +81,11 @@ namespace draritra
 
         async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
 
     

@@ -85,9 +85,7 @@ namespace draritra
         {
             if (!(UserSettings.IsLoggedUser && UserSettings.ClientId != 0))
             {
-#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
                 return;
             }
             IsBusy = true;
@@ -107,16 +105,12 @@ namespace draritra
         {
             if (!(UserSettings.IsLoggedUser && UserSettings.ClientId != 0))
             {
-#if LOGIN_PAGE
                 await _navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
                 return;
             }
             if (App.myCartList?.Any(c => c.Item?.Id == item.Id) == true)
             {
-#if CART_PAGE
                 await _navigation.PushAsync(new CartListPage());
-#endif
                 return;
             }
             IsBusy = true;

@@ -35,7 +35,6 @@ namespace draritra
 
         private async void itemListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-#if PRODUCT_DETAIL_PAGE
             try
             {
                 var myItem = ((ListView)sender).SelectedItem;
@@ -59,7 +58,6 @@ namespace draritra
             {
 
             }
-#endif
 
         }
 

@@ -141,7 +141,6 @@ namespace draritra
         /// </summary>
         public async void GoToItem(ItemViewModel value)
         {
-#if PRODUCT_DETAIL_PAGE
             try
             {
                 if (value != null)
@@ -151,7 +150,6 @@ namespace draritra
                 }
             }
             catch { }
-#endif
         }
 
         /// <summary>
@@ -159,7 +157,6 @@ namespace draritra
         /// </summary>
         public async void ReviewItemItem(ItemViewModel value)
         {
-#if REVIEW_PAGE
             try
             {
                 if (value != null)
@@ -168,7 +165,6 @@ namespace draritra
                 }
             }
             catch { }
-#endif
         }
 
         /// <summary>

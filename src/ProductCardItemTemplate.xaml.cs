@@ -150,9 +150,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
         }
 
@@ -172,9 +170,7 @@ namespace draritra
                             // instead.
                             if (App.myCartList?.Where(c => c.Item.Id == value.Id).ToList().Count > 0)
                             {
-#if CART_PAGE
                                 await Navigation.PushAsync(new CartListPage());
-#endif
                                 return;
                             }
                             else
@@ -266,9 +262,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
 
         }

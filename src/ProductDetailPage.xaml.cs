@@ -204,9 +204,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
         }
         public async Task AddToCartList(Item value)
@@ -231,9 +229,7 @@ namespace draritra
                                 // is then not applied.
                                 if (App.myCartList?.Where(c => c.Item.Id == value.Id).ToList()?.Count > 0)
                                 {
-#if CART_PAGE
                                     await Navigation.PushAsync(new CartListPage());
-#endif
                                 }
                                 else
                                 {
@@ -319,9 +315,7 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
 
         }
@@ -333,22 +327,16 @@ namespace draritra
             }
             else
             {
-#if LOGIN_PAGE
                 await Navigation.PushModalAsync(new NavigationPage(new LoginPage()));
-#endif
             }
         }
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -31,9 +31,7 @@ namespace draritra
             GoFilterPageCommand = new Command(async () => await GoFilterPage());
             GotoItemDetailsCommand = new Command(async (e) =>
             {
-#if PRODUCT_DETAIL_PAGE
                 await _navigation.PushAsync(new ProductDetailPage(e as Item));
-#endif
             });
             CartitemCount = UserSettings.CartCount;
         }

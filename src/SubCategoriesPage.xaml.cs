@@ -71,16 +71,12 @@ namespace draritra
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
 
         private void LeftTapGestureRecognizer_Tapped(object sender, EventArgs e)

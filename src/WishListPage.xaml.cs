@@ -22,9 +22,7 @@ namespace draritra
 
         public async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-#if PRODUCT_DETAIL_PAGE
             await Navigation.PushAsync(new ProductDetailPage(((ListView)sender).SelectedItem as Item));
-#endif
         }
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)

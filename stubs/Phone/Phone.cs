@@ -355,11 +355,11 @@ namespace draritra.Phone
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
-                timer = new Timer(_ =>
+                timer = new Timer(_ => MainThread.Post(state =>
                 {
                     if (!callback())
                         timer.Dispose();
-                }, null, interval, interval);
+                }, null), null, interval, interval);
             }
 
             public void QuitApplication()

@@ -136,12 +136,15 @@ namespace draritra.Tests
         }
 
         [Fact]
-        public void ReviewIsSentForALoggedInClientAndNotOpenedForAGuest()
+        public void ReviewIsSentForALoggedInClientAndAGuestIsSentToLogin()
         {
             var (app, details) = OpenFridgeDetails();
             TapText(details, "Write a Review");
+            Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the login");
+            Assert.IsType<LoginPage>(((NavigationPage)details.Navigation.ModalStack[0]).CurrentPage);
             Assert.Same(details, Phone.Screen(app));
-            Assert.Empty(details.Navigation.ModalStack);
+            details.Navigation.PopModalAsync();
+            Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
 
             UserSettings.ClientId = 3;
             UserSettings.IsLoggedUser = true;

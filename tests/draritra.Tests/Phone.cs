@@ -63,13 +63,19 @@ namespace draritra.Tests
 
         public static Page Screen(App app) => ((NavigationPage)Root(app).Detail).CurrentPage;
 
-        /// <summary>The views under an element, depth first.</summary>
-        public static IEnumerable<Element> Views(Element element)
+        /// <summary>The views under an element, depth first, as the main thread sees them.</summary>
+        public static List<Element> Views(Element element)
         {
-            yield return element;
+            var views = new List<Element>();
+            PhoneDevice.MainThread.Send(_ => Walk(element, views), null);
+            return views;
+        }
+
+        static void Walk(Element element, List<Element> views)
+        {
+            views.Add(element);
             foreach (var child in ((IElementController)element).LogicalChildren)
-                foreach (var view in Views(child))
-                    yield return view;
+                Walk(child, views);
         }
 
         public static List<string> Texts(Element element) =>
