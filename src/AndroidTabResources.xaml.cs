@@ -1,6 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using UXDivers.Grial;
 
 namespace draritra
 {

@@ -36,7 +36,7 @@ namespace draritra
 
             // Every new App instance resets all shared static state, so the cart, wish list,
             // account and last order are discarded. The lists start empty rather than null.
-            IntroShowed = false;
+            IntroShowed = UserSettings.IntroShowed;
             myAccount = new Client();
             CategoriesList = new List<Category>();
             
@@ -68,8 +68,14 @@ namespace draritra
         }
        
 
-        protected override void OnStart()
+        protected override async void OnStart()
         {
+            // The welcome page shows over the app on its first start on this phone.
+            if (!IntroShowed)
+            {
+                IntroShowed = UserSettings.IntroShowed = true;
+                await MainPage.Navigation.PushModalAsync(new WelcomeStarterPage());
+            }
         }
       
 

@@ -1,10 +1,7 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using UXDivers.Grial;
 
 namespace draritra
 {
-    [XamlFilePath("Themes\\BlackSunTheme.xaml")]
     public partial class BlackSunTheme : ResourceDictionary
     {
         public BlackSunTheme()

@@ -1,4 +1,3 @@
-using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

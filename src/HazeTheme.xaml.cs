@@ -1,11 +1,7 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-using UXDivers.Grial;
 
 namespace draritra
 {
-	[XamlFilePath ("Themes\\HazeTheme.xaml")]
 	public partial class HazeTheme : ResourceDictionary
 	{
 		public HazeTheme()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using draritra.Resx;
 using UXDivers.Grial;
 using Xamarin.Forms;
@@ -38,7 +39,7 @@ namespace draritra
             {
                 if (SetProperty(ref _mainMenuSelectedItem, value) && value != null)
                 {
-                    _openPageAsRoot(new NavigationPage(value.CreatePage()));
+                    OpenEntry(value);
                     MainMenuSelectedItem = null;
                 }
             }
@@ -55,9 +56,27 @@ namespace draritra
             MainMenuEntries = new List<MainMenuEntry>
             {
                 new MainMenuEntry(nameof(AppResources.PageTitleHome), "\uE9B3", () => new HomePage()),
+                new MainMenuEntry(nameof(AppResources.PageTitlePayment), "\uE955", () => new PaymentPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleScanQR), "\uE974", ScanInvoice),
+                new MainMenuEntry(nameof(AppResources.PageTitleOurCustomers), "\uE9B0", () => new OurCustomerPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleAboutUs), "\uE92E", () => new AboutUsPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));
+        }
+
+        async void OpenEntry(MainMenuEntry entry)
+        {
+            var page = entry.CreatePageAsync != null ? await entry.CreatePageAsync() : entry.CreatePage();
+            if (page != null)
+                _openPageAsRoot(new NavigationPage(page));
+        }
+
+        /// <summary>Scans an invoice's QR code with the camera; closing the scanner opens nothing.</summary>
+        async Task<Page> ScanInvoice()
+        {
+            var code = await DependencyService.Get<IQrCodeScanner>().ScanAsync();
+            return string.IsNullOrEmpty(code) ? null : new ScanQRPage(code);
         }
     }
 
@@ -73,6 +92,11 @@ namespace draritra
             CreatePage = createPage;
         }
 
+        public MainMenuEntry(string titleKey, string icon, Func<Task<Page>> createPageAsync) : this(titleKey, icon, (Func<Page>)null)
+        {
+            CreatePageAsync = createPageAsync;
+        }
+
         public string Name { get; }
 
         public string Icon { get; }
@@ -80,5 +104,7 @@ namespace draritra
         public bool IsIconFont => true;
 
         public Func<Page> CreatePage { get; }
+
+        public Func<Task<Page>> CreatePageAsync { get; }
     }
 }

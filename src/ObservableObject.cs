@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 
 namespace draritra
@@ -16,6 +17,12 @@ namespace draritra
         public ObservableObject(bool requireConcurrentAccess = false)
         {
             _lock = requireConcurrentAccess ? new object() : null;
+            CultureSettings.CultureService.CurrentCultureChanged += (sender, args) => OnCultureChanged(args.NewCulture);
+        }
+
+        /// <summary>Called when the app's language changes, so a view model can rebuild its texts.</summary>
+        protected virtual void OnCultureChanged(CultureInfo culture)
+        {
         }
 
         protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)

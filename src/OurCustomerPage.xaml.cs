@@ -1,7 +1,4 @@
 using System;
-using DrariTra.Models.Category;
-using DrariTra.Models.OurCustomers;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -42,12 +39,16 @@ namespace draritra
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
+#endif
         }
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
     }
 }

@@ -26,7 +26,9 @@ namespace draritra
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
+#endif
         }
     }
 }

@@ -26,6 +26,7 @@ namespace draritra
         protected override void OnAppearing()
         {
             UpdateMenuData();
+            _ = CheckLatestVersion();
         }
 
         private void RootPage_IsPresentedChanged(object sender, EventArgs e)

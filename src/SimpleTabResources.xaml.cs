@@ -1,8 +1,6 @@
-using Xamarin.Forms.Xaml;
 
 namespace draritra
 {
-    [XamlFilePath("Styles\\TabControl\\SimpleTabResources.xaml")]
     public partial class SimpleTabResources : Xamarin.Forms.ResourceDictionary
     {
         public SimpleTabResources()

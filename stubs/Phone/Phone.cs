@@ -1,7 +1,7 @@
 // Stand-in for the phone and the Xamarin.Forms platform renderer: it gives Xamarin.Forms its
 // platform services (main thread, timers, ticker, sizes), answers alerts and shows pages the way
 // a renderer would (appearing and disappearing), and registers the platform classes the app asks
-// DependencyService for. Nothing is drawn.
+// DependencyService for (closing the app, the camera's QR scanner). Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,9 @@ namespace draritra.Phone
         /// <summary>The user's answer to the next alerts: true taps accept (Yes/OK), false cancel.</summary>
         public static bool AlertAnswer { get; set; }
 
+        /// <summary>The QR code the camera sees when the app scans; null: the user closes the scanner.</summary>
+        public static string CameraCode { get; set; }
+
         /// <summary>Set when the app asked the platform to close it.</summary>
         public static bool Closed { get; set; }
 
@@ -37,6 +40,7 @@ namespace draritra.Phone
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
+            DependencyService.Register<IQrCodeScanner, QrCodeScanner>();
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(PhoneDevice), Page.AlertSignalName, (page, args) =>
             {
                 lock (Alerts)
@@ -76,7 +80,13 @@ namespace draritra.Phone
             ((IPageController)page).SendAppearing();
             if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (sender, args) => ((IPageController)args.Page).SendAppearing();
+                navigation.Pushed += (sender, args) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    if (stack.Count > 1)
+                        ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    ((IPageController)args.Page).SendAppearing();
+                };
                 navigation.Popped += (sender, args) =>
                 {
                     ((IPageController)args.Page).SendDisappearing();
@@ -90,6 +100,14 @@ namespace draritra.Phone
             public void CloseApp()
             {
                 Closed = true;
+            }
+        }
+
+        class QrCodeScanner : IQrCodeScanner
+        {
+            public Task<string> ScanAsync()
+            {
+                return Task.FromResult(CameraCode);
             }
         }
 

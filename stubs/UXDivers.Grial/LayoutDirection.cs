@@ -9,5 +9,8 @@ namespace UXDivers.Grial
 
         /// <summary>Right to left (Arabic and other RTL cultures).</summary>
         Rtl,
+
+        /// <summary>The same value as <see cref="Ltr"/>, under the name some pages compare with.</summary>
+        LeftToRight = Ltr,
     }
 }

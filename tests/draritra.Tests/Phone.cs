@@ -31,6 +31,10 @@ namespace draritra.Tests
             return new object();
         }
 
+        /// <summary>Sets up before any test, so settings a test writes before starting the app go to the run's folder.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void BeforeAnyTest() => _ = started;
+
         /// <summary>Opens the app afresh, as the phone does, with the settings it already has.</summary>
         public static App StartApp()
         {
