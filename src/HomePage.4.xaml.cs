@@ -59,9 +59,9 @@ namespace draritra
                     BackgroundColor = Color.Transparent
                 };
                 Grid.SetRow(Icon, 0);
-                // The icon source is taken from the resource keyed "SvgImageUrlConverte" applied
+                // The icon source is taken from the app resource keyed "SvgImageUrlConverte" applied
                 // to IconName; a missing key throws when the tile is built.
-                Icon.SetBinding(SvgCachedImage.SourceProperty, new Binding { Converter = (IValueConverter)Resources["SvgImageUrlConverte"], Path = "IconName" });
+                Icon.SetBinding(SvgCachedImage.SourceProperty, new Binding { Converter = (IValueConverter)StaticResource("SvgImageUrlConverte"), Path = "IconName" });
                 ItemContent.Children.Add(Icon);
 
                 var Title = new Label

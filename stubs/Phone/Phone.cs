@@ -54,6 +54,8 @@ namespace draritra.Phone
         /// </summary>
         public static void Start(Application app)
         {
+            // As a renderer does for a page it shows, which lets the page's alerts through.
+            app.PageAppearing += (sender, page) => page.IsPlatformEnabled = true;
             app.SendStart();
             Show(app.MainPage);
             if (app.MainPage is MasterDetailPage root)

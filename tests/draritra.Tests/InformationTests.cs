@@ -1,0 +1,138 @@
+using System;
+using System.Linq;
+using draritra.Phone;
+using Plugin.LatestVersion;
+using UXDivers.Grial;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace draritra.Tests
+{
+    /// <summary>About us, our customers, the language switch, the intro and the app-store update check.</summary>
+    public class InformationTests
+    {
+        static void OpenFromMenu(App app, string name)
+        {
+            var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
+            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name);
+        }
+
+        static void TapMenuLabel(App app, string text)
+        {
+            var label = Phone.Views(Phone.Root(app).Master).OfType<Label>().Single(l => l.Text == text);
+            Assert.True(label.IsVisible);
+            label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label);
+        }
+
+        static App StartOnHome()
+        {
+            var app = Phone.StartApp();
+            var home = Phone.Screen(app);
+            Phone.WaitUntil(() => Phone.Texts(home).Contains("Samsung Split AC 1.5HP"), "Home's latest items");
+            return app;
+        }
+
+        [Fact]
+        public void AboutUsAndOurCustomersOpenFromTheMenu()
+        {
+            VersionTracking.CurrentVersion = "2.4.1";
+            try
+            {
+                var app = StartOnHome();
+
+                OpenFromMenu(app, "About Us");
+                var about = Assert.IsType<AboutUsPage>(Phone.Screen(app));
+                Assert.StartsWith("draritra was founded", about.FindByName<Label>("WhoweText").Text);
+                Assert.Equal("Version 2.4.1", about.FindByName<Label>("versionNumLbL").Text);
+                Assert.Equal("© " + DateTime.Now.Year + " draritra", about.FindByName<Label>("versionLbL").Text);
+
+                OpenFromMenu(app, "Our Customers");
+                var customers = Phone.Views(Assert.IsType<OurCustomerPage>(Phone.Screen(app))).OfType<GridView>().Single();
+                var names = customers.ItemsSource.Cast<Customer>().Select(c => c.Name).ToList();
+                Assert.True(names.Count >= 20);
+                Assert.Equal("Sample Client 01", names[0]);
+            }
+            finally
+            {
+                VersionTracking.CurrentVersion = "1.0.0";
+            }
+        }
+
+        [Fact]
+        public void LanguageSwitchesToArabicRightToLeftAndBack()
+        {
+            var app = StartOnHome();
+            var firstHome = Phone.Screen(app);
+            try
+            {
+                TapMenuLabel(app, "عربي");
+
+                Phone.WaitUntil(() => Phone.Screen(app) is HomePage && Phone.Screen(app) != firstHome, "Home reopened");
+                var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
+                Assert.Equal(new[] { "الرئيسية", "الدفع", "مسح رمز QR", "عملاؤنا", "من نحن" }, menu.ItemsSource.Cast<MainMenuEntry>().Select(e => e.Name).Take(5));
+                var themes = Application.Current.Resources.MergedDictionaries;
+                Assert.Single(themes.OfType<RTLTheme>());
+                Assert.Empty(themes.OfType<LTRTheme>());
+                Assert.Equal(LayoutDirection.Rtl, CultureSettings.LayoutDirectionService.LayoutDirection);
+
+                OpenFromMenu(app, "من نحن");
+                var about = Assert.IsType<AboutUsPage>(Phone.Screen(app));
+                Assert.StartsWith("تأسست", about.FindByName<Label>("WhoweText").Text);
+                Assert.Equal("إصدار 1.0.0", about.FindByName<Label>("versionNumLbL").Text);
+
+                TapMenuLabel(app, "English");
+                Phone.WaitUntil(() => Phone.Screen(app) is HomePage, "Home reopened in English");
+                Assert.Equal("Home", menu.ItemsSource.Cast<MainMenuEntry>().First().Name);
+                Assert.Single(themes.OfType<LTRTheme>());
+                Assert.Equal(LayoutDirection.Ltr, CultureSettings.LayoutDirectionService.LayoutDirection);
+            }
+            finally
+            {
+                if (CultureSettings.CultureService.CurrentCulture.Name != "en")
+                    CultureSettings.SetCulture("en");
+            }
+        }
+
+        [Fact]
+        public void WelcomePageShowsOnTheFirstStartOnly()
+        {
+            UserSettings.ClearAllData();
+            try
+            {
+                var app = StartOnHome();
+                var welcome = Assert.IsType<WelcomeStarterPage>(app.MainPage.Navigation.ModalStack.Single());
+                Assert.Contains("Welcome to DrariTra", Phone.Texts(welcome));
+
+                var again = StartOnHome();
+                Assert.Empty(again.MainPage.Navigation.ModalStack);
+            }
+            finally
+            {
+                UserSettings.ClearAllData();
+            }
+        }
+
+        [Fact]
+        public void UpdateIsOfferedOnlyWhenTheStoreHasANewerVersion()
+        {
+            var storeVisits = CrossLatestVersion.OpenAppInStoreCount;
+            StartOnHome();
+            Assert.DoesNotContain(PhoneDevice.Alerts, a => a.StartsWith("DrariTra: For a better user experience"));
+
+            CrossLatestVersion.StoreVersion = "1.1.0";
+            PhoneDevice.AlertAnswer = true;
+            try
+            {
+                StartOnHome();
+                Phone.WaitUntil(() => CrossLatestVersion.OpenAppInStoreCount == storeVisits + 1, "the store to open");
+                Assert.Contains(PhoneDevice.Alerts, a => a.StartsWith("DrariTra: For a better user experience"));
+            }
+            finally
+            {
+                CrossLatestVersion.StoreVersion = null;
+                PhoneDevice.AlertAnswer = false;
+            }
+        }
+    }
+}
