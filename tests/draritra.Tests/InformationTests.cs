@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using draritra.Phone;
 using Plugin.LatestVersion;
 using UXDivers.Grial;
@@ -62,6 +63,11 @@ namespace draritra.Tests
         [Fact]
         public void LanguageSwitchesToArabicRightToLeftAndBack()
         {
+            // The phone opens the app in a new process: what earlier app starts of this run hooked
+            // to the language services goes, as it would (each start hooks a Home-opening handler).
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(DefaultCultureService).GetField(nameof(DefaultCultureService.CurrentCultureChanged), flags).SetValue(DefaultCultureService.Instance, null);
+            typeof(DefaultLayoutDirectionService).GetField(nameof(DefaultLayoutDirectionService.LayoutDirectionChanged), flags).SetValue(DefaultLayoutDirectionService.Instance, null);
             var app = StartOnHome();
             var firstHome = Phone.Screen(app);
             try
