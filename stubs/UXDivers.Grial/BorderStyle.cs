@@ -6,5 +6,11 @@ namespace UXDivers.Grial
     {
         /// <summary>A rectangle with rounded corners.</summary>
         RoundRect,
+
+        /// <summary>A rectangle with fully rounded ends.</summary>
+        Lozenge,
+
+        /// <summary>A rectangle drawn by the app's own border renderer (spelled as the themes name it).</summary>
+        CustomRectange,
     }
 }

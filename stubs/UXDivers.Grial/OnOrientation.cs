@@ -43,4 +43,37 @@ namespace UXDivers.Grial
     public class OnOrientationInt : OnOrientation<int>
     {
     }
+
+    /// <summary>
+    /// A thickness (margins, paddings) per idiom and orientation, also given per orientation only
+    /// (Portrait, Landscape) with a Default for the orientation not given.
+    /// </summary>
+    public class OnOrientationThickness : OnOrientation<Thickness>
+    {
+        bool portraitSet, landscapeSet;
+
+        public Thickness Portrait
+        {
+            get => PortraitPhone;
+            set { PortraitPhone = PortraitTablet = value; portraitSet = true; }
+        }
+
+        public Thickness Landscape
+        {
+            get => LandscapePhone;
+            set { LandscapePhone = LandscapeTablet = value; landscapeSet = true; }
+        }
+
+        public Thickness Default
+        {
+            get => PortraitPhone;
+            set
+            {
+                if (!portraitSet)
+                    PortraitPhone = PortraitTablet = value;
+                if (!landscapeSet)
+                    LandscapePhone = LandscapeTablet = value;
+            }
+        }
+    }
 }
