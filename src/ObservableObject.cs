@@ -17,13 +17,10 @@ namespace draritra
         public ObservableObject(bool requireConcurrentAccess = false)
         {
             _lock = requireConcurrentAccess ? new object() : null;
-            if (requireConcurrentAccess)
-                CultureSettings.CultureService.CurrentCultureChanged += (sender, args) => OnCultureChanged(args.NewCulture);
+            CultureSettings.CultureService.CurrentCultureChanged += (sender, args) => OnCultureChanged(args.NewCulture);
         }
 
-        /// <summary>
-        /// Called with the new culture when the app's language changes (view models built with true).
-        /// </summary>
+        /// <summary>Called when the app's language changes, so a view model can rebuild its texts.</summary>
         protected virtual void OnCultureChanged(CultureInfo culture)
         {
         }

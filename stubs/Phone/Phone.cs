@@ -1,7 +1,7 @@
 // Stand-in for the phone and the Xamarin.Forms platform renderer: it gives Xamarin.Forms its
 // platform services (main thread, timers, ticker, sizes), answers alerts and shows pages the way
 // a renderer would (appearing and disappearing, a shown WebView loading its address), and registers the platform classes the app asks
-// DependencyService for. Nothing is drawn.
+// DependencyService for (closing the app, sign-in, the camera's QR scanner). Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,9 @@ namespace draritra.Phone
         /// <summary>The user's answer to the next alerts: true taps accept (Yes/OK), false cancel.</summary>
         public static bool AlertAnswer { get; set; }
 
+        /// <summary>The QR code the camera sees when the app scans; null: the user closes the scanner.</summary>
+        public static string CameraCode { get; set; }
+
         /// <summary>Set when the app asked the platform to close it.</summary>
         public static bool Closed { get; set; }
 
@@ -48,6 +51,7 @@ namespace draritra.Phone
             DependencyService.Register<ICloseApplication, CloseApplication>();
             DependencyService.Register<IAppleSignInService, AppleSignIn>();
             DependencyService.Register<IGoogleSignInService, GoogleSignIn>();
+            DependencyService.Register<IQrCodeScanner, QrCodeScanner>();
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(PhoneDevice), Page.AlertSignalName, (page, args) =>
             {
                 lock (Alerts)
@@ -249,6 +253,14 @@ namespace draritra.Phone
         class GoogleSignIn : IGoogleSignInService
         {
             public Task<AppleAccount> SignInAsync() => Task.FromResult(GoogleUser);
+        }
+
+        class QrCodeScanner : IQrCodeScanner
+        {
+            public Task<string> ScanAsync()
+            {
+                return Task.FromResult(CameraCode);
+            }
         }
 
         class PhoneInfo : DeviceInfo

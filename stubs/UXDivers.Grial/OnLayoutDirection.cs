@@ -1,22 +1,37 @@
-// Stand-in for the UXDivers.Grial UI kit: a value per layout direction, as a markup extension.
+// Stand-in for the UXDivers.Grial UI kit: a value per layout direction as a markup extension that returns a Binding.
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace UXDivers.Grial
 {
-    /// <summary>Gives <see cref="Ltr"/> or <see cref="Rtl"/> by the app's current layout direction.</summary>
-    public class OnLayoutDirectionDouble : IMarkupExtension<double>
+    /// <summary>
+    /// Holds one value per layout direction and provides a one-way Binding to the value of the
+    /// app's direction when the markup is read.
+    /// </summary>
+    public abstract class OnLayoutDirection<T> : IMarkupExtension<Binding>
     {
-        public double Ltr { get; set; }
-        public double Rtl { get; set; }
+        public T Ltr { get; set; }
+        public T Rtl { get; set; }
 
-        public double ProvideValue(IServiceProvider serviceProvider)
+        public T GetValue()
         {
-            var service = DependencyService.Get<ILayoutDirectionServiceLocator>()?.Service;
-            return service?.LayoutDirection == LayoutDirection.Rtl ? Rtl : Ltr;
+            return DefaultLayoutDirectionService.Instance.LayoutDirection == LayoutDirection.Rtl ? Rtl : Ltr;
         }
 
-        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider) => ProvideValue(serviceProvider);
+        public Binding ProvideValue(IServiceProvider serviceProvider)
+        {
+            return new Binding(Binding.SelfPath, BindingMode.OneWay, source: GetValue());
+        }
+
+        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider)
+        {
+            return ProvideValue(serviceProvider);
+        }
+    }
+
+    /// <summary>A double (offsets) per layout direction.</summary>
+    public class OnLayoutDirectionDouble : OnLayoutDirection<double>
+    {
     }
 }

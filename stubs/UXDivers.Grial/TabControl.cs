@@ -15,7 +15,8 @@ namespace UXDivers.Grial
     /// Shows a strip with one header per tab of <see cref="Tabs"/> (at the top or bottom) and, in
     /// the rest, the <see cref="TabItem.Content"/> of the selected tab. A tap on a header selects
     /// its tab; the first tab is selected at the start. Headers take <see cref="TabItemStyle"/>.
-    /// The header control template and the transition animation are kept for a renderer.
+    /// The header control template, the strip's style and the transition animation are kept for a
+    /// renderer.
     /// </summary>
     public class TabControl : Grid
     {
@@ -45,6 +46,9 @@ namespace UXDivers.Grial
         public static readonly BindableProperty AnimateTransitionProperty =
             BindableProperty.Create(nameof(AnimateTransition), typeof(bool), typeof(TabControl), false);
 
+        public static readonly BindableProperty TabStripStyleProperty =
+            BindableProperty.Create(nameof(TabStripStyle), typeof(Style), typeof(TabControl), null);
+
         readonly StackLayout _strip = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0 };
         readonly ContentView _content = new ContentView();
 
@@ -68,6 +72,7 @@ namespace UXDivers.Grial
         public Style TabItemStyle { get => (Style)GetValue(TabItemStyleProperty); set => SetValue(TabItemStyleProperty, value); }
         public ControlTemplate TabItemControlTemplate { get => (ControlTemplate)GetValue(TabItemControlTemplateProperty); set => SetValue(TabItemControlTemplateProperty, value); }
         public bool AnimateTransition { get => (bool)GetValue(AnimateTransitionProperty); set => SetValue(AnimateTransitionProperty, value); }
+        public Style TabStripStyle { get => (Style)GetValue(TabStripStyleProperty); set => SetValue(TabStripStyleProperty, value); }
 
         void PlaceStrip()
         {

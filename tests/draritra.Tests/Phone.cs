@@ -35,10 +35,15 @@ namespace draritra.Tests
             return new object();
         }
 
-        /// <summary>Opens the app afresh, as the phone does, with the settings it already has.</summary>
-        public static App StartApp()
+        /// <summary>
+        /// Opens the app afresh, as the phone does, with the settings it already has; unless it is
+        /// the app's first start on this phone, its welcome page was seen before.
+        /// </summary>
+        public static App StartApp(bool firstStart = false)
         {
             _ = started;
+            if (!firstStart)
+                UserSettings.IntroShowed = true;
             PhoneDevice.Alerts.Clear();
             App app = null;
             // The phone opens the app on its main thread; the test then acts as that thread does.
