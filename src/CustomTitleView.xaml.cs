@@ -56,16 +56,12 @@ namespace draritra
         /// </summary>
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
 
         }
         async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
 
         }
 

@@ -20,9 +20,7 @@ namespace draritra {
         }
         
         private async void CartTapGestureRecognizer_Tapped(object sender, System.EventArgs e) {
-#if CART_PAGE
             await this.Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -39,16 +39,12 @@ namespace draritra
 
         private async void SearchTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if SEARCH_PAGE
             await Navigation.PushAsync(new SearchPage());
-#endif
         }
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -35,9 +35,7 @@ namespace draritra
 
         async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }

@@ -26,9 +26,7 @@ namespace draritra
 
         private async void CartTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-#if CART_PAGE
             await Navigation.PushAsync(new CartListPage());
-#endif
         }
     }
 }
