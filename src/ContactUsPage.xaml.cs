@@ -10,6 +10,8 @@ namespace draritra
         {
             // Builds the XAML-declared view; named elements stay null until this runs.
             InitializeComponent();
+            // The four fields, the error message and the send command bind to this view model.
+            BindingContext = new ContactUsViewModel();
         }
     }
 }

@@ -67,6 +67,7 @@ namespace draritra
                 new MainMenuEntry(nameof(AppResources.PageTitleScanQR), "\uE974", ScanInvoice),
                 new MainMenuEntry(nameof(AppResources.PageTitleOurCustomers), "\uE9B0", () => new OurCustomerPage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleAboutUs), "\uE92E", () => new AboutUsPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleContactUs), "\uE9AA", () => new ContactUsPage()),
             };
             OnPropertyChanged(nameof(IsLtr));
             OnPropertyChanged(nameof(IsRtl));

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Reflection;
 using draritra.Phone;
 using Plugin.LatestVersion;
+using Rg.Plugins.Popup.Services;
+using ShopServer;
 using UXDivers.Grial;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -119,6 +121,38 @@ namespace draritra.Tests
             {
                 UserSettings.ClearAllData();
             }
+        }
+
+        [Fact]
+        public void ContactUsChecksEachFieldThenTheServerKeepsTheMessage()
+        {
+            var messages = ShopServerHost.StoreOf(Phone.Server).Messages;
+            var before = messages.Count;
+            var app = StartOnHome();
+            OpenFromMenu(app, "Contact Us");
+            var page = Assert.IsType<ContactUsPage>(Phone.Screen(app));
+            var entries = Phone.Views(page).OfType<Entry>().ToList();
+            var error = Phone.Views(page).OfType<RoundedLabel>().Single();
+            var send = Phone.Views(page).OfType<Button>().Single();
+
+            entries[0].Text = "Mona Adel";
+            entries[1].Text = "mona@example.com";
+            Phone.Views(page).OfType<Editor>().Single().Text = "Is the split AC in stock?";
+            send.SendClicked();
+            Assert.True(error.IsVisible);
+            Assert.Equal("Please enter a subject", error.Text);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal(before, messages.Count);
+
+            entries[2].Text = "Stock";
+            send.SendClicked();
+            Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the answer");
+            Assert.False(error.IsVisible);
+            Assert.Contains("Thank you! Your message has been sent.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
+            var kept = messages.Last();
+            Assert.Equal(before + 1, messages.Count);
+            Assert.Equal(("contact-us", "Mona Adel", "mona@example.com", "Stock", "Is the split AC in stock?"), (kept.Kind, kept.Name, kept.Email, kept.Subject, kept.Text));
+            PopupNavigation.Instance.PopAsync();
         }
 
         [Fact]
