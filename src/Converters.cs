@@ -76,7 +76,7 @@ namespace draritra
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            return Binding.DoNothing; // the heart's toggle writes nothing back to the item's Id
         }
     }
 }

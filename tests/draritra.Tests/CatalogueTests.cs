@@ -222,11 +222,11 @@ namespace draritra.Tests
         }
 
         /// <summary>The details page has shown the product, its accessories and its reviews (loaded anew on each appearing).</summary>
-        static bool Loaded(Page details, object before = null) =>
+        internal static bool Loaded(Page details, object before = null) =>
             details.BindingContext != before && details.BindingContext is ProductViewModel model && !model.IsBusy && model.Rates != null;
 
         /// <summary>Taps the tile whose tap command is given the category, brand or product of that name.</summary>
-        static void TapNamed(Page page, string name)
+        internal static void TapNamed(Page page, string name)
         {
             foreach (var view in AllViews(page).OfType<View>())
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())

@@ -72,16 +72,15 @@ namespace draritra.Tests
         }
 
         [Fact]
-        public void AResultRowAsksForTheProductsDetails()
+        public void AResultRowOpensTheProductsDetails()
         {
-            var page = OpenSearch(Phone.StartApp());
+            var app = Phone.StartApp();
+            var page = OpenSearch(app);
             Search(page, "Refri", "Refrigerators");
 
             Assert.Equal(new[] { "Bosch No Frost Fridge 505L", "Samsung Twin Cooling Fridge 430L" }, Results(page));
-            var tap = Row(Lists(page)[0], 1).GestureRecognizers.OfType<TapGestureRecognizer>().Single();
-            Assert.Same(((SearchViewModel)page.BindingContext).GotoItemDetailsCommand, tap.Command);
-            Assert.Equal(102, ((Item)tap.CommandParameter).Id);
-            // ProductDetailPage joins the build with the catalogue issue (PRODUCT_DETAIL_PAGE).
+            Tap(Row(Lists(page)[0], 1));
+            Phone.WaitUntil(() => Phone.Screen(app) is ProductDetailPage details && (details.BindingContext as ProductViewModel)?.Item?.Id == 102, "the second result's details");
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace draritra.Tests
             // The store back as seeded for the other tests: client 3's cart, no open carts for 1 and 2.
             OpenCart(3, (104, 1), (109, 3));
             Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID != 3 && o.OrderStatus == 0));
+            Store.Locked(() => Store.Data.Favorites.RemoveAll(f => f.ClientID == 1 && f.ItemID != 105));
             UserSettings.ClearAllData();
         }
 
@@ -159,6 +160,94 @@ namespace draritra.Tests
             vm.RemoveProductToWishListCommand.Execute(item);
             Phone.WaitUntil(() => vm.IsNoWishItem, "the empty wish list");
             Assert.DoesNotContain(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 2);
+        }
+
+        /// <summary>Opens the Bosch fridge (101) from Home's latest arrivals; its accessory cards are 107 and 109.</summary>
+        static ProductDetailPage OpenFridgeDetails(App app)
+        {
+            CatalogueTests.TapNamed(Phone.Screen(app), "Bosch No Frost Fridge 505L");
+            Phone.WaitUntil(() => Phone.Screen(app) is ProductDetailPage page && CatalogueTests.Loaded(page), "the product details");
+            return (ProductDetailPage)Phone.Screen(app);
+        }
+
+        static ProductCardItemTemplate Card(Page details, int itemId) =>
+            Phone.Views(details).OfType<ProductCardItemTemplate>().Single(c => ((Item)c.BindingContext).Id == itemId);
+
+        /// <summary>A user's tap: every tap recognizer of the view hears it.</summary>
+        static void Tap(View view)
+        {
+            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                tap.SendTapped(view);
+        }
+
+        static View CardCartButton(ProductCardItemTemplate card) => Phone.Views(card).OfType<Grid>().Single(g => g.GestureRecognizers.Count > 0 && !(g is UXDivers.Grial.CardView));
+
+        static View DetailsHeart(Page details) => Phone.Views(details).OfType<Label>().Single(l => l.Text == "\uE97D" && l.GestureRecognizers.Count > 0);
+
+        static LineRow[] OpenCartLines(int clientId) =>
+            Store.Locked(() => Store.Data.Orders.SingleOrDefault(o => o.ClientID == clientId && o.OrderStatus == 0)?.Lines.ToArray() ?? new LineRow[0]);
+
+        [Fact]
+        public void BuyFromDetailsStartsTheCartWithItsQuantityACardAddsToItAndAnItemInTheCartOpensIt()
+        {
+            var app = StartAs(1);
+            var details = OpenFridgeDetails(app);
+            details.FindByName<Button>("AddBtn").SendClicked();
+            details.FindByName<Button>("AddBtn").SendClicked();
+            var buy = Phone.Views(details).OfType<Button>().ElementAt(2);
+            buy.SendClicked();
+            Phone.WaitUntil(() => OpenCartLines(1).Length == 1, "the new cart order");
+            Assert.Equal((101, 3d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
+            Phone.WaitUntil(() => ((ProductViewModel)details.BindingContext).CartitemCount == 1, "the cart badge");
+
+            Tap(CardCartButton(Card(details, 107)));
+            Phone.WaitUntil(() => OpenCartLines(1).Length == 2 && ((ProductViewModel)details.BindingContext).CartitemCount == 2, "the accessory in the cart and the badge");
+            Assert.Equal(new[] { (101, 3d), (107, 1d) }, OpenCartLines(1).Select(l => (l.ItemID, l.Quantity)));
+
+            buy.SendClicked();
+            Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the fridge is in it already");
+            var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
+            Phone.WaitUntil(() => cartVm.CartList?.Count == 2 && !cartVm.IsBusy, "the cart's lines");
+        }
+
+        [Fact]
+        public void HeartsOnDetailsAndOnACardAddAndRemoveFavourites()
+        {
+            var app = StartAs(1);
+            var details = OpenFridgeDetails(app);
+            int[] Favourites() => Store.Locked(() => Store.Data.Favorites.Where(f => f.ClientID == 1).Select(f => f.ItemID).OrderBy(i => i).ToArray());
+
+            Tap(DetailsHeart(details));
+            Phone.WaitUntil(() => Favourites().Length == 2 && App.myWishList.Count == 2, "the fridge in the wish list");
+            Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
+            Phone.WaitUntil(() => Favourites().Length == 3 && App.myWishList.Count == 3, "the accessory in the wish list");
+            Assert.Equal(new[] { 101, 105, 107 }, Favourites());
+
+            Tap(DetailsHeart(details));
+            Phone.WaitUntil(() => Favourites().Length == 2 && App.myWishList.Count == 2, "the fridge out of the wish list");
+            Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
+            Phone.WaitUntil(() => Favourites().Length == 1 && App.myWishList.Count == 1, "the accessory out of the wish list");
+            Assert.Equal(new[] { 105 }, Favourites());
+        }
+
+        [Fact]
+        public void AGuestsBuyCartAndHeartTapsOnDetailsAndCardOpenTheLogin()
+        {
+            UserSettings.ClearAllData();
+            var app = Phone.StartApp();
+            HomeLoaded(app);
+            var details = OpenFridgeDetails(app);
+            var card = Card(details, 107);
+            foreach (var tap in new Action[] { () => Phone.Views(details).OfType<Button>().ElementAt(2).SendClicked(), () => Tap(CardCartButton(card)),
+                () => Tap(DetailsHeart(details)), () => Tap(Phone.Views(card).OfType<UXDivers.Grial.Checkbox>().Single()) })
+            {
+                tap();
+                Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the login");
+                Assert.IsType<LoginPage>(((NavigationPage)details.Navigation.ModalStack[0]).CurrentPage);
+                details.Navigation.PopModalAsync();
+                Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
+            }
+            Assert.Same(details, Phone.Screen(app));
         }
 
         /// <summary>From the cart's checkout button to the shipping data page, once the default address shows.</summary>
