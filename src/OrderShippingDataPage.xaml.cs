@@ -19,8 +19,9 @@ namespace draritra
 		{
 			base.OnAppearing();
 			// Back from the country list: the picked dialling code goes before the contact phone.
-			if (SearchCountryPage.countryPhoneCode != null)
+			if (pickingCountryCode && SearchCountryPage.countryPhoneCode != null)
 				((OrderShippingViewModel)BindingContext).CountryPrefix = SearchCountryPage.countryPhoneCode.Code;
+			pickingCountryCode = false;
 		}
 
 		async void SearchTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
@@ -34,8 +35,11 @@ namespace draritra
 			await Map.OpenAsync(new Location(30.0576046, 31.244106));
 		}
 
+		bool pickingCountryCode;
+
 		async void PhoneCodeEntry_Focused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
+			pickingCountryCode = true;
 			// This runs on every focus, so refocusing the entry opens the country list again.
 			await Navigation.PushAsync(new SearchCountryPage());
 		}
