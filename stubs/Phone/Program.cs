@@ -17,6 +17,8 @@ namespace draritra.Phone
             Console.WriteLine("Root page: " + root.GetType().Name);
             Console.WriteLine("Master (menu): " + root.Master.GetType().Name);
             Console.WriteLine("Detail: " + Describe(root.Detail));
+            foreach (var modal in root.Navigation.ModalStack)
+                Console.WriteLine("Shown over it: " + Describe(modal));
             foreach (var entry in ((MainMenuViewModel)root.Master.BindingContext).MainMenuEntries)
                 Console.WriteLine("  menu entry: " + entry.Name);
             Console.WriteLine("Texts on the screen:");
