@@ -109,7 +109,7 @@ namespace draritra
 
         async void OnBuy(object sender, EventArgs e)
         {
-            await AddToCartList(item);
+            await AddToCartList(item ?? vm.Item);
             // Refreshes the cart badge count once the add has finished, whether it succeeded or
             // not.
             vm.CartitemCount = App.myCartList.Count;
@@ -117,7 +117,7 @@ namespace draritra
         }
         private async void FavoriteTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            await AddToWishList(item);
+            await AddToWishList(item ?? vm.Item);
         }
         public async Task AddToWishList(Item value)
         {
@@ -323,7 +323,7 @@ namespace draritra
         {
             if (UserSettings.IsLoggedUser && UserSettings.ClientId != 0)
             {
-                await Navigation.PushAsync(new ReviewProductPage(item.Id));
+                await Navigation.PushAsync(new ReviewProductPage(itemView.Id));
             }
             else
             {

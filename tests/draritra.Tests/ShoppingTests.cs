@@ -323,7 +323,7 @@ namespace draritra.Tests
         }
 
         [Fact]
-        public void MyOrdersListsTheClientsOrdersAndADeliveredOrderOffersReviews()
+        public void MyOrdersListsTheClientsOrdersADeliveredOrderOffersReviewsAndItsProductCanBeBoughtAgain()
         {
             var app = StartAs(1);
             var page = Assert.IsType<MyOrderPage>(OpenMenuEntry(app, "My Orders"));
@@ -338,6 +338,12 @@ namespace draritra.Tests
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
             Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
+
+            details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]);
+            Phone.WaitUntil(() => (Phone.Screen(app).BindingContext as ProductViewModel)?.Item != null, "the ordered product's details");
+            Phone.Views(Phone.Screen(app)).OfType<Button>().ElementAt(2).SendClicked();
+            Phone.WaitUntil(() => OpenCartLines(1).Length == 1, "the ordered product bought again");
+            Assert.Equal((101, 1d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
         }
     }
 }
