@@ -21,6 +21,22 @@ namespace draritra
     }
 
     /// <summary>
+    /// True when a count is zero (a category without sub-categories).
+    /// </summary>
+    public class EqualZeroConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value != null && System.Convert.ToDouble(value, CultureInfo.InvariantCulture) == 0;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
     /// Turns an item's IconName into an image source: a web address as is, else a file name.
     /// </summary>
     public class ImageUrlConverter : IValueConverter

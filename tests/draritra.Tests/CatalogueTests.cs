@@ -64,6 +64,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is SubCategoriesPage, "Bosch's categories");
             var boschCategories = (CategoriesViewModel)Phone.Screen(app).BindingContext;
             Assert.Equal(new[] { "Kitchen Appliances", "Home Appliances", "Accessories" }, boschCategories.Categories.Select(c => c.Name));
+            Assert.All(AllViews(Phone.Screen(app)).OfType<Grid>().Where(g => g.StyleId == "Cat"), tile => Assert.False(tile.IsVisible));
 
             TapNamed(Phone.Screen(app), "Refrigerators");
             Phone.WaitUntil(() => Phone.Screen(app) is ItemsCategoriesPage, "Bosch's fridges");
