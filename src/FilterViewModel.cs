@@ -62,6 +62,11 @@ namespace draritra
         /// </summary>
         public FilterDTO Filter { get; private set; }
 
+        /// <summary>
+        /// The category the search ran on (0: none); the filtered search stays within it.
+        /// </summary>
+        public int CategoryID { get; set; }
+
         bool _isBusy;
         public bool IsBusy
         {
@@ -81,6 +86,7 @@ namespace draritra
             var filter = new FilterDTO
             {
                 searchText = _searchTxt,
+                categoryID = CategoryID,
                 categories = CategoryViews.Where(c => c.IsSelected).Select(c => c.Id).ToList(),
                 brands = BrandViews.Where(b => b.IsSelected).Select(b => b.Id).ToList(),
                 specs = SpecsFilterListView.SelectMany(s => s.Values).Where(v => v.IsSelected).Select(v => new SpecsValue { key = v.Id, value = v.Value }).ToList(),

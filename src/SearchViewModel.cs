@@ -9,9 +9,10 @@ namespace draritra
 {
     /// <summary>
     /// Backs the search page: category suggestions while typing, then the items of a search (or
-    /// of the filters chosen on FilterPage) from the server, a page of RowsPerPage at a time.
+    /// of the filters chosen on FilterPage) from the server, a page of RowsPerPage at a time; a
+    /// result's heart and cart icons act as a product list's.
     /// </summary>
-    public class SearchViewModel : ObservableObject
+    public class SearchViewModel : ItemsViewModel
     {
         const int RowsPerPage = 10;
         private readonly INavigation _navigation;
@@ -23,16 +24,13 @@ namespace draritra
         public ICommand GoFilterPageCommand { get; private set; }
         public ICommand GotoItemDetailsCommand { get; private set; }
 
-        public SearchViewModel(INavigation navigation) : base(true)
+        public SearchViewModel(INavigation navigation) : base(navigation, null, null)
         {
             _navigation = navigation;
             OnSearchCommand = new Command(async (e) => await Search(e as CategoryDTO));
             OnShowMoreCommand = new Command(async () => await LoadPage(_filter.page + 1));
             GoFilterPageCommand = new Command(async () => await GoFilterPage());
-            GotoItemDetailsCommand = new Command(async (e) =>
-            {
-                await _navigation.PushAsync(new ProductDetailPage(e as Item));
-            });
+            GotoItemDetailsCommand = ItemSelectedCommand;
             CartitemCount = UserSettings.CartCount;
         }
 
@@ -94,20 +92,6 @@ namespace draritra
         {
             get { return _isFilters; }
             set { SetProperty(ref _isFilters, value); }
-        }
-
-        bool _isBusy;
-        public bool IsBusy
-        {
-            get { return _isBusy; }
-            set { SetProperty(ref _isBusy, value); }
-        }
-
-        int _cartitemCount;
-        public int CartitemCount
-        {
-            get { return _cartitemCount; }
-            set { SetProperty(ref _cartitemCount, value); }
         }
 
         /// <summary>
@@ -177,6 +161,7 @@ namespace draritra
         async Task GoFilterPage()
         {
             var page = new FilterPage(_facets.Specs, _facets.Categories, _facets.CompanyBrands, SearchText);
+            ((FilterViewModel)page.BindingContext).CategoryID = _filter.categoryID;
             MessagingCenter.Unsubscribe<FilterViewModel, SearchModelDTOServiceResponse>(this, FilterViewModel.FilterResultsMessage);
             MessagingCenter.Subscribe<FilterViewModel, SearchModelDTOServiceResponse>(this, FilterViewModel.FilterResultsMessage, (vm, response) =>
             {

@@ -11,7 +11,7 @@ namespace draritra.Tests
     public class SearchTests
     {
         /// <summary>Home's search bar gets the focus: the search page opens.</summary>
-        static SearchPage OpenSearch(App app)
+        internal static SearchPage OpenSearch(App app)
         {
             var bar = Phone.Views(Phone.Screen(app)).OfType<SearchBar>().Single();
             var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
@@ -20,14 +20,14 @@ namespace draritra.Tests
             return (SearchPage)Phone.Screen(app);
         }
 
-        static List<ListView> Lists(Page page) => Phone.Views(page).OfType<ListView>().ToList();
+        internal static List<ListView> Lists(Page page) => Phone.Views(page).OfType<ListView>().ToList();
 
-        static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+        internal static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
 
         static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
 
         /// <summary>Types the text and taps the suggestion with this name.</summary>
-        static void Search(SearchPage page, string text, string suggestion)
+        internal static void Search(SearchPage page, string text, string suggestion)
         {
             Phone.Views(page).OfType<SearchBar>().Single().Text = text;
             var auto = Lists(page)[1];
@@ -86,29 +86,45 @@ namespace draritra.Tests
         [Fact]
         public void FilterByBrandAndSpecValueBringsTheServersResults()
         {
-            var app = Phone.StartApp();
-            var page = OpenSearch(app);
-            Search(page, "Wash", "Washing Machines");
-            Tap(Phone.Views(page).OfType<Label>().Single(l => l.Text == "\uE9FA"));
-            Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page");
-            var filter = Phone.Screen(app);
-            var tabs = Phone.Views(filter).OfType<TabItem>().ToList();
+            var store = ShopServerHost.StoreOf(Phone.Server);
+            store.Locked(() => { store.Data.Items.Add(new ItemRow { Id = 950, CompanyBrandID = 1, Name = "Bosch Washer Drain Pump", NameAr = "طلمبة غسالة", CategoryIDs = { 31 } }); return 0; });
+            try
+            {
+                var app = Phone.StartApp();
+                var page = OpenSearch(app);
+                Search(page, "Wash", "Washing Machines");
+                Tap(Phone.Views(page).OfType<Label>().Single(l => l.Text == "\uE9FA"));
+                Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page");
+                var filter = Phone.Screen(app);
+                var tabs = Phone.Views(filter).OfType<TabItem>().ToList();
 
-            Assert.Equal(new[] { "Washing Machines" }, Lists(filter).Single().ItemsSource.Cast<FilterOption>().Select(c => c.Name));
-            Tap(tabs[1]);
-            var brands = Lists(filter).Single();
-            Assert.Equal(new[] { "Bosch", "LG" }, brands.ItemsSource.Cast<FilterOption>().Select(b => b.Name));
-            Tap(Phone.Views(Row(brands, 0)).OfType<Checkbox>().Single());
-            Tap(tabs[2]);
-            var specs = Phone.Views(filter).OfType<GridView>().First();
-            Tap((View)specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
-            var white = Phone.Views(filter).OfType<GridView>().Last().Children.Single(v => Phone.Texts(v).Contains("White"));
-            Tap(Phone.Views(white).OfType<Checkbox>().Single());
-            Phone.Views(filter).OfType<Button>().Single().SendClicked();
+                Assert.Equal(new[] { "Washing Machines" }, Lists(filter).Single().ItemsSource.Cast<FilterOption>().Select(c => c.Name));
+                Tap(tabs[1]);
+                var brands = Lists(filter).Single();
+                Assert.Equal(new[] { "Bosch", "LG" }, brands.ItemsSource.Cast<FilterOption>().Select(b => b.Name));
+                Tap(Phone.Views(Row(brands, 0)).OfType<Checkbox>().Single());
+                Tap(tabs[2]);
+                var specs = Phone.Views(filter).OfType<GridView>().First();
+                Tap((View)specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
+                var white = Phone.Views(filter).OfType<GridView>().Last().Children.Single(v => Phone.Texts(v).Contains("White"));
+                Tap(Phone.Views(white).OfType<Checkbox>().Single());
+                Phone.Views(filter).OfType<Button>().Single().SendClicked();
 
-            Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count == 1, "the filtered results");
-            Assert.Equal(new[] { "Bosch Serie 4 Washer 8kg" }, Results(page));
-            Assert.Contains("1", Phone.Texts(page));
+                Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count == 1, "the filtered results");
+                Assert.Equal(new[] { "Bosch Serie 4 Washer 8kg" }, Results(page));
+                Assert.Contains("1", Phone.Texts(page));
+
+                // With nothing ticked the filter still keeps to the search's category: no drain pump.
+                Tap(Phone.Views(page).OfType<Label>().Single(l => l.Text == "\uE9FA"));
+                Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page again");
+                Phone.Views(Phone.Screen(app)).OfType<Button>().Single().SendClicked();
+                Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count > 1, "the unfiltered results");
+                Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg" }, Results(page));
+            }
+            finally
+            {
+                store.Locked(() => store.Data.Items.RemoveAll(i => i.Id == 950));
+            }
         }
     }
 }
