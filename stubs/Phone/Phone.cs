@@ -1,5 +1,5 @@
 // Stand-in for the phone and the Xamarin.Forms platform renderer: it gives Xamarin.Forms its
-// platform services (main thread, timers, ticker, sizes), answers alerts and shows pages the way
+// platform services (main thread, timers, ticker, sizes, the app's file store), answers alerts and shows pages the way
 // a renderer would (appearing and disappearing, a shown WebView loading its address), and registers the platform classes the app asks
 // DependencyService for (closing the app, sign-in, the camera's QR scanner). Nothing is drawn.
 using System;
@@ -297,6 +297,34 @@ namespace draritra.Phone
             }
         }
 
+        /// <summary>
+        /// The app's own file store (the image cache among others): $PHONE_DATA_DIR/AppStore, or
+        /// the user's local data folder's Phone/AppStore.
+        /// </summary>
+        class AppStore : IIsolatedStorageFile
+        {
+            static string Full(string path)
+            {
+                var dir = Environment.GetEnvironmentVariable("PHONE_DATA_DIR");
+                if (string.IsNullOrEmpty(dir))
+                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Phone");
+                return Path.Combine(dir, "AppStore", path);
+            }
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
+
         class PlatformServices : IPlatformServices
         {
             static readonly HttpClient http = new HttpClient();
@@ -357,7 +385,7 @@ namespace draritra.Phone
 
             public IIsolatedStorageFile GetUserStoreForApplication()
             {
-                throw new NotSupportedException();
+                return new AppStore();
             }
 
             public void OpenUriAction(Uri uri)

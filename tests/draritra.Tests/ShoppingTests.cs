@@ -198,10 +198,10 @@ namespace draritra.Tests
             buy.SendClicked();
             Phone.WaitUntil(() => OpenCartLines(1).Length == 1, "the new cart order");
             Assert.Equal((101, 3d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
-            Phone.WaitUntil(() => ((ProductViewModel)details.BindingContext).CartitemCount == 1, "the cart badge");
+            Phone.WaitUntil(() => details.FindByName<Badge>("CartCount").Text == "1", "the cart badge");
 
             Tap(CardCartButton(Card(details, 107)));
-            Phone.WaitUntil(() => OpenCartLines(1).Length == 2 && ((ProductViewModel)details.BindingContext).CartitemCount == 2, "the accessory in the cart and the badge");
+            Phone.WaitUntil(() => OpenCartLines(1).Length == 2 && details.FindByName<Badge>("CartCount").Text == "2", "the accessory in the cart and the badge");
             Assert.Equal(new[] { (101, 3d), (107, 1d) }, OpenCartLines(1).Select(l => (l.ItemID, l.Quantity)));
 
             buy.SendClicked();
@@ -248,6 +248,26 @@ namespace draritra.Tests
                 Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
             }
             Assert.Same(details, Phone.Screen(app));
+        }
+
+        [Fact]
+        public void ASearchResultsHeartAndCartTapsAddToFavouritesAndCartAndAnItemInTheCartOpensIt()
+        {
+            var app = StartAs(1);
+            var page = SearchTests.OpenSearch(app);
+            SearchTests.Search(page, "Refri", "Refrigerators");
+            var vm = (SearchViewModel)page.BindingContext;
+            var row = SearchTests.Row(SearchTests.Lists(page)[0], 1);
+            var cart = Phone.Views(row).OfType<Grid>().Single(g => g.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command == vm.AddProductToCartListCommand));
+
+            Tap(Phone.Views(row).OfType<UXDivers.Grial.Checkbox>().Single());
+            Phone.WaitUntil(() => App.myWishList.Count == 2, "the fridge in the wish list");
+            Assert.Contains(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 1 && f.ItemID == 102);
+            Tap(cart);
+            Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
+            Assert.Equal((102, 1d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
+            Tap(cart);
+            Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the fridge is in it already");
         }
 
         /// <summary>From the cart's checkout button to the shipping data page, once the default address shows.</summary>
@@ -336,6 +356,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is OrderDetailsPage, "the order's details");
             var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
+            Assert.False(details.IsNoOrders);
             Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
 
