@@ -78,7 +78,8 @@ namespace draritra
                 mobile = SignUpPhone,
                 email = SignUpEmail,
                 faceBookID = _client.faceBookID,
-                password = _client.faceBookID
+                password = _client.faceBookID,
+                isCorporate = true
             };
             var result = await ClientManager.DefaultManager.RegisterClientAsync(clientModel);
             IsBusy = false;

@@ -266,7 +266,8 @@ namespace draritra
                 mobile = WithCode(SignUpPhone),
                 email = SignUpEmail,
                 password = SignUpPassword,
-                faceBookID = _faceBookID
+                faceBookID = _faceBookID,
+                isCorporate = true
             };
             var result = await ClientManager.DefaultManager.RegisterClientAsync(clientModel);
             IsBusy = false;

@@ -8,8 +8,8 @@ using Xamarin.Forms;
 namespace draritra
 {
     /// <summary>
-    /// Backs the side menu: its entries, each opening its page as the new detail root, and the
-    /// language labels.
+    /// Backs the side menu: its entries, each opening its page as the new detail root (the
+    /// account edits over the current screen), and the language labels.
     /// </summary>
     public class MainMenuViewModel : ObservableObject
     {
@@ -60,9 +60,9 @@ namespace draritra
                 new MainMenuEntry(nameof(AppResources.PageTitleBrands), "\uE8F1", () => new CompanyBrandPage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleMyOrders), "\uE9F6", () => new MyOrderPage()),
                 new MainMenuEntry(nameof(AppResources.PageTtitleFavoriteList), "\uE9B8", () => new WishListPage()),
-                new MainMenuEntry(nameof(AppResources.PageTitleUpdateName), "\uE9CB", () => new UpdateClientNamePage()),
-                new MainMenuEntry(nameof(AppResources.PageTitleUpdateDefaultAddress), "\uE9B4", () => new UpdateClientAddressPage()),
-                new MainMenuEntry(nameof(AppResources.PageTitleChangePassword), "\uE98D", () => new UpdateClientPasswordPage()),
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateName), "\uE9CB", () => new UpdateClientNamePage()) { OverCurrentPage = true },
+                new MainMenuEntry(nameof(AppResources.PageTitleUpdateDefaultAddress), "\uE9B4", () => new UpdateClientAddressPage()) { OverCurrentPage = true },
+                new MainMenuEntry(nameof(AppResources.PageTitleChangePassword), "\uE98D", () => new UpdateClientPasswordPage()) { OverCurrentPage = true },
                 new MainMenuEntry(nameof(AppResources.PageTitlePayment), "\uE955", () => new PaymentPage()),
                 new MainMenuEntry(nameof(AppResources.PageTitleScanQR), "\uE974", ScanInvoice),
                 new MainMenuEntry(nameof(AppResources.PageTitleOurCustomers), "\uE9B0", () => new OurCustomerPage()),
@@ -76,7 +76,15 @@ namespace draritra
         async void OpenEntry(MainMenuEntry entry)
         {
             var page = entry.CreatePageAsync != null ? await entry.CreatePageAsync() : entry.CreatePage();
-            if (page != null)
+            if (page == null)
+                return;
+            if (entry.OverCurrentPage)
+            {
+                var root = (MasterDetailPage)Application.Current.MainPage;
+                root.IsPresented = false;
+                await root.Detail.Navigation.PushAsync(page);
+            }
+            else
                 _openPageAsRoot(new NavigationPage(page));
         }
 
@@ -114,5 +122,8 @@ namespace draritra
         public Func<Page> CreatePage { get; }
 
         public Func<Task<Page>> CreatePageAsync { get; }
+
+        /// <summary>The page opens over the current screen, so that going back returns there.</summary>
+        public bool OverCurrentPage { get; set; }
     }
 }

@@ -158,6 +158,12 @@ namespace draritra.Tests
                 Activate(app, "01555000111");
                 Assert.True(UserSettings.IsLoggedUser);
                 Assert.Equal("Laila Hassan", MenuName(app));
+
+                // The account it made logs in again.
+                UserSettings.ClearAllData();
+                LogIn(OpenLogin(app), "01555000111", "Laila#2024");
+                Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the login of the new account");
+                Assert.True(UserSettings.IsLoggedUser);
             }
             finally
             {
@@ -196,6 +202,11 @@ namespace draritra.Tests
                 Wait(() => Top(app) is ActivateClientPage, "the activation page");
                 Activate(app, "01555000222");
                 Assert.Equal("Sara Nabil", MenuName(app));
+
+                UserSettings.ClearAllData();
+                Phone.Views(OpenLogin(app)).OfType<ImageButton>().ElementAt(1).Command.Execute(null);
+                Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the Google login of the new account");
+                Assert.True(UserSettings.IsLoggedUser);
             }
             finally
             {
@@ -286,6 +297,7 @@ namespace draritra.Tests
                 entries[1].Text = "Fawzy Co";
                 Phone.Views(name).OfType<Button>().Single().Command.Execute(null);
                 Wait(() => Phone.Root(app).Master.FindByName<Label>("NameLbL").Text == "Hany Fawzy Co", "the new name in the menu");
+                Wait(() => Phone.Screen(app) is HomePage, "Home after the save");
 
                 app = Phone.StartApp();
                 Assert.Equal("Hany Fawzy Co", MenuName(app));
@@ -300,7 +312,7 @@ namespace draritra.Tests
                     Phone.Views(address).OfType<Entry>().Single().Text = "King Fahd Rd";
                     Phone.Views(address).OfType<Button>().Single().Command.Execute(null);
                 });
-                Wait(() => !((ChangeAddressViewModel)address.BindingContext).IsBusy, "the address to be saved");
+                Wait(() => Phone.Screen(app) is HomePage, "Home after the address is saved");
 
                 app = Phone.StartApp();
                 address = Open<UpdateClientAddressPage>(app, "Update Default Address");
@@ -343,6 +355,10 @@ namespace draritra.Tests
                 Assert.Equal("The current password is not correct.", error.Text);
                 Change("Secret#123", "Changed#456", "Changed#456");
                 Assert.False(error.IsVisible);
+                Wait(() => Phone.Screen(app) is HomePage, "Home after the change");
+                page = Open<UpdateClientPasswordPage>(app, "Change Password");
+                entries = Phone.Views(page).OfType<Entry>().ToList();
+                error = Phone.Views(page).OfType<RoundedLabel>().Single();
                 Change("Changed#456", "Secret#123", "Secret#123");
                 Assert.False(error.IsVisible);
             }
