@@ -34,8 +34,8 @@ namespace draritra
             InitializeComponent();
             Resources.Add("CheckboxHeartTemplate", new ControlTemplate(CreateCheckTemplateContent));
 
-            // Every new App instance resets all shared static state, so the cart, wish list,
-            // account and last order are discarded. The lists start empty rather than null.
+            // Every new App instance resets the shared static state: the cart, wish list and last
+            // order are discarded and the lists start empty rather than null.
             IntroShowed = UserSettings.IntroShowed;
             // A logged-in client's account is read back from the one stored at login.
             myAccount = string.IsNullOrEmpty(UserSettings.SerializedClient) ? new Client() : Newtonsoft.Json.JsonConvert.DeserializeObject<Client>(UserSettings.SerializedClient);
