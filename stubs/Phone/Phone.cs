@@ -245,7 +245,7 @@ namespace draritra.Phone
             public bool IsAvailable => Device.RuntimePlatform == Device.iOS;
 
             public Task<AppleSignInCredentialState> GetCredentialStateAsync(string userId) =>
-                Task.FromResult(AppleUser?.UserId == userId ? AppleSignInCredentialState.Authorized : AppleSignInCredentialState.NotFound);
+                Task.FromResult(AppleUser != null && AppleUser.UserId == userId ? AppleSignInCredentialState.Authorized : AppleSignInCredentialState.NotFound);
 
             public Task<AppleAccount> SignInAsync() => Task.FromResult(AppleUser);
         }

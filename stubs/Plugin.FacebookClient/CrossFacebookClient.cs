@@ -21,9 +21,6 @@ namespace Plugin.FacebookClient
         /// <summary>Id of the signed-in Facebook user; null or empty means nobody is signed in.</summary>
         public static string SignedInUserId { get; set; }
 
-        /// <summary>How many times Logout was called.</summary>
-        public static int LogoutCount { get; set; }
-
         sealed class FacebookClientStandIn : IFacebookClient
         {
             public bool IsLoggedIn => !string.IsNullOrEmpty(SignedInUserId);
@@ -35,7 +32,6 @@ namespace Plugin.FacebookClient
 
             public void Logout()
             {
-                LogoutCount++;
                 SignedInUserId = null;
             }
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Threading.Tasks;
 using Plugin.LatestVersion.Abstractions;
+using Xamarin.Essentials;
 
 namespace Plugin.LatestVersion
 {
@@ -12,9 +13,6 @@ namespace Plugin.LatestVersion
         public static ILatestVersion Current => current;
 
         // Test switches.
-        /// <summary>The version the phone has installed.</summary>
-        public static string InstalledVersion { get; set; } = "1.0.0";
-
         /// <summary>The newest version the store offers; null means the store has the installed one.</summary>
         public static string StoreVersion { get; set; }
 
@@ -25,7 +23,7 @@ namespace Plugin.LatestVersion
         {
             public Task<bool> IsUsingLatestVersion()
             {
-                var installed = InstalledVersion;
+                var installed = VersionTracking.CurrentVersion;
                 var store = StoreVersion;
                 if (store == null)
                     return Task.FromResult(true);

@@ -82,8 +82,6 @@ namespace ShopServer
                 if (e == null) s.Keep(new ShopMessage { At = DateTime.UtcNow, Kind = "contact-us", Name = m.senderName, Email = m.senderEmail, Subject = m.subject, Text = m.message });
                 return SubmitNoModel(e);
             });
-            app.MapGet("/api/CompanyCategory/GetAll", (ShopStore s) =>
-                ResultOnly(s.Locked(() => s.Data.CompanyCategories.Select(c => new { c.Name, c.NameAr, c.Id }).ToList())));
 
             // ---- ICountriesService
             app.MapGet("/api/Country/GetAll", (ShopStore s) => ResultOnly(s.Locked(() => s.Data.Countries.Select(s.CountryOut).ToList())));

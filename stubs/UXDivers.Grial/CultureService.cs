@@ -9,14 +9,10 @@ namespace UXDivers.Grial
     /// <summary>Arguments of <see cref="ICultureService.CurrentCultureChanged"/>.</summary>
     public class CultureChangedEventArgs : EventArgs
     {
-        public CultureChangedEventArgs(CultureInfo oldCulture, CultureInfo newCulture)
+        public CultureChangedEventArgs(CultureInfo newCulture)
         {
-            OldCulture = oldCulture;
             NewCulture = newCulture;
         }
-
-        /// <summary>The culture in force before the change.</summary>
-        public CultureInfo OldCulture { get; }
 
         /// <summary>The culture in force after the change.</summary>
         public CultureInfo NewCulture { get; }
@@ -66,17 +62,15 @@ namespace UXDivers.Grial
             if (culture == null)
                 throw new ArgumentNullException(nameof(culture));
 
-            CultureInfo oldCulture;
             lock (_gate)
             {
-                oldCulture = _currentCulture;
                 _currentCulture = culture;
             }
 
             CultureInfo.CurrentUICulture = culture;
             CultureInfo.DefaultThreadCurrentUICulture = culture;
 
-            CurrentCultureChanged?.Invoke(this, new CultureChangedEventArgs(oldCulture, culture));
+            CurrentCultureChanged?.Invoke(this, new CultureChangedEventArgs(culture));
         }
     }
 

@@ -25,8 +25,5 @@ namespace UXDivers.Grial
 
         /// <summary>Opacity applied to <see cref="Color"/>, 0 to 1.</summary>
         public double Opacity { get; set; } = 1;
-
-        /// <summary><see cref="Color"/> with <see cref="Opacity"/> applied.</summary>
-        public Color EffectiveColor => Color.MultiplyAlpha(Opacity);
     }
 }
