@@ -147,10 +147,10 @@ namespace draritra.Tests
             details.Navigation.PopModalAsync();
             Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
 
-            UserSettings.ClientId = 3;
-            UserSettings.IsLoggedUser = true;
+            Phone.LogIn(3);
             try
             {
+                (app, details) = OpenFridgeDetails();
                 TapText(details, "Write a Review");
                 Phone.WaitUntil(() => Phone.Screen(app) is ReviewProductPage, "the review page");
                 var review = Phone.Screen(app);
@@ -188,12 +188,10 @@ namespace draritra.Tests
             Assert.Same(page, Phone.Screen(app));
             PopupNavigation.Instance.PopAsync();
 
-            UserSettings.ClientId = 3;
-            UserSettings.IsLoggedUser = true;
+            Phone.LogIn(3);
             try
             {
-                page.Navigation.PopAsync();
-                Phone.WaitUntil(() => Loaded(details), "the product to reload");
+                (app, details) = OpenFridgeDetails();
                 TapText(details, "Write a Review");
                 Phone.WaitUntil(() => Phone.Screen(app) is ReviewProductPage, "the review page");
                 var review = Phone.Screen(app);

@@ -15,12 +15,8 @@ namespace draritra.Tests
 
         public LoyaltyTests()
         {
-            UserSettings.ClientId = 1;
-            UserSettings.IsLoggedUser = true;
+            Phone.LogIn(1);
             app = Phone.StartApp();
-            // Until the account is restored at start from the settings, the pages read App.myAccount.id.
-            if (App.myAccount.id == 0)
-                App.myAccount.id = UserSettings.ClientId;
             var home = Phone.Screen(app);
             Phone.WaitUntil(() => Phone.Texts(home).Contains("Samsung Split AC 1.5HP"), "Home's latest items");
         }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using draritra.Phone;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
 using ShopServer;
 using Xamarin.Forms;
 using Xunit;
@@ -56,12 +57,22 @@ namespace draritra.Tests
             return app;
         }
 
-        /// <summary>A client who logged in earlier on this phone: the settings the app reads when it opens.</summary>
+        /// <summary>
+        /// A client who logged in earlier on this phone: the settings the app's login stores
+        /// (ClientManager.SignIn) for the client the shop server answers a login with.
+        /// </summary>
         public static void LogIn(int clientId)
         {
             _ = started;
-            UserSettings.ClientId = clientId;
+            var store = ShopServerHost.StoreOf(Server);
+            var client = JsonConvert.DeserializeObject<ClientModel>(store.Locked(() =>
+                System.Text.Json.JsonSerializer.Serialize(store.ClientModelOut(store.Data.Clients.Single(c => c.Id == clientId)))));
             UserSettings.IsLoggedUser = true;
+            UserSettings.UserName = client.firstName + " " + client.lastName;
+            UserSettings.Email = client.email;
+            UserSettings.ClientId = client.id;
+            UserSettings.ClientImage = string.IsNullOrEmpty(client.imageName) ? "userImage.png" : client.imageName;
+            UserSettings.SerializedClient = JsonConvert.SerializeObject(client);
         }
 
         public static MasterDetailPage Root(App app) => (MasterDetailPage)app.MainPage;

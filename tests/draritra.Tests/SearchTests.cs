@@ -39,6 +39,10 @@ namespace draritra.Tests
 
         static List<string> Results(SearchPage page) => Lists(page)[0].ItemsSource.Cast<Item>().Select(i => i.Name).ToList();
 
+        /// <summary>The result count: the label above the search bar, bound to ItemsCount.</summary>
+        static string Count(SearchPage page) =>
+            ((Grid)Phone.Views(page).OfType<SearchBar>().Single().Parent).Children.OfType<Label>().Single(l => Grid.GetRow(l) == 0).Text;
+
         [Fact]
         public void SearchSuggestsShowsCountPagesOnAndShowsNoResults()
         {
@@ -52,7 +56,7 @@ namespace draritra.Tests
                 Search(page, "Wash", "Washing Machines");
                 Assert.Equal(10, Results(page).Count);
                 Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg" }, Results(page).Take(2));
-                Assert.Contains("12", Phone.Texts(page));
+                Assert.Equal("12", Count(page));
                 var more = (Button)Lists(page)[0].Footer;
                 Assert.True(more.IsVisible);
                 more.SendClicked();
@@ -108,7 +112,7 @@ namespace draritra.Tests
 
             Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count == 1, "the filtered results");
             Assert.Equal(new[] { "Bosch Serie 4 Washer 8kg" }, Results(page));
-            Assert.Contains("1", Phone.Texts(page));
+            Assert.Equal("1", Count(page));
         }
     }
 }

@@ -29,12 +29,11 @@ namespace draritra.Tests
             UserSettings.ClearAllData();
         }
 
-        /// <summary>Opens the app as the client; App.myAccount is not restored at start yet (the account branch mends it).</summary>
+        /// <summary>Opens the app as the client.</summary>
         static App StartAs(int clientId)
         {
             Phone.LogIn(clientId);
             var app = Phone.StartApp();
-            App.myAccount.id = clientId;
             HomeLoaded(app);
             return app;
         }
