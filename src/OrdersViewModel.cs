@@ -267,7 +267,7 @@ namespace draritra
         }
 
         /// <summary>
-        /// Left-to-right builder. Item names come from NameAr here, while LoadArData uses Name.
+        /// Left-to-right builder. Item names come from Name here, while LoadArData uses NameAr.
         /// </summary>
         private void LoadEnData()
         {
@@ -304,7 +304,7 @@ namespace draritra
                         ItemViewModel _innerItem = new ItemViewModel()
                         {
                             Id = _item.Item.Id,
-                            Name = _item.Item.NameAr,
+                            Name = _item.Item.Name,
                             ItemQty = _item.Quantity,
                             Price = _item.Item.ItemPrice == null ? 0 : (double)_item.Item.ItemPrice * _item.Quantity,
                         };
@@ -331,7 +331,7 @@ namespace draritra
         }
         /// <summary>
         /// Right-to-left builder. It mirrors LoadEnData except that the Arabic text is appended
-        /// after the value and item names come from Name.
+        /// after the value and item names come from NameAr.
         /// </summary>
         private void LoadArData()
         {
@@ -361,7 +361,7 @@ namespace draritra
                         ItemViewModel _innerItem = new ItemViewModel()
                         {
                             Id = _item.Item.Id,
-                            Name = _item.Item.Name,
+                            Name = _item.Item.NameAr,
                             ItemQty = _item.Quantity,
                             Price = _item.Item.ItemPrice == null ? 0 : (double)_item.Item.ItemPrice * _item.Quantity,
                         };

@@ -336,7 +336,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is OrderDetailsPage, "the order's details");
             var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
-            Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
+            Assert.Equal(new[] { (101, 1d, "Bosch No Frost Fridge 505L"), (107, 2d, "Fridge Water Filter") }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty, i.Name)));
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
 
             details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]);
