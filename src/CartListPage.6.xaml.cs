@@ -8,7 +8,7 @@ namespace draritra
     {
         /// <summary>
         /// Builds one cart row in code; every binding path is relative to the row's BindingContext,
-        /// so the cell expects an item exposing Item (with NameAr, ItemPrice, IconName) and
+        /// so the cell expects an item exposing Item (with Name, ItemPrice, IconName) and
         /// Quantity.
         /// </summary>
         private ViewCell CreateCartItemCell()
@@ -59,7 +59,7 @@ namespace draritra
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.Start
             };
-            nameLabel.SetBinding(Label.TextProperty, "Item.NameAr");
+            nameLabel.SetBinding(Label.TextProperty, "Item.Name");
             nameLabel.SetBinding(Label.FontSizeProperty, OrientationFontSize(14, 18));
             nameLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
             nameLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");

@@ -378,7 +378,7 @@ namespace draritra
             await GetClientVoucher();
 
             // A left-to-right layout uses the English texts. Any other direction uses the Arabic
-            // swap.
+            // ones.
             if (CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Ltr)
             {
                 LoadEnData();
@@ -415,14 +415,12 @@ namespace draritra
             foreach (var cartItem in App.myCartList)
             {
                 var item = cartItem;
-                // This writes to the OrderItem objects held in App.myCartList, not to copies, so
-                // each Arabic load swaps Name with NameAr and Description with DescriptionAr on
-                // the shared items. Running it twice without a fresh GetCartItems swaps them back.
-                item.Item.NameAr = cartItem.Item.Name;
+                // This writes to the OrderItem objects held in App.myCartList, not to copies: each
+                // Arabic load copies the Arabic name, description and brand into Name, Description
+                // and BrandName (the row shows Name), so loading it again gives the same texts.
                 item.Item.Description = cartItem.Item.DescriptionAr;
 
                 item.Item.Name = cartItem.Item.NameAr;
-                item.Item.DescriptionAr = cartItem.Item.Description;
 
                 item.Item.BrandName = cartItem.Item.BrandNameAr;
 

@@ -21,7 +21,7 @@ namespace draritra.Tests
             menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name);
         }
 
-        static void TapMenuLabel(App app, string text)
+        internal static void TapMenuLabel(App app, string text)
         {
             var label = Phone.Views(Phone.Root(app).Master).OfType<Label>().Single(l => l.Text == text);
             Assert.True(label.IsVisible);
@@ -62,14 +62,21 @@ namespace draritra.Tests
             }
         }
 
-        [Fact]
-        public void LanguageSwitchesToArabicRightToLeftAndBack()
+        /// <summary>
+        /// The phone opens the app in a new process: what earlier app starts of this run hooked to
+        /// the language services goes, as it would (each start hooks a Home-opening handler).
+        /// </summary>
+        internal static void ForgetEarlierStarts()
         {
-            // The phone opens the app in a new process: what earlier app starts of this run hooked
-            // to the language services goes, as it would (each start hooks a Home-opening handler).
             var flags = BindingFlags.Instance | BindingFlags.NonPublic;
             typeof(DefaultCultureService).GetField(nameof(DefaultCultureService.CurrentCultureChanged), flags).SetValue(DefaultCultureService.Instance, null);
             typeof(DefaultLayoutDirectionService).GetField(nameof(DefaultLayoutDirectionService.LayoutDirectionChanged), flags).SetValue(DefaultLayoutDirectionService.Instance, null);
+        }
+
+        [Fact]
+        public void LanguageSwitchesToArabicRightToLeftAndBack()
+        {
+            ForgetEarlierStarts();
             var app = StartOnHome();
             var firstHome = Phone.Screen(app);
             try

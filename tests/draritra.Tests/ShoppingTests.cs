@@ -77,12 +77,18 @@ namespace draritra.Tests
             return page;
         }
 
+        /// <summary>The page's list row as the phone shows it.</summary>
+        static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+
+        static View CartRow(Page cart, int index) => Row(Phone.Views(cart).OfType<ListView>().Single(), index);
+
         static string LastPopupText() =>
             string.Join(" ", Phone.Texts(PopupNavigation.Instance.PopupStack.Last()));
 
         [Fact]
-        public void CartShowsLinesAndTotalsAndChangesQuantitiesAndDeletesALine()
+        public void CartShowsLinesAndTotalsAndChangesQuantitiesAndDeletesALineInEitherLanguage()
         {
+            InformationTests.ForgetEarlierStarts();
             OpenCart(3, (104, 1), (109, 3));
             var app = StartAs(3);
             var page = OpenCartFromHome(app);
@@ -90,7 +96,7 @@ namespace draritra.Tests
 
             Assert.Equal(new[] { 104, 109 }, vm.CartList.Select(l => l.ItemID));
             Assert.Equal(21450 + 3 * 420, vm.Totalprice);
-            Assert.Contains(vm.CartList, l => l.Item.NameAr == "Bosch Serie 4 Washer 8kg" || l.Item.Name == "Bosch Serie 4 Washer 8kg");
+            Assert.Contains("Bosch Serie 4 Washer 8kg", Phone.Texts(CartRow(page, 0)));
 
             vm.AddItemQtyCommand.Execute(vm.CartList[1]);
             Phone.WaitUntil(() => vm.CartList[1].Quantity == 4, "quantity 4");
@@ -106,6 +112,17 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.CartList.Count == 1, "the deleted line");
             Assert.Equal(109, vm.CartList.Single().ItemID);
             Assert.Equal(1260, vm.Totalprice);
+
+            InformationTests.TapMenuLabel(app, "عربي");
+            try
+            {
+                HomeLoaded(app);
+                Assert.Contains("جوان باب الثلاجة", Phone.Texts(CartRow(OpenCartFromHome(app), 0)));
+            }
+            finally
+            {
+                CultureSettings.SetCulture("en");
+            }
         }
 
         [Fact]
