@@ -190,7 +190,7 @@ namespace draritra {
                 global::Xamarin.Forms.Label ProductBrandNameTextView = new global::Xamarin.Forms.Label();
                 ProductBrandNameTextView.SetValue(global::Xamarin.Forms.Grid.RowProperty, 1);
                 ProductBrandNameTextView.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 2);
-                ProductBrandNameTextView.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("BrandNameAr"));
+                ProductBrandNameTextView.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("BrandName"));
                 ProductBrandNameTextView.Style = (global::Xamarin.Forms.Style)FindStaticResource("LabelBoldStyle");
                 // The brand aligns to the trailing edge, opposite the price, so the two share row
                 // 1 from either side.
@@ -204,7 +204,7 @@ namespace draritra {
                 ProductDescriptionTextView.SetValue(global::Xamarin.Forms.Grid.RowProperty, 2);
                 ProductDescriptionTextView.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 1);
                 ProductDescriptionTextView.SetValue(global::Xamarin.Forms.Grid.ColumnSpanProperty, 2);
-                ProductDescriptionTextView.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("DescriptionAr"));
+                ProductDescriptionTextView.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("Description"));
                 ProductDescriptionTextView.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Fill);
                 ProductDescriptionTextView.SetDynamicResource(global::Xamarin.Forms.Label.TextColorProperty, "BaseTextColor");
                 global::Xamarin.Forms.OnIdiom<double> descriptionFontSize = new global::Xamarin.Forms.OnIdiom<double>();

@@ -164,6 +164,9 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.WishList?.Count == 1, "the wish list");
             var item = vm.WishList.Single();
             Assert.Equal("Samsung Split AC 1.5HP", item.Name);
+            var row = Phone.Texts(Row(page.FindByName<ListView>("wishlistView"), 0));
+            Assert.Contains("Samsung", row);
+            Assert.Contains("Cooling and heating", row);
 
             vm.AddProductToCartListCommand.Execute(item);
             Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
