@@ -240,7 +240,7 @@ namespace draritra
                     "LayoutDirectionHorizontalTextAlignment");
                 productNameLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
 
-                productNameLabel.SetBinding(Label.TextProperty, "NameAr");
+                productNameLabel.SetBinding(Label.TextProperty, CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == LayoutDirection.Rtl ? "NameAr" : "Name");
                 detailsLayout.Children.Add(productNameLabel);
 
                 // The price label is still bound but hidden; making it visible needs no further

@@ -20,6 +20,8 @@ namespace draritra
         public ProductCardItemTemplate()
         {
             InitializeComponent();
+            // The name of the app's language; pages are built anew when the language changes.
+            ProductNameLabel.SetBinding(Label.TextProperty, CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.Rtl ? "NameAr" : "Name");
 
             // Lets the XAML bind the cart action to a command that carries its item as the
             // parameter.

@@ -39,6 +39,7 @@ namespace draritra.Tests
             var sort = list.FindByName<Picker>("SortPicker");
             sort.SelectedIndex = 0;
             Assert.Equal(new[] { 111, 102, 101 }, products.Children.Select(c => ((Item)c.BindingContext).Id));
+            Assert.Contains("Bosch No Frost Fridge 505L", Phone.Texts(products));
             sort.SelectedIndex = 1;
             Assert.Equal(new[] { 101, 102, 111 }, products.Children.Select(c => ((Item)c.BindingContext).Id));
             Assert.Equal(3, ((NavigationPage)Phone.Root(app).Detail).Navigation.NavigationStack.Count);
@@ -85,6 +86,7 @@ namespace draritra.Tests
             Assert.Contains("* A++", texts);
             var accessories = details.FindByName<Repeater>("AccessoriesList").ItemsSource.Cast<Item>();
             Assert.Equal(new[] { 107, 109 }, accessories.Select(i => i.Id));
+            Assert.Contains("Fridge Water Filter", texts);
             Assert.Contains("Works well, delivery was fast.", texts);
             Assert.Contains("Quiet and roomy.", texts);
 
