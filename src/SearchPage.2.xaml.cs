@@ -12,7 +12,11 @@ namespace draritra
         public SearchPage()
         {
             InitializeComponent();
-            ItemslistView.ItemTemplate = new DataTemplate(CreateProductItemCell);
+            // The page's own item templates show no product; its language selector picks between
+            // the built rows, each showing the name of its language.
+            var selector = (LocalizationTemplateSelector)ItemslistView.ItemTemplate;
+            selector.EnglishTemplate = new DataTemplate(() => CreateProductItemCell("Name"));
+            selector.ArabicTemplate = new DataTemplate(() => CreateProductItemCell("NameAr"));
             // The template must be assigned after InitializeComponent so that AutoListView and the
             // page resources exist.
             AutoListView.ItemTemplate = CreateAutoItemTemplate();
@@ -21,9 +25,9 @@ namespace draritra
 
         /// <summary>
         /// Builds one result row in code; the DataTemplate calls this once per realized cell, so
-        /// every row gets its own controls and recognizers.
+        /// every row gets its own controls and recognizers. namePath is the item's name field.
         /// </summary>
-        private object CreateProductItemCell()
+        private object CreateProductItemCell(string namePath)
         {
             var productItem = new Grid
             {
@@ -95,7 +99,7 @@ namespace draritra
             Grid.SetColumnSpan(nameLabel, 2);
             // Rows are assigned by Grid.SetRow, not by the order children are added: name is row
             // 0, brand row 1, rating row 2, actions row 3.
-            nameLabel.SetBinding(Label.TextProperty, new Binding("NameAr"));
+            nameLabel.SetBinding(Label.TextProperty, new Binding(namePath));
             nameLabel.SetBinding(Label.FontSizeProperty, ProvideBinding(new Grial.OnOrientationDouble
             {
                 PortraitPhone = 14,

@@ -58,7 +58,7 @@ namespace draritra.Tests
                 more.SendClicked();
                 Phone.WaitUntil(() => Results(page).Count == 12, "the next page");
                 Assert.False(more.IsVisible);
-                Assert.Contains("غسالة 10", Phone.Texts(Row(Lists(page)[0], 11)));
+                Assert.Contains("LG Washer 10", Phone.Texts(Row(Lists(page)[0], 11)));
 
                 Search(page, "Acc", "Accessories");
                 Assert.Empty(Results(page));
