@@ -76,12 +76,15 @@ namespace draritra.Tests
             return page;
         }
 
+        static View CartRow(Page cart, int index) => SearchTests.Row(Phone.Views(cart).OfType<ListView>().Single(), index);
+
         static string LastPopupText() =>
             string.Join(" ", Phone.Texts(PopupNavigation.Instance.PopupStack.Last()));
 
         [Fact]
-        public void CartShowsLinesAndTotalsAndChangesQuantitiesAndDeletesALine()
+        public void CartShowsLinesAndTotalsAndChangesQuantitiesAndDeletesALineInEitherLanguage()
         {
+            InformationTests.ForgetEarlierStarts();
             OpenCart(3, (104, 1), (109, 3));
             var app = StartAs(3);
             var page = OpenCartFromHome(app);
@@ -89,7 +92,7 @@ namespace draritra.Tests
 
             Assert.Equal(new[] { 104, 109 }, vm.CartList.Select(l => l.ItemID));
             Assert.Equal(21450 + 3 * 420, vm.Totalprice);
-            Assert.Contains(vm.CartList, l => l.Item.NameAr == "Bosch Serie 4 Washer 8kg" || l.Item.Name == "Bosch Serie 4 Washer 8kg");
+            Assert.Contains("Bosch Serie 4 Washer 8kg", Phone.Texts(CartRow(page, 0)));
 
             vm.AddItemQtyCommand.Execute(vm.CartList[1]);
             Phone.WaitUntil(() => vm.CartList[1].Quantity == 4, "quantity 4");
@@ -105,6 +108,17 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.CartList.Count == 1, "the deleted line");
             Assert.Equal(109, vm.CartList.Single().ItemID);
             Assert.Equal(1260, vm.Totalprice);
+
+            InformationTests.TapMenuLabel(app, "عربي");
+            try
+            {
+                HomeLoaded(app);
+                Assert.Contains("جوان باب الثلاجة", Phone.Texts(CartRow(OpenCartFromHome(app), 0)));
+            }
+            finally
+            {
+                CultureSettings.SetCulture("en");
+            }
         }
 
         [Fact]
@@ -146,6 +160,9 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.WishList?.Count == 1, "the wish list");
             var item = vm.WishList.Single();
             Assert.Equal("Samsung Split AC 1.5HP", item.Name);
+            var row = Phone.Texts(SearchTests.Row(page.FindByName<ListView>("wishlistView"), 0));
+            Assert.Contains("Samsung", row);
+            Assert.Contains("Cooling and heating", row);
 
             vm.AddProductToCartListCommand.Execute(item);
             Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
@@ -355,8 +372,10 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is OrderDetailsPage, "the order's details");
             var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
-            Assert.False(details.IsNoOrders);
             Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
+            var shown = Phone.Texts(Phone.Screen(app));
+            Assert.Contains("Bosch No Frost Fridge 505L", shown);
+            Assert.Contains("Fridge Water Filter", shown);
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
 
             details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]);
