@@ -373,9 +373,9 @@ namespace draritra.Tests
             var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
             Assert.Equal(new[] { (101, 1d), (107, 2d) }, details.Orders[0].OrderItems.Select(i => (i.Id, i.ItemQty)));
-            var shown = Phone.Texts(Phone.Screen(app));
-            Assert.Contains("Bosch No Frost Fridge 505L", shown);
-            Assert.Contains("Fridge Water Filter", shown);
+            var items = Phone.Screen(app).FindByName<ListView>("itemListView");
+            Assert.Contains("Bosch No Frost Fridge 505L", Phone.Texts(SearchTests.Row(items, 0)));
+            Assert.Contains("Fridge Water Filter", Phone.Texts(SearchTests.Row(items, 1)));
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
 
             details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]);
