@@ -225,7 +225,7 @@ namespace draritra
             };
             Grid.SetRow(brandLabel, 1);
             Grid.SetColumn(brandLabel, 2);
-            brandLabel.SetBinding(Label.TextProperty, "BrandName");
+            brandLabel.SetBinding(Label.TextProperty, "BrandNameAr");
             brandLabel.SetDynamicResource(View.HorizontalOptionsProperty, "LayoutDirectionInverseHorizontalOptions");
             brandLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionInverseHorizontalTextAlignment");
             brandLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
@@ -247,7 +247,7 @@ namespace draritra
             Grid.SetRow(descriptionLabel, 2);
             Grid.SetColumn(descriptionLabel, 1);
             Grid.SetColumnSpan(descriptionLabel, 2);
-            descriptionLabel.SetBinding(Label.TextProperty, "Description");
+            descriptionLabel.SetBinding(Label.TextProperty, "DescriptionAr");
             descriptionLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
             content.Children.Add(descriptionLabel);
 

@@ -164,18 +164,35 @@ namespace draritra.Tests
             Assert.Contains("Samsung", row);
             Assert.Contains("Cooling and heating", row);
 
-            vm.AddProductToCartListCommand.Execute(item);
-            Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
-            Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == 0).Lines.Single().ItemID));
-            vm.AddProductToCartListCommand.Execute(item);
-            Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
-            var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
-            Phone.WaitUntil(() => cartVm.CartList?.Count == 1 && !cartVm.IsBusy, "the cart's line");
+            InformationTests.TapMenuLabel(app, "عربي");
+            try
+            {
+                HomeLoaded(app);
+                page = Assert.IsType<WishListPage>(OpenMenuEntry(app, "المفضلة"));
+                vm = (WishListViewModel)page.BindingContext;
+                Phone.WaitUntil(() => vm.WishList?.Count == 1, "the wish list in Arabic");
+                item = vm.WishList.Single();
+                row = Phone.Texts(SearchTests.Row(page.FindByName<ListView>("wishlistView"), 0));
+                Assert.Contains("سامسونج", row);
+                Assert.Contains("بارد ساخن", row);
 
-            Phone.Screen(app).Navigation.PopAsync();
-            vm.RemoveProductToWishListCommand.Execute(item);
-            Phone.WaitUntil(() => vm.IsNoWishItem, "the empty wish list");
-            Assert.DoesNotContain(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 2);
+                vm.AddProductToCartListCommand.Execute(item);
+                Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
+                Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == 0).Lines.Single().ItemID));
+                vm.AddProductToCartListCommand.Execute(item);
+                Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
+                var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
+                Phone.WaitUntil(() => cartVm.CartList?.Count == 1 && !cartVm.IsBusy, "the cart's line");
+
+                Phone.Screen(app).Navigation.PopAsync();
+                vm.RemoveProductToWishListCommand.Execute(item);
+                Phone.WaitUntil(() => vm.IsNoWishItem, "the empty wish list");
+                Assert.DoesNotContain(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 2);
+            }
+            finally
+            {
+                CultureSettings.SetCulture("en");
+            }
         }
 
         /// <summary>Opens the Bosch fridge (101) from Home's latest arrivals; its accessory cards are 107 and 109.</summary>
