@@ -53,9 +53,7 @@ namespace draritra
         {
             try
             {
-                // The source is not disposed. Its timer keeps running for up to 20 seconds after
-                // the call completes.
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 ItemListServiceResponse clientServiceResponse = await apiResponse.GetItemsFavourite(UserSettings.ClientId, ct);
@@ -84,7 +82,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 ClientFavoriteListServiceResponse clientsFavorite = await apiResponse.GetAllFavourite(UserSettings.ClientId, ct);
@@ -104,7 +102,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // Dereferences App.myAccount. If no account is loaded, the resulting
@@ -126,7 +124,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The request body is built again on the next
@@ -184,7 +182,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
@@ -220,7 +218,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
@@ -241,7 +239,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
@@ -262,7 +260,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The body is rebuilt for the actual call.
@@ -288,7 +286,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 
                 CancellationToken ct = cts.Token;
@@ -312,14 +310,12 @@ namespace draritra
                     var errorString = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
                     if (orderModelRes?.result?.Errors != null)
                     {
-                        // Each non-empty error replaces the whole string, header included. Only
-                        // the last non-empty error reaches the dialog. For example, errors ["a",
-                        // "", "b"] show just "b" plus a newline.
+                        // Each non-empty error goes on its own line under the header.
                         foreach (var error in orderModelRes?.result?.Errors)
                         {
                             if (!string.IsNullOrEmpty(error))
                             {
-                                errorString = error + Environment.NewLine;
+                                errorString += error + Environment.NewLine;
                             }
                         }
                     }
@@ -334,6 +330,10 @@ namespace draritra
             }
             catch (Exception)
             {
+                // A failed or timed-out request leaves no cart, as a refused one does.
+                App.Lastorder = new Order();
+                App.myCartList = new List<OrderItem>();
+                await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", "Sorry, We couldn't add this product to cart right now!" + Environment.NewLine + "عذرا ، لم نتمكن من إضافة هذا المنتج إلى عربة التسوق الآن!"), true);
             }
         }
 
@@ -341,7 +341,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 var deleteModelResponse = await apiResponse.DeleteOrderItem(id, ct);
@@ -390,7 +390,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 VoucherListServiceResponse clientsVoucher = await apiResponse.GetValidVouchers(ct);
@@ -410,7 +410,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // Like the other App.myAccount uses, a null account ends in a swallowed exception
@@ -432,7 +432,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The caller's model is sent as-is, already
@@ -459,7 +459,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 ClientVoucherServiceResponse clientVoucher = await apiResponse.ValidatePromoCode(App.myAccount.id, PromoCode, ct);
@@ -479,7 +479,7 @@ namespace draritra
         {
             try
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
+                using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 ClientVoucherModelResponseModelBase clientVoucherService = await apiResponse.RemoveVoucher(VoucherId, ct);

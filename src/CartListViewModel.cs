@@ -222,13 +222,10 @@ namespace draritra
                         {
                             IsBusy = false;
                             string message = "";
-                            // When response is null, the null-conditional yields null and foreach
-                            // throws. The empty catch below then leaves the screen without a
-                            // dialog.
-                            foreach (string error in response?.Errors)
+                            foreach (string error in response?.Errors ?? Enumerable.Empty<string>())
                             {
                                 if (!string.IsNullOrEmpty(error))
-                                    message = error + Environment.NewLine;
+                                    message += error + Environment.NewLine;
                             }
                             SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("DrariTra", message);
                             await PopupNavigation.Instance.PushAsync(dialog, true);
@@ -292,10 +289,10 @@ namespace draritra
                         {
                             IsBusy = false;
                             string message = "";
-                            foreach (string error in response?.Errors)
+                            foreach (string error in response?.Errors ?? Enumerable.Empty<string>())
                             {
                                 if (!string.IsNullOrEmpty(error))
-                                    message = error + Environment.NewLine;
+                                    message += error + Environment.NewLine;
                             }
                             SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("DrariTra", message);
                             await PopupNavigation.Instance.PushAsync(dialog, true);
@@ -329,13 +326,12 @@ namespace draritra
                 else
                 {
                     IsBusy = false;
-                    // Starts with a bilingual fallback text. Any non-empty server error replaces
-                    // it.
+                    // Starts with a bilingual fallback text; each non-empty server error follows it.
                     string message = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                    foreach (string error in response?.Errors)
+                    foreach (string error in response?.Errors ?? Enumerable.Empty<string>())
                     {
                         if (!string.IsNullOrEmpty(error))
-                            message = error + Environment.NewLine;
+                            message += error + Environment.NewLine;
                     }
                     SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("DrariTra", message);
                     await PopupNavigation.Instance.PushAsync(dialog, true);
@@ -524,14 +520,17 @@ namespace draritra
 
                 // The order already has a voucher and a different real one is picked. If the
                 // current one is marked ByAnotherSupplier, it is released through RemoveVoucher
-                // before the new id is written to the order.
+                // before the picked id is written to the order; the release reloads the vouchers,
+                // so the pick is kept and selected again from the new list.
                 if ((App.Lastorder?.ClientVoucherID != null || App.Lastorder?.ClientVoucherID > 0) && SelectedVoucher?.Id > 0)
                 {
+                    var picked = SelectedVoucher;
                     if (ClientVoucher?.Where(v => v.Id == App.Lastorder?.ClientVoucherID)?.FirstOrDefault()?.Voucher?.ByAnotherSupplier == true)
                     {
                         await RemoveVoucher(App.Lastorder.ClientVoucherID.Value);
                     }
-                    await UpdateOrder(SelectedVoucher.Id);
+                    await UpdateOrder(picked.Id);
+                    SetProperty(ref _selectedVoucher, ClientVoucher?.FirstOrDefault(v => v.Id == picked.Id), nameof(SelectedVoucher));
 
                     return;
                 }
@@ -671,10 +670,10 @@ namespace draritra
                 {
                     IsBusy = false;
                     string message = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                    foreach (string error in response?.Errors)
+                    foreach (string error in response?.Errors ?? Enumerable.Empty<string>())
                     {
                         if (!string.IsNullOrEmpty(error))
-                            message = error + Environment.NewLine;
+                            message += error + Environment.NewLine;
                     }
                     SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("DrariTra", message);
                     await PopupNavigation.Instance.PushAsync(dialog, true);

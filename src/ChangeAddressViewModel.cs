@@ -363,14 +363,13 @@ namespace draritra
                 try
                 {
                     // Mapper.Reset clears the static mapper, and a local configuration is then
-                    // built. If mapping fails, the empty catch leaves a blank ClientModel, and
-                    // only the city and address below get set on it.
+                    // built. If mapping fails, nothing is sent and the error dialog below shows.
                     Mapper.Reset();
                     var config = new MapperConfiguration(cfg => { cfg.CreateMap<Client, ClientModel>(); });
                     IMapper mapper = config.CreateMapper();
                     clientModel = mapper.Map<Client, ClientModel>(App.myAccount);
                 }
-                catch { }
+                catch { throw; }
 
                 // Only the city ID is sent. The country is implied by the city.
                 clientModel.cityID = SelectedCity.Id;

@@ -128,20 +128,20 @@ namespace draritra
                 try
                 {
                     // The current account is copied into a ClientModel so the update sends every
-                    // field, with only the names changed. If mapping throws, a blank model is sent
-                    // with just the two names.
+                    // field, with only the names changed. If mapping throws, nothing is sent and
+                    // the error dialog below shows.
                     Mapper.Reset();
                     var config = new MapperConfiguration(cfg => { cfg.CreateMap<Client, ClientModel>(); });
                     IMapper mapper = config.CreateMapper();
                     clientModel = mapper.Map<Client, ClientModel>(App.myAccount);
                 }
-                catch { }
+                catch { throw; }
 
                 clientModel.firstName = Name;
                 clientModel.lastName = LastName;
 
                 var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
-                var cts = new System.Threading.CancellationTokenSource();
+                using var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 
                 var response = await app.UpdateClient(new OdooClientModel { @params = clientModel }, cts.Token);

@@ -35,7 +35,7 @@ namespace draritra
         {
             try
             {
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 var loginModel = new OdooClientLogin()
@@ -106,7 +106,7 @@ namespace draritra
             try
             {
                 var apiResponse = RestService.For<IRegisterService>(Constant.ShopService("https://draritra.odoo.com"));
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 var apiResponseModel = await apiResponse.GetClientBySocialId(FId, token);
@@ -124,7 +124,7 @@ namespace draritra
         {
             try
             {
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 clientModel.name = clientModel.firstName + " " + clientModel.lastName;
@@ -148,7 +148,7 @@ namespace draritra
         {
             try
             {
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 var regitrationModel = new OdooClientModel()
@@ -171,7 +171,7 @@ namespace draritra
         {
             try
             {
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 var apiResponseModel = await apiResponse.SendForgetPasswordCode(mobile, token);
@@ -189,7 +189,7 @@ namespace draritra
         {
             try
             {
-                var cts = new CancellationTokenSource();
+                using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
                 var resetModel = new OdooClientModel()

@@ -1516,6 +1516,12 @@ namespace draritra
 					Code = "260",
 					ISO = "ZM "
 				});
+				countries.Add(new CountryCode
+				{
+					Country = "Zimbabwe",
+					Code = "263",
+					ISO = "ZW "
+				});
 				// The Where filter keeps source order, so filtered results stay alphabetical as
 				// long as this table stays sorted.
 				return countries;

@@ -52,7 +52,7 @@ namespace draritra
                                 foreach (string error in res.Errors)
                                 {
                                     if (!string.IsNullOrEmpty(error))
-                                        errorMsg = error + Environment.NewLine;
+                                        errorMsg += error + Environment.NewLine;
                                 }
                             }
                             PhoneValidatorLbL.Text = errorMsg;

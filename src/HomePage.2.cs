@@ -40,8 +40,8 @@ namespace draritra
         {
             try
             {
-                // The position can reach Slides.Count before the next tick resets it to zero.
-                if (carousel.Position < homeVM.Slides.Count)
+                // Wraps to the first slide after the last one.
+                if (carousel.Position < homeVM.Slides.Count - 1)
                 {
                     carousel.Position += 1;
                 }

@@ -19,6 +19,12 @@ namespace draritra
         HomeViewModel homeVM;
 
         /// <summary>
+        /// Counts the times the page was left; scroll timers started before the last one stop at
+        /// their next tick, and timersRun is the count the running timers were started at.
+        /// </summary>
+        int scrollRun, timersRun;
+
+        /// <summary>
         /// Constructor of the Home Page
         /// </summary>
         public HomePage()
@@ -28,8 +34,11 @@ namespace draritra
             homeVM.LoadAllDataCommand.Execute(null);
 
             //auto scroll for brand list view
+            int run = scrollRun;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
+                if (run != scrollRun)
+                    return false;
                 try
                 {
                     // Once the offset passes the total width of all brand items, it wraps to the
@@ -48,14 +57,15 @@ namespace draritra
                     // to the start instead of stopping the timer.
                     brandListRepeater.ScrollPosition = 0;
                 }
-                // Returning true keeps the timer running for as long as the app runs, even after
-                // this page is left.
+                // Returning true keeps the timer running until the page is left.
                 return true;
             });
 
             //auto scroll for offers image 
             Device.StartTimer(TimeSpan.FromSeconds(6), () =>
             {
+                if (run != scrollRun)
+                    return false;
                 try
                 {
                     // Wraps to the first slide after the last one; an empty slide list makes this
@@ -80,6 +90,13 @@ namespace draritra
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Back on the page after leaving it: the scroll timers start again.
+            if (timersRun != scrollRun)
+            {
+                int run = timersRun = scrollRun;
+                Device.StartTimer(TimeSpan.FromSeconds(5), () => run == scrollRun && AutoScrollBrands());
+                Device.StartTimer(TimeSpan.FromSeconds(6), () => run == scrollRun && AutoScrollCarousel());
+            }
             homeVM.LoadClientDataCommand.Execute(null);
             // The null-conditional yields null when a list is null, and null <= 0 is false, so a
             // missing list does not trigger a reload here; only an existing empty list does.
@@ -87,6 +104,12 @@ namespace draritra
             {
                 homeVM.LoadAllDataCommand.Execute(null);
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            scrollRun++;
         }
      
         /// <summary>
@@ -127,6 +150,8 @@ namespace draritra
         /// </summary>
         async void SearchBar_Focused(object sender, FocusEventArgs e)
         {
+            // The bar lets the focus go, so the phone does not give it back on return.
+            ((VisualElement)sender).Unfocus();
             await Navigation.PushAsync(new SearchPage());
         }
 

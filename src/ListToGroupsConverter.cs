@@ -63,7 +63,7 @@ namespace draritra
             // A partial final group is still added rather than dropped.
             if (count > 0)
             {
-                if (count < groupSize - 1)
+                if (count < groupSize)
                 {
                     var oldGroup = currentGroup;
                     currentGroup = new object[count];

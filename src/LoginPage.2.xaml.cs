@@ -399,9 +399,9 @@ namespace draritra
 
         private void LoginPage_Appearing(object sender, EventArgs e)
         {
-            // Hides the busy overlay each time the page appears, whatever the bound IsBusy value
-            // last set it to.
-            syncIndicatorGrid.IsVisible = false;
+            // Hides the busy overlay each time the page appears, through the IsBusy value it is
+            // bound to, so the binding stays.
+            ((LoginViewModel)BindingContext).IsBusy = false;
         }
 
         protected override void OnAppearing()

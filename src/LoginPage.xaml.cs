@@ -33,7 +33,8 @@ namespace draritra
 
         async void phoneCodeEntry_Focused(object sender, FocusEventArgs e)
         {
-            // Every focus pushes a new picker page.
+            // Every focus pushes a new picker page; the entry lets the focus go first.
+            ((VisualElement)sender).Unfocus();
             await Navigation.PushAsync(new SearchCountryPage());
         }
     }

@@ -10,7 +10,6 @@ namespace draritra
         {
             InitializeComponent();
 
-            // Set only at construction, so the badge does not follow later cart changes.
             CartCount.Text = App.myCartList.Count.ToString();
             vm = new OrdersViewModel(Navigation);
             BindingContext = vm;
@@ -19,7 +18,9 @@ namespace draritra
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Runs on every appearance, reloading orders after returning from pushed pages.
+            // Runs on every appearance, reloading orders and the cart badge after returning from
+            // pushed pages.
+            CartCount.Text = App.myCartList.Count.ToString();
             vm.GetMyOrdersCommand.Execute(null);
         }
 

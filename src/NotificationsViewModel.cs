@@ -113,10 +113,9 @@ namespace draritra
             {
                 IsNoNotifications = true;
             }
-            // A fresh list is assigned before filling, so each culture change replaces the bound
-            // list instead of appending to the previous one; items are then added to that same
-            // instance.
-            NotificationsList = new List<BrainNotification>();
+            // A fresh list is filled and then assigned, so each culture change replaces the bound
+            // list instead of appending to the previous one, and the view gets the filled list.
+            var notificationsList = new List<BrainNotification>();
             try
             {
                 foreach (var notification in notifications)
@@ -145,27 +144,24 @@ namespace draritra
                     {
                         notificationType = NotificationType.Warning;
                     }
-                    // createdAt's clock time is relabelled as local, then converted to UTC, so the
-                    // displayed time is shifted by the device's UTC offset rather than taken from
-                    // the stored offset.
-                    DateTime dateTime = DateTime.SpecifyKind(notification.createdAt.DateTime, DateTimeKind.Local);
-                    DateTime utcDateTime = dateTime.ToUniversalTime();
+                    // createdAt is shown in the device's local time.
+                    DateTime dateTime = notification.createdAt.LocalDateTime;
                     // Left-to-right cultures get Description; any other direction gets
                     // DescriptionAr. Title is the same in both.
                     if(CultureSettings.LayoutDirectionService.ReadCultureLayoutDirection(CultureSettings.CultureService.CurrentCulture) == UXDivers.Grial.LayoutDirection.LeftToRight)
                     {
-                        NotificationsList.Add(new BrainNotification()
+                        notificationsList.Add(new BrainNotification()
                         {
-                            NotificationDate = utcDateTime.ToString("ddd dd MMMM- h:mm tt"),
+                            NotificationDate = dateTime.ToString("ddd dd MMMM- h:mm tt"),
                             Description = notification.Description,
                             Title = notification.Title,
                             Type = notificationType
                         });
                     }else
                     {
-                        NotificationsList.Add(new BrainNotification()
+                        notificationsList.Add(new BrainNotification()
                         {
-                            NotificationDate = utcDateTime.ToString("ddd dd MMMM- h:mm tt"),
+                            NotificationDate = dateTime.ToString("ddd dd MMMM- h:mm tt"),
                             Description = notification.DescriptionAr,
                             Title = notification.Title,
                             Type = notificationType
@@ -176,6 +172,7 @@ namespace draritra
             catch
             {
             }
+            NotificationsList = notificationsList;
       
             List<OrderItem> shopList = new List<OrderItem>();
             // Copies App.myCartList into a new list so CartList gets a different instance from the

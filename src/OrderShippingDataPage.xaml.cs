@@ -40,7 +40,9 @@ namespace draritra
 		async void PhoneCodeEntry_Focused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			pickingCountryCode = true;
-			// This runs on every focus, so refocusing the entry opens the country list again.
+			// This runs on every focus, so refocusing the entry opens the country list again; the
+			// entry lets the focus go, so the phone does not give it back on return.
+			((VisualElement)sender).Unfocus();
 			await Navigation.PushAsync(new SearchCountryPage());
 		}
 	}

@@ -288,7 +288,7 @@ namespace draritra
             foreach (string error in errors ?? new List<string>())
             {
                 if (!string.IsNullOrEmpty(error))
-                    message = error + Environment.NewLine;
+                    message += error + Environment.NewLine;
             }
             await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", message), true);
         }

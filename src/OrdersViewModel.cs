@@ -16,7 +16,7 @@ namespace draritra
     public class OrdersViewModel : ObservableObject
     {
         private readonly INavigation _navigation;
-        private List<Order> _myOrders;
+        private List<Order> _myOrders = new List<Order>();
         private List<OrderViewModel> _orders;
         private int _cartitemCount;
         private bool _isBusy;
@@ -178,8 +178,7 @@ namespace draritra
                 IsBusy = true;
                 OrderListServiceResponse myOrders = await OrdersManager.DefaultManager.GetClientOrder(UserSettings.ClientId);
 
-                // A null response or null result leaves _myOrders as it was, which is null on a
-                // first load, so LoadData then throws on Count.
+                // A null response or null result leaves _myOrders as it was, empty on a first load.
                 if (myOrders != null && myOrders.result != null)
                 {
                     // An empty result list is swapped for a new empty list, so _myOrders is never
@@ -239,7 +238,7 @@ namespace draritra
         }
 
         /// <summary>
-        /// Requires _myOrders to be non-null; each load method assigns it before calling this.
+        /// Shows _myOrders, which is empty until a load assigns it.
         /// </summary>
         private void LoadData()
         {

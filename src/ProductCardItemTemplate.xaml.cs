@@ -94,13 +94,11 @@ namespace draritra
                             else
                             {
                                 var errorMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                                // Each non-empty error replaces the message instead of appending
-                                // to it, so only the last one is shown. If response is null, the
-                                // foreach throws and the catch below returns with no dialog.
-                                foreach (var error in response?.Errors)
+                                // Each non-empty error goes on its own line under the header.
+                                foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                                 {
                                     if (!string.IsNullOrEmpty(error))
-                                        errorMessage = error + Environment.NewLine;
+                                        errorMessage += error + Environment.NewLine;
                                 }
                                 await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", errorMessage));
                                 return;
@@ -132,11 +130,11 @@ namespace draritra
                             }
                             else
                             {
-                                var errorMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!";
-                                foreach (var error in response?.Errors)
+                                var errorMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
+                                foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                                 {
                                     if (!string.IsNullOrEmpty(error))
-                                        errorMessage = error + Environment.NewLine;
+                                        errorMessage += error + Environment.NewLine;
                                 }
                                 await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", errorMessage));
                                 return;
@@ -208,10 +206,10 @@ namespace draritra
                                 else
                                 {
                                     var errorMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                                    foreach (var error in response?.Errors)
+                                    foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                                     {
                                         if (!string.IsNullOrEmpty(error))
-                                            errorMessage = error + Environment.NewLine;
+                                            errorMessage += error + Environment.NewLine;
                                     }
                                     await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", errorMessage));
                                 }
@@ -260,7 +258,8 @@ namespace draritra
                         }
                     }
                 }
-                ((this.Parent.BindingContext as ProductViewModel)).CartitemCount =App.myCartList.Count;
+                if (this.Parent?.BindingContext is ProductViewModel productViewModel)
+                    productViewModel.CartitemCount = App.myCartList?.Count ?? 0;
             }
             else
             {

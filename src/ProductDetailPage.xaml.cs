@@ -145,7 +145,7 @@ namespace draritra
                             // The popup starts with a fixed English and Arabic line, then lists
                             // each server error, skipping null or empty ones.
                             string errors = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                            foreach (var error in response?.Errors)
+                            foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                             {
                                 if (!string.IsNullOrEmpty(error))
                                 {
@@ -184,7 +184,7 @@ namespace draritra
                         {
                             IsBusy = false;
                             string errors = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                            foreach (var error in response?.Errors)
+                            foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                             {
                                 if (!string.IsNullOrEmpty(error))
                                 {
@@ -257,7 +257,7 @@ namespace draritra
                                     else
                                     {
                                         string errors = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
-                                        foreach (var error in response?.Errors)
+                                        foreach (var error in response?.Errors ?? Enumerable.Empty<string>())
                                         {
                                             if (!string.IsNullOrEmpty(error))
                                             {

@@ -47,7 +47,7 @@ namespace draritra
                     foreach (var error in response?.result?.Errors)
                     {
                         if (!string.IsNullOrEmpty(error))
-                            message = error + Environment.NewLine;
+                            message += error + Environment.NewLine;
                     }
                 }
             }

@@ -70,6 +70,7 @@ namespace draritra
                     StyleId = "productNameLabel"
                 };
                 Grid.SetRow(productNameLabel, 0);
+                productNameLabel.SetBinding(Label.TextProperty, "Name");
 
                 EnglishitemBody.Children.Add(productNameLabel);
 
@@ -117,6 +118,7 @@ namespace draritra
                 countersGrig.Children.Add(hitsCountLblandImg);
                 countersGrig.StyleId = "RMItemCounters";
                 EnglishitemBody.Children.Add(countersGrig);
+                Grid.SetColumn(EnglishitemBody, 1);
                 EnglishitemContent.Children.Add(EnglishitemBody);
                 EnglishItemTemplateGrid.Children.Add(EnglishitemContent);
                 return new ViewCell { View = EnglishItemTemplateGrid };
@@ -162,6 +164,7 @@ namespace draritra
                     StyleId = "productNameLabel"
                 };
                 Grid.SetRow(productNameLabel, 0);
+                productNameLabel.SetBinding(Label.TextProperty, "NameAr");
                 ArabicitemBody.Children.Add(productNameLabel);
 
 

@@ -26,11 +26,12 @@ namespace draritra
         }
 
         /// <summary>
-        /// Opens the picker each time the entry gains focus; nothing here unfocuses the entry, so
-        /// refocusing on return may push the page again.
+        /// Opens the picker each time the entry gains focus; the entry lets the focus go first, so
+        /// the phone does not give it back, and push the picker again, on return.
         /// </summary>
         async void phoneCodeEntry_Focused(object sender, FocusEventArgs e)
         {
+            phoneCodeEntry.Unfocus();
             await Navigation.PushAsync(new SearchCountryPage());
         }
     }

@@ -149,7 +149,7 @@ namespace draritra
                 foreach (var error in response?.result?.Errors ?? new List<string>())
                 {
                     if (!string.IsNullOrEmpty(error))
-                        message = error + Environment.NewLine;
+                        message += error + Environment.NewLine;
                 }
                 await PopupNavigation.Instance.PushAsync(new SimpleDialogNoTitleInverse("DrariTra", message));
             }

@@ -78,9 +78,11 @@ namespace draritra.Manager
                 source.CancelAfter(TimeSpan.FromSeconds(10));
                 CancellationToken cancellationToken = source.Token;
                 var response = await apiResponse.GetAllBrands(cancellationToken);
+                // Without a body the brands already loaded are kept.
+                if (response?.Result == null)
+                    return;
 
-                // The list is replaced before iterating, so a failure during the loop leaves a
-                // partial or empty list rather than the previous one.
+                // The list is replaced before iterating.
                 App.BrandList = new List<CompanyBrand>();
                 foreach (var item in response?.Result)
                 {

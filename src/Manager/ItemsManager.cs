@@ -223,9 +223,8 @@ namespace draritra.Manager
                 {
                     foreach (var item in response?.result?.Result?.Items)
                     {
-                        // Assumes CompanyBrandID has a value; a null value throws, and the whole
-                        // search then returns null.
-                        if (item.BrandName != "0" && Constant.unAvilableBrand.IndexOf(item.CompanyBrandID.Value) == -1)  
+                        // An item without a brand id is kept unless its brand is named "0".
+                        if (item.BrandName != "0" && Constant.unAvilableBrand.IndexOf(item.CompanyBrandID ?? 0) == -1)  
                             listOfItems.Add(item);
                     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the phone and the Xamarin.Forms platform renderer: it gives Xamarin.Forms its
 // platform services (main thread, timers, ticker, sizes, the app's file store), answers alerts and shows pages the way
-// a renderer would (appearing and disappearing, a shown WebView loading its address), and registers the platform classes the app asks
+// a renderer would (appearing and disappearing, focus, a shown WebView loading its address), and registers the platform classes the app asks
 // DependencyService for (closing the app, sign-in, the camera's QR scanner). Nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -92,7 +92,25 @@ namespace draritra.Phone
         static void Render(Page page)
         {
             typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, true);
+            foreach (var view in Elements(page).OfType<VisualElement>())
+            {
+                view.FocusChangeRequested -= OnFocusRequested;
+                view.FocusChangeRequested += OnFocusRequested;
+            }
         }
+
+        static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+
+        static void OnFocusRequested(object sender, VisualElement.FocusRequestArgs args)
+        {
+            SetFocused((VisualElement)sender, args.Focus);
+            args.Result = true;
+        }
+
+        static void SetFocused(VisualElement view, bool focused) => ((IElementController)view).SetValueFromRenderer(IsFocusedKey, focused);
+
+        static IEnumerable<Element> Elements(Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Elements));
 
         static void Show(Page page)
         {
@@ -118,6 +136,13 @@ namespace draritra.Phone
                 {
                     ((IPageController)args.Page).SendDisappearing();
                     ((IPageController)navigation.CurrentPage).SendAppearing();
+                    // The view that kept the focus on the page gets it back, as on return to a screen.
+                    var focused = Elements(navigation.CurrentPage).OfType<VisualElement>().FirstOrDefault(v => v.IsFocused);
+                    if (focused != null)
+                    {
+                        SetFocused(focused, false);
+                        SetFocused(focused, true);
+                    }
                 };
             }
         }

@@ -162,7 +162,7 @@ namespace ShopServer
             var rates = Data.Rates.Where(r => r.ItemID == i.Id).ToList();
             return new
             {
-                i.IconName, CompanyBrandID = (int?)i.CompanyBrandID, i.Id, i.Name, i.Description, i.NameAr, i.DescriptionAr,
+                i.IconName, CompanyBrandID = brand == null ? null : (int?)i.CompanyBrandID, i.Id, i.Name, i.Description, i.NameAr, i.DescriptionAr,
                 Nation = nation == null ? null : new { nation.Id, nation.Name, nation.NameAr },
                 ItemSpecs = i.Specs.Select(s =>
                 {

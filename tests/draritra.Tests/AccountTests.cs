@@ -110,6 +110,9 @@ namespace draritra.Tests
                 var app = Phone.StartApp();
                 var login = OpenLogin(app);
                 var labels = Phone.Views(login).OfType<RoundedLabel>().ToList();
+                var overlay = Phone.Views(login).OfType<Grid>().Single(g => g.Children.OfType<ActivityIndicator>().Any());
+                bool overlayShown = false;
+                overlay.PropertyChanged += (sender, args) => overlayShown |= args.PropertyName == nameof(Grid.IsVisible) && overlay.IsVisible;
 
                 LogIn(login, "", "Secret#123");
                 Assert.True(labels[0].IsVisible);
@@ -119,6 +122,7 @@ namespace draritra.Tests
                 LogIn(login, "01001234567", "Wrong#123");
                 Wait(() => labels[1].IsVisible, "the wrong-password message");
                 Assert.Equal("The mobile number or password is not correct.", labels[1].Text);
+                Assert.True(overlayShown);
 
                 LogIn(login, "01119876543", "Secret#123");
                 Wait(() => PopupNavigation.Instance.PopupStack.Count > 0, "the individual-account refusal");
@@ -376,8 +380,10 @@ namespace draritra.Tests
             var signUp = Assert.IsType<TabbedLoginPage>(Top(app));
             Focus(signUp.FindByName<Entry>("phoneCodeEntry"));
             var picker = Assert.IsType<SearchCountryPage>(Top(app));
-            picker.FindByName<SearchBar>("searchBar").Text = "saudi";
             var list = picker.FindByName<ListView>("CountrieslistView");
+            picker.FindByName<SearchBar>("searchBar").Text = "zimb";
+            Assert.Equal("263", Assert.Single(list.ItemsSource.Cast<CountryCode>()).Code);
+            picker.FindByName<SearchBar>("searchBar").Text = "saudi";
             list.SelectedItem = Assert.Single(list.ItemsSource.Cast<CountryCode>());
             Wait(() => Top(app) == signUp, "the picker to close");
             Assert.Equal("966", signUp.FindByName<Entry>("phoneCodeEntry").Text);

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading;
+using draritra.Phone;
 using UXDivers.Grial;
 using Xunit;
 
@@ -21,6 +23,14 @@ namespace draritra.Tests
             var brands = Phone.Views(home).OfType<Repeater>().Single();
             Assert.Equal(new[] { "Bosch", "Samsung", "LG" }, brands.ItemsSource.Cast<CompanyBrand>().Select(b => b.Name));
             Assert.False(Phone.Views(home).OfType<Badge>().Single().IsVisible);
+
+            // The brands scroll only while Home shows: under the search page they stand still, back on Home they go on.
+            var search = SearchTests.OpenSearch(app);
+            var position = brands.ScrollPosition;
+            Thread.Sleep(6500);
+            Assert.Equal(position, brands.ScrollPosition);
+            PhoneDevice.MainThread.Send(_ => search.Navigation.PopAsync(), null);
+            Phone.WaitUntil(() => brands.ScrollPosition != position, "the brands to scroll again");
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace draritra.Tests
             // The same invoice a second time: the server's reason shows and no points are added.
             Tap(getPoints);
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the second result");
-            Assert.Contains("The points of this invoice have already been collected.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
+            Assert.Contains("Sorry, An error occurred!" + System.Environment.NewLine + "عذرا، حدث خطأ!" + System.Environment.NewLine + "The points of this invoice have already been collected.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
 
             Assert.Equal(before + 75, OpenPoints().points);
         }

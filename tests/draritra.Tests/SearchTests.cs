@@ -92,6 +92,8 @@ namespace draritra.Tests
         {
             var store = ShopServerHost.StoreOf(Phone.Server);
             store.Locked(() => { store.Data.Items.Add(new ItemRow { Id = 950, CompanyBrandID = 1, Name = "Bosch Washer Drain Pump", NameAr = "طلمبة غسالة", CategoryIDs = { 31 } }); return 0; });
+            // A washer with no brand: the server sends no brand id for it.
+            store.Locked(() => { store.Data.Items.Add(new ItemRow { Id = 951, Name = "Washer Stand", NameAr = "حامل غسالة", CategoryIDs = { 21 } }); return 0; });
             try
             {
                 var app = Phone.StartApp();
@@ -123,11 +125,11 @@ namespace draritra.Tests
                 Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page again");
                 Phone.Views(Phone.Screen(app)).OfType<Button>().Single().SendClicked();
                 Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count > 1, "the unfiltered results");
-                Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg" }, Results(page));
+                Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg", "Washer Stand" }, Results(page));
             }
             finally
             {
-                store.Locked(() => store.Data.Items.RemoveAll(i => i.Id == 950));
+                store.Locked(() => store.Data.Items.RemoveAll(i => i.Id == 950 || i.Id == 951));
             }
         }
     }

@@ -143,8 +143,14 @@ namespace draritra.Tests
             Phone.WaitUntil(() => vm.SelectedVoucher?.Voucher?.Title == "Welcome 5%" && vm.TotalDiscount == 63, "the promo code's discount");
             Assert.Equal(1197, vm.Totalprice);
 
+            // Another voucher over the partner's promo code: the code is released and the pick kept.
+            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off");
+            Phone.WaitUntil(() => vm.TotalDiscount == 500 && !vm.IsBusy, "the voucher picked over the promo code");
+            Assert.Equal("500 EGP off", vm.SelectedVoucher?.Voucher?.Title);
+            Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
+
             vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0);
-            Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the promo code removed");
+            Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the voucher removed");
             Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == 0).ClientVoucherID));
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
         }
