@@ -13,7 +13,7 @@ namespace draritra
         /// Builds one category tile per call (a DataTemplate factory), so every element here is
         /// fresh per item and nothing is shared between tiles.
         /// </summary>
-        private object LoadDataTemplate()
+        private object LoadEnglishCategoryTemplate()
         {
             var cat = new Grid
             {

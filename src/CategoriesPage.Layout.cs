@@ -18,7 +18,7 @@ namespace draritra
             resources.Add("ListToGroupsConverter", new ListToGroupsConverter());
             resources.Add("intToBool", new IntToBool2Converter());
 
-            var englishCategoryTemplate = new DataTemplate(LoadDataTemplate);
+            var englishCategoryTemplate = new DataTemplate(LoadEnglishCategoryTemplate);
             resources.Add("englishCategoryTemplate", englishCategoryTemplate);
 
             var arabicCategoryTemplate = CreateCategoryItemTemplate();

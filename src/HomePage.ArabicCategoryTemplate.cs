@@ -10,7 +10,7 @@ namespace draritra
     {
 
 
-        public DataTemplate LoadDataTemplate()
+        public DataTemplate LoadArabicCategoryTemplate()
         {
             // The factory runs once per realized cell, so every tile gets its own grid, recognizer
             // and bindings.

@@ -2,7 +2,7 @@ namespace draritra {
     
     
     public partial class HomePage : global::Xamarin.Forms.ContentPage {
-        private sealed partial class nw {
+        private sealed partial class ArabicPopularItemTemplate {
             internal object[] parentValues;
 
             internal object LoadDataTemplate() {

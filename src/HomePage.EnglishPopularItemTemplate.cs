@@ -11,7 +11,7 @@ namespace draritra
 {
 	public partial class HomePage : ContentPage
 	{
-		private sealed partial class nx
+		private sealed partial class EnglishPopularItemTemplate
 		{
 			internal object[] parentValues;
 

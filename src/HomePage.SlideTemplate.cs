@@ -10,7 +10,7 @@ namespace draritra
         /// share the grid's single cell, so the order they are added sets the stacking: photo, then
         /// shade, then text on top.
         /// </summary>
-        public static DataTemplate BadgedItemTemplate => new DataTemplate(() =>
+        public static DataTemplate SlideItemTemplate => new DataTemplate(() =>
         {
             var grid = new Grid()
             {

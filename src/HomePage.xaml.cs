@@ -38,14 +38,14 @@ namespace draritra
             var nameScope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             var englishCategoryTemplate = new DataTemplate(new CategoryItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
-            var arabicCategoryTemplate = LoadDataTemplate();
+            var arabicCategoryTemplate = LoadArabicCategoryTemplate();
             var categoryLangTemplateSelector = new LocalizationTemplateSelector
             {
                 EnglishTemplate = englishCategoryTemplate,
                 ArabicTemplate = arabicCategoryTemplate
             };
-            var englishItemTemplate = new DataTemplate(new nx { parentValues = new object[] { this } }.LoadDataTemplate);
-            var arabicItemTemplate = new DataTemplate(new nw { parentValues = new object[] { this } }.LoadDataTemplate);
+            var englishItemTemplate = new DataTemplate(new EnglishPopularItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
+            var arabicItemTemplate = new DataTemplate(new ArabicPopularItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             var itemLangTemplateSelector = new LocalizationTemplateSelector
             {
                 EnglishTemplate = englishItemTemplate,
@@ -197,7 +197,7 @@ namespace draritra
             carousel.SetDynamicResource(CarouselViewControl.CurrentPageIndicatorTintColorProperty, "AccentColor");
             carousel.SetValue(CarouselViewControl.InterPageSpacingProperty, 0);
             carousel.SetValue(CarouselViewControl.OrientationProperty, CarouselViewOrientation.Horizontal);
-            carousel.SetValue(CarouselViewControl.ItemTemplateProperty, BadgedItemTemplate);
+            carousel.SetValue(CarouselViewControl.ItemTemplateProperty, SlideItemTemplate);
             contentGrid.Children.Add(carousel);
 
             var sections = new StackLayout

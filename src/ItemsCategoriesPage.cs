@@ -14,7 +14,7 @@ namespace draritra
 
     public partial class ItemsCategoriesPage : ContentPage
     {
-        private sealed partial class ps
+        private sealed partial class ProductListItemTemplate
         {
             internal object[] parentValues;
             internal ItemsCategoriesPage root;

@@ -144,7 +144,7 @@ namespace draritra
                 HasUnevenRows = false,
                 RowHeight = 220,
             };
-            orderList.ItemTemplate = new DataTemplate(new oq { parentValues = new object[] { orderList, listGrid, rootGrid, this }, root = this }.LoadDataTemplate);
+            orderList.ItemTemplate = new DataTemplate(new OrderRowTemplate { parentValues = new object[] { orderList, listGrid, rootGrid, this }, root = this }.LoadDataTemplate);
             // The row template reaches the list by the name "orderList".
             var nameScope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);

@@ -10,7 +10,7 @@ namespace draritra
 {
 	public partial class MyOrderPage : global::Xamarin.Forms.ContentPage
 	{
-		private sealed partial class oq
+		private sealed partial class OrderRowTemplate
 		{
 			internal object[] parentValues;
 			internal MyOrderPage root;

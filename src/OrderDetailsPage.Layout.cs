@@ -256,7 +256,7 @@ namespace draritra
             };
             itemListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "Orders[0].OrderItems");
             itemListView.ItemSelected += itemListView_ItemSelected;
-            var itemTemplateLoader = new ov();
+            var itemTemplateLoader = new OrderItemTemplate();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, itemListView, itemsGrid, cardGrid, contentGrid, rootGrid, this };
             itemTemplateLoader.root = this;

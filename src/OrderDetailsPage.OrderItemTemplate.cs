@@ -9,7 +9,7 @@ namespace draritra {
     
     public partial class OrderDetailsPage : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class ov {
+        private sealed partial class OrderItemTemplate {
             internal object[] parentValues;
             internal OrderDetailsPage root;
             

@@ -6,7 +6,7 @@ namespace draritra
 {
     public partial class ProductDetailPage : ContentPage
     {
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate LoadArabicValueItemTemplate()
         {
             // Every bound item gets its own label and grid.
             var template = new DataTemplate(() =>

@@ -54,7 +54,7 @@ namespace draritra
         void InitializeTemplates()
         {
             InitializeComponent();
-            SpecsList.ItemTemplate = new LocalizationTemplateSelector { EnglishTemplate = CreateValueItemTemplate(), ArabicTemplate = LoadDataTemplate() };
+            SpecsList.ItemTemplate = new LocalizationTemplateSelector { EnglishTemplate = CreateValueItemTemplate(), ArabicTemplate = LoadArabicValueItemTemplate() };
             AccessoriesList.ItemTemplate = productCardTemplate;
             ReviewsList.ItemTemplate = reviewTemplate;
         }

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace draritra {
     public partial class SearchPage : global::Xamarin.Forms.ContentPage {
 
-        private sealed partial class my {
+        private sealed partial class ProductItemTemplate {
             internal object[] parentValues;
             internal SearchPage root;
 
