@@ -85,8 +85,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                ClientFavoriteListServiceResponse clientsFavorite = await apiResponse.GetAllFavourite(UserSettings.ClientId, ct);
-                return clientsFavorite;
+                return await apiResponse.GetAllFavourite(UserSettings.ClientId, ct);
             }
             catch (ApiException)
             {
@@ -107,8 +106,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // Dereferences App.myAccount. If no account is loaded, the resulting
                 // NullReferenceException is caught and the method returns null.
-                var deleteModelResponse = await apiResponse.UnFavoriteItem(id, App.myAccount.id, ct);
-                return deleteModelResponse;
+                return await apiResponse.UnFavoriteItem(id, App.myAccount.id, ct);
             }
             catch (ApiException)
             {
@@ -132,8 +130,7 @@ namespace draritra
                 var serverValue = JsonConvert.SerializeObject(new OdooClientFavoriteModel { @params = clientFavorite });
                 // The server reply wraps the model in a result envelope. Null is returned if
                 // either the reply or its result is missing.
-                ClientFavoriteModelResponseModelBase clientFavModelRes = (await apiResponse.AddItemToFavorite(new OdooClientFavoriteModel { @params = clientFavorite }, ct))?.result;
-                return clientFavModelRes;
+                return (await apiResponse.AddItemToFavorite(new OdooClientFavoriteModel { @params = clientFavorite }, ct))?.result;
             }
             catch (ApiException)
             {
@@ -222,8 +219,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
-                OrderListServiceResponse clientsOrders = await apiResponse.GetClientOrders(clientId, ct);
-                return clientsOrders;
+                return await apiResponse.GetClientOrders(clientId, ct);
             }
             catch (ApiException)
             {
@@ -243,8 +239,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
-                OrderServiceResponse orderService = await apiResponse.GetOrderById(orderId, ct);
-                return orderService;
+                return await apiResponse.GetOrderById(orderId, ct);
             }
             catch (ApiException)
             {
@@ -265,8 +260,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The body is rebuilt for the actual call.
                 var serverValue2 = JsonConvert.SerializeObject(new OdooOrderModel { @params = order });
-                OrderModelResponseModelBase orderModelRes = (await apiResponse.UpdateOrder(new OdooOrderModel { @params = order }, ct))?.result;
-                return orderModelRes;
+                return (await apiResponse.UpdateOrder(new OdooOrderModel { @params = order }, ct))?.result;
             }
             catch (ApiException)
             {
@@ -344,8 +338,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                var deleteModelResponse = await apiResponse.DeleteOrderItem(id, ct);
-                return deleteModelResponse;
+                return await apiResponse.DeleteOrderItem(id, ct);
             }
             catch (ApiException)
             {
@@ -393,8 +386,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                VoucherListServiceResponse clientsVoucher = await apiResponse.GetValidVouchers(ct);
-                return clientsVoucher;
+                return await apiResponse.GetValidVouchers(ct);
             }
             catch (ApiException)
             {
@@ -415,8 +407,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // Like the other App.myAccount uses, a null account ends in a swallowed exception
                 // and a null return.
-                ClientVoucherListServiceResponse clientVoucherService = await apiResponse.GetClientVouchers(App.myAccount.id, ct);
-                return clientVoucherService;
+                return await apiResponse.GetClientVouchers(App.myAccount.id, ct);
             }
             catch (ApiException)
             {
@@ -438,8 +429,7 @@ namespace draritra
                 // The serialized string is not used. The caller's model is sent as-is, already
                 // wrapped in its @params envelope.
                 var serverValue = JsonConvert.SerializeObject(odooClientVoucher);
-                OdooClientVoucherModelResponseModelBase clientVoucherModelRes = await apiResponse.RedeemVoucher(odooClientVoucher, ct);
-                return clientVoucherModelRes;
+                return await apiResponse.RedeemVoucher(odooClientVoucher, ct);
             }
             catch (ApiException)
             {
@@ -462,8 +452,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                ClientVoucherServiceResponse clientVoucher = await apiResponse.ValidatePromoCode(App.myAccount.id, PromoCode, ct);
-                return clientVoucher;
+                return await apiResponse.ValidatePromoCode(App.myAccount.id, PromoCode, ct);
             }
             catch (ApiException)
             {
@@ -482,8 +471,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                ClientVoucherModelResponseModelBase clientVoucherService = await apiResponse.RemoveVoucher(VoucherId, ct);
-                return clientVoucherService;
+                return await apiResponse.RemoveVoucher(VoucherId, ct);
             }
             catch (ApiException)
             {

@@ -109,8 +109,7 @@ namespace draritra
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
-                var apiResponseModel = await apiResponse.GetClientBySocialId(FId, token);
-                return apiResponseModel;
+                return await apiResponse.GetClientBySocialId(FId, token);
             }
             catch (ApiException ex)
             {
@@ -174,8 +173,7 @@ namespace draritra
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
-                var apiResponseModel = await apiResponse.SendForgetPasswordCode(mobile, token);
-                return apiResponseModel;
+                return await apiResponse.SendForgetPasswordCode(mobile, token);
             }
             catch (ApiException ex)
             {

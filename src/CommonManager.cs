@@ -36,8 +36,7 @@ namespace draritra
                 {
                     @params = contactUsModel
                 };
-                var apiResponseModel = await apiResponse.SendContactUsMsg(contactUsMsg, token);
-                return apiResponseModel;
+                return await apiResponse.SendContactUsMsg(contactUsMsg, token);
             }
             catch (ApiException ex)
             {

@@ -11,7 +11,7 @@ namespace draritra
             #region Load DataTemplate
             // The factory runs once for each cell created, so every row gets its own controls and
             // bindings.
-            var dataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var stackLayout = new StackLayout()
                 {
@@ -67,8 +67,6 @@ namespace draritra
 
             });
             #endregion
-
-            return dataTemplate;
         }
 
 
