@@ -193,8 +193,8 @@ namespace draritra
                     App.myCartList = ordersServiceResponse.result[0].OrderItems;
                     // A missing total maps to 0. For example, TotalPaid null gives OrderPrice 0,
                     // and TotalPaid 12.5 gives 12.5.
-                    App.OrderPrice = (!ordersServiceResponse.result[0].TotalPaid.HasValue) ? 0 : (double)ordersServiceResponse.result[0].TotalPaid.Value;
-                    App.OrderDiscount = (!ordersServiceResponse.result[0].TotalDiscount.HasValue) ? 0 : (double)ordersServiceResponse.result[0].TotalDiscount.Value;
+                    App.OrderPrice = (!ordersServiceResponse.result[0].TotalPaid.HasValue) ? 0 : ordersServiceResponse.result[0].TotalPaid.Value;
+                    App.OrderDiscount = (!ordersServiceResponse.result[0].TotalDiscount.HasValue) ? 0 : ordersServiceResponse.result[0].TotalDiscount.Value;
                     // Throws if OrderItems is null. The exception is swallowed after Lastorder and
                     // myCartList have already been assigned, leaving the totals and count stale.
                     UserSettings.CartCount = ordersServiceResponse.result[0].OrderItems.Count;

@@ -14,7 +14,7 @@ namespace draritra
             InitializeComponent();
             myOrder = order;
             WebView.Source = Constant.ShopService("https://payments-backend.example") + "/MobilePayment/PayPage?OrderId="+quote+ App.Lastorder.Id.ToString()
-                +quote+"&OrderNumber="+quote+ App.Lastorder.OrderNumber + quote + "&TotalPaid=" + quote+((double)App.Lastorder.TotalPaid.Value).ToString("0.##") + quote;
+                +quote+"&OrderNumber="+quote+ App.Lastorder.OrderNumber + quote + "&TotalPaid=" + quote+App.Lastorder.TotalPaid.Value.ToString("0.##") + quote;
         }
         protected override void OnAppearing()
         {
@@ -59,7 +59,7 @@ namespace draritra
                         await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(simpleDialogNoTitleInverse);
                         App.Lastorder = new Order();
                         App.myCartList = new List<OrderItem>();
-                        App.OrderPrice = (double)0;
+                        App.OrderPrice = 0;
                         App.OrderDiscount = 0;
                         MainMenuPage.OpenPageAsRoot(new NavigationPage(new HomePage()));
                     }
