@@ -83,16 +83,16 @@ namespace draritra
                                 // Any missing menu control, or a MainPage that is not a
                                 // MasterDetailPage, throws here and skips the remaining menu
                                 // updates.
-                                var parentpage = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Label>("NameLbL");
-                                parentpage.Text = App.myAccount.firstName + " " + App.myAccount.lastName;
-                                var parentpage2 = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<CircleCachedImage>("profilePic");
-                                parentpage2.Source = App.myAccount.imageName == null ? "userImage.png" : App.myAccount.imageName;
-                                var parentpage3 = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Label>("EamilLbL");
-                                parentpage3.Text = App.myAccount.email;
-                                var parentpage4 = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Grid>("Logout");
-                                parentpage4.IsVisible = true;
-                                var parentpage5 = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Grid>("Login");
-                                parentpage5.IsVisible = false;
+                                var nameLabel = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Label>("NameLbL");
+                                nameLabel.Text = App.myAccount.firstName + " " + App.myAccount.lastName;
+                                var profilePic = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<CircleCachedImage>("profilePic");
+                                profilePic.Source = App.myAccount.imageName == null ? "userImage.png" : App.myAccount.imageName;
+                                var emailLabel = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Label>("EamilLbL");
+                                emailLabel.Text = App.myAccount.email;
+                                var logoutGrid = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Grid>("Logout");
+                                logoutGrid.IsVisible = true;
+                                var loginGrid = ((Application.Current.MainPage as MasterDetailPage).Master).FindByName<Grid>("Login");
+                                loginGrid.IsVisible = false;
                             }
                             catch
                             {

@@ -464,14 +464,14 @@ namespace draritra
             return null;
 
         }
-        public async Task<ClientVoucherModelResponseModelBase> RemoveOrderVoucherAsync(int VoucherId)
+        public async Task<ClientVoucherModelResponseModelBase> RemoveOrderVoucherAsync(int clientVoucherId)
         {
             try
             {
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.RemoveVoucher(VoucherId, ct);
+                return await apiResponse.RemoveVoucher(clientVoucherId, ct);
             }
             catch (ApiException)
             {

@@ -12,10 +12,10 @@ namespace draritra
         {
             // Anything but the exact localized in-stock text, including null, picks AccentColor; a
             // non-string value throws an invalid cast.
-            var value2 = (string)value == Resx.AppResources.StringInStock
+            var colorKey = (string)value == Resx.AppResources.StringInStock
                                 ? "OkColor" : "AccentColor";
 
-            return ResourceHelper.FindResource<Color>(value2);
+            return ResourceHelper.FindResource<Color>(colorKey);
         }
 
         public object ConvertBack(object value, System.Type targetType,

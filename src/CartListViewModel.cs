@@ -387,25 +387,25 @@ namespace draritra
 
         void LoadEnData()
         {
-            ObservableCollection<OrderItem> _cartList = new ObservableCollection<OrderItem>();
+            ObservableCollection<OrderItem> cartList = new ObservableCollection<OrderItem>();
 
 
             foreach (var cartItem in App.myCartList)
             {
-                _cartList.Add(cartItem);
+                cartList.Add(cartItem);
             }
 
 
             // The CartList setter also updates IsNoCartItem and CartitemCount from the new
             // collection's size.
-            CartList = _cartList;
+            CartList = cartList;
 
             Totalprice = App.OrderPrice;
             TotalDiscount = App.OrderDiscount;
         }
         void LoadArData()
         {
-            ObservableCollection<OrderItem> _cartList = new ObservableCollection<OrderItem>();
+            ObservableCollection<OrderItem> cartList = new ObservableCollection<OrderItem>();
 
 
             foreach (var cartItem in App.myCartList)
@@ -420,11 +420,11 @@ namespace draritra
 
                 item.Item.BrandName = cartItem.Item.BrandNameAr;
 
-                _cartList.Add(item);
+                cartList.Add(item);
             }
 
 
-            CartList = _cartList;
+            CartList = cartList;
 
             Totalprice = App.OrderPrice;
             TotalDiscount = App.OrderDiscount;
@@ -650,14 +650,14 @@ namespace draritra
             }
         }
 
-        public async Task RemoveVoucher(int VoucherId)
+        public async Task RemoveVoucher(int clientVoucherId)
         {
             try
             {
                 IsBusy = true;
 
                 // The id passed here is the order's ClientVoucherID.
-                ClientVoucherModelResponseModelBase response = await VoucherManager.DefaultManager.RemoveOrderVoucherAsync(VoucherId);
+                ClientVoucherModelResponseModelBase response = await VoucherManager.DefaultManager.RemoveOrderVoucherAsync(clientVoucherId);
 
                 if (response?.IsSubmittedSuccessfully == true)
                 {

@@ -101,7 +101,7 @@ namespace draritra
             UserSettings.SerializedClient = JsonConvert.SerializeObject(result.Model);
             return result;
         }
-        public async Task<ClientModelResponseModelBase> GetClientBySocialIdAsync(string FId)
+        public async Task<ClientModelResponseModelBase> GetClientBySocialIdAsync(string socialId)
         {
             try
             {
@@ -109,7 +109,7 @@ namespace draritra
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
-                return await apiResponse.GetClientBySocialId(FId, token);
+                return await apiResponse.GetClientBySocialId(socialId, token);
             }
             catch (ApiException ex)
             {
