@@ -6,7 +6,7 @@ namespace draritra
 {
     public partial class CategoriesPage : ContentPage
     {
-        private DataTemplate CreateCategoryItemTemplate()
+        private DataTemplate LoadArabicCategoryTemplate()
         {
             return new DataTemplate(() =>
             {

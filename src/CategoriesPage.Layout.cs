@@ -21,7 +21,7 @@ namespace draritra
             var englishCategoryTemplate = new DataTemplate(LoadEnglishCategoryTemplate);
             resources.Add("englishCategoryTemplate", englishCategoryTemplate);
 
-            var arabicCategoryTemplate = CreateCategoryItemTemplate();
+            var arabicCategoryTemplate = LoadArabicCategoryTemplate();
             resources.Add("arabicCategoryTemplate", arabicCategoryTemplate);
 
             var categoryTemplateSelector = new LocalizationTemplateSelector

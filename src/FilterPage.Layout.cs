@@ -230,7 +230,7 @@ namespace draritra
             valuesList.SetValue(GridView.ColumnCountProperty, 2);
             valuesList.SetBinding(GridView.ItemsSourceProperty, "Values");
             valuesList.SetValue(GridView.ItemHeightAutoProperty, true);
-            valuesList.SetValue(GridView.ItemTemplateProperty, new DataTemplate(LoadFilterItemTemplate));
+            valuesList.SetValue(GridView.ItemTemplateProperty, new DataTemplate(LoadSpecValueItem));
             specsGrid.Children.Add(valuesList);
 
             specsTab.SetValue(TabItem.ContentProperty, specsGrid);

@@ -6,7 +6,7 @@ namespace draritra
 {
     public partial class FilterPage : ContentPage
     {
-        private static object LoadFilterItemTemplate()
+        private static object LoadSpecValueItem()
         {
             var checkbox = new Checkbox
             {
