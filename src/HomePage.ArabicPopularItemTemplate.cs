@@ -130,7 +130,7 @@ namespace draritra {
             /// </summary>
             private object ProvideStaticResource(string key, object property, global::Xamarin.Forms.Internals.INameScope nameScope, params object[] targets) {
                 global::Xamarin.Forms.Xaml.StaticResourceExtension resource = new global::Xamarin.Forms.Xaml.StaticResourceExtension { Key = key };
-                return ((global::Xamarin.Forms.Xaml.IMarkupExtension)resource).ProvideValue(CreateServiceProvider(property, nameScope, targets));
+                return resource.ProvideValue(CreateServiceProvider(property, nameScope, targets));
             }
 
             private global::Xamarin.Forms.BindingBase ProvideOrientationBinding(global::UXDivers.Grial.OnOrientationDouble value, global::Xamarin.Forms.BindableProperty property, global::Xamarin.Forms.Internals.INameScope nameScope, params object[] targets) {
