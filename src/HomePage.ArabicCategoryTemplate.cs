@@ -14,7 +14,7 @@ namespace draritra
         {
             // The factory runs once per realized cell, so every tile gets its own grid, recognizer
             // and bindings.
-            var DataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var Item = new Grid
                 {
@@ -85,8 +85,6 @@ namespace draritra
 
                 return Item;
             });
-
-            return DataTemplate;
         }
     }
 }

@@ -201,8 +201,7 @@ namespace draritra
                 cfg.CreateMap<Order, OrderModel>();
                 cfg.CreateMap<OrderItem, OrderItemModel>();
             });
-            var order = config.CreateMapper().Map<Order, OrderModel>(App.Lastorder);
-            return order;
+            return config.CreateMapper().Map<Order, OrderModel>(App.Lastorder);
         }
 
         async Task PayCash()

@@ -300,14 +300,13 @@ namespace draritra
                     // sets IsNoOrders without assigning Orders.
                     foreach (OrderItem _item in _myorder.OrderItems)
                     {
-                        ItemViewModel _innerItem = new ItemViewModel()
+                        ItemViewModel innerItem = new ItemViewModel()
                         {
                             Id = _item.Item.Id,
                             Name = _item.Item.Name,
                             ItemQty = _item.Quantity,
                             Price = _item.Item.ItemPrice == null ? 0 : (double)_item.Item.ItemPrice * _item.Quantity,
                         };
-                        ItemViewModel innerItem = _innerItem;
                         // The review action is offered only for status 5, the status shown as
                         // Delivered.
                         if (_myorder.OrderStatus == 5)
@@ -357,14 +356,13 @@ namespace draritra
                     List<ItemViewModel> itemlst = new List<ItemViewModel>();
                     foreach (OrderItem _item in _myorder.OrderItems)
                     {
-                        ItemViewModel _innerItem = new ItemViewModel()
+                        ItemViewModel innerItem = new ItemViewModel()
                         {
                             Id = _item.Item.Id,
                             Name = _item.Item.NameAr,
                             ItemQty = _item.Quantity,
                             Price = _item.Item.ItemPrice == null ? 0 : (double)_item.Item.ItemPrice * _item.Quantity,
                         };
-                        ItemViewModel innerItem = _innerItem;
                         // Status 5 alone enables review, the same rule as the left-to-right
                         // builder.
                         if (_myorder.OrderStatus == 5)

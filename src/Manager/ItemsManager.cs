@@ -49,8 +49,7 @@ namespace draritra.Manager
             CancellationToken cancellationToken = source.Token;
             try
             {
-                var response = await apiResponse.GetCategoryItems(CatId, cancellationToken);
-                return response;
+                return await apiResponse.GetCategoryItems(CatId, cancellationToken);
 
             }
             catch (ApiException ex)
