@@ -110,7 +110,7 @@ namespace draritra
                     Tablet = 50,
                 };
 
-                double textSize = new OnIdiom<double>
+                double cornerRadius = new OnIdiom<double>
                 {
                     Phone = 20,
                     Tablet = 25,
@@ -122,9 +122,9 @@ namespace draritra
                     HeightRequest = imageSize
                 };
                 favoritWrapper.SetDynamicResource(Grid.BackgroundColorProperty, "MainWrapperBackgroundColor");
-                // The corner radius reuses textSize, half of imageSize (20 of 40 on phone, 25 of
+                // The corner radius is half of imageSize (20 of 40 on phone, 25 of
                 // 50 on tablet), which turns the square wrapper into a circle.
-                favoritWrapper.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, textSize);
+                favoritWrapper.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, cornerRadius);
                 // The inverse horizontal option pushes the action buttons to the opposite side
                 // from the text, so they follow the layout direction.
                 favoritWrapper.SetDynamicResource(Grid.HorizontalOptionsProperty, "LayoutDirectionInverseHorizontalOptions");
@@ -191,7 +191,7 @@ namespace draritra
                 addToCartWrapper.SetDynamicResource(Grid.BackgroundColorProperty, "MainWrapperBackgroundColor");
                 // Radius is half the wrapper size, as for the heart, so the cart button is also a
                 // circle.
-                addToCartWrapper.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, textSize);
+                addToCartWrapper.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, cornerRadius);
                 addToCartWrapper.SetDynamicResource(Grid.HorizontalOptionsProperty, "LayoutDirectionInverseHorizontalOptions");
 
                 // The cart tap sits on the wrapper rather than the image, so the whole rounded
