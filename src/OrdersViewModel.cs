@@ -286,8 +286,8 @@ namespace draritra
                         OrderNum = "No. " + _myorder.OrderNumber,
                         Orderdate = "Booked on " + _myorder.LastUpdatedDate.ToString("MMM dd,yyyy"),
                         Icon = _myorder.OrderItems.Where(o => o.Item.IconName != null).Select(o => o.Item.IconName).FirstOrDefault(),
-                        Status = _myorder.OrderStatus == 0 ? Resx.AppResources.StringNotSubmitted : _myorder.OrderStatus == 1 ? Resx.AppResources.StringOrderPlaced : _myorder.OrderStatus == 2 ? Resx.AppResources.StringConfirmed : _myorder.OrderStatus == 3 ? Resx.AppResources.StringInShipping : _myorder.OrderStatus == 4 ? Resx.AppResources.StringShipped : _myorder.OrderStatus == 5 ? Resx.AppResources.StringDelivered : _myorder.OrderStatus == 6 ? Resx.AppResources.StringRequest : "",
-                        StatusIcon = _myorder.OrderStatus == 0 ? "" : _myorder.OrderStatus == 1 ? ("https://shopweb.example/assets/EmailTemplateImages/OrderPlaced.png") : _myorder.OrderStatus == 2 ? ("https://shopweb.example/assets/EmailTemplateImages/OrderConfirmed.png") : _myorder.OrderStatus == 3 ? ("https://shopweb.example/assets/EmailTemplateImages/InShipping.png") : _myorder.OrderStatus == 4 ? ("https://shopweb.example/assets/EmailTemplateImages/Shipped.png") : _myorder.OrderStatus == 5 ? ("https://shopweb.example/assets/EmailTemplateImages/Delivered.png") : "",
+                        Status = _myorder.OrderStatus == (int)OrderStatus.NotSubmitted ? Resx.AppResources.StringNotSubmitted : _myorder.OrderStatus == (int)OrderStatus.Submitted ? Resx.AppResources.StringOrderPlaced : _myorder.OrderStatus == (int)OrderStatus.Confirmed ? Resx.AppResources.StringConfirmed : _myorder.OrderStatus == (int)OrderStatus.InShipping ? Resx.AppResources.StringInShipping : _myorder.OrderStatus == (int)OrderStatus.Shipped ? Resx.AppResources.StringShipped : _myorder.OrderStatus == (int)OrderStatus.Delivered ? Resx.AppResources.StringDelivered : _myorder.OrderStatus == (int)OrderStatus.Request ? Resx.AppResources.StringRequest : "",
+                        StatusIcon = _myorder.OrderStatus == (int)OrderStatus.NotSubmitted ? "" : _myorder.OrderStatus == (int)OrderStatus.Submitted ? ("https://shopweb.example/assets/EmailTemplateImages/OrderPlaced.png") : _myorder.OrderStatus == (int)OrderStatus.Confirmed ? ("https://shopweb.example/assets/EmailTemplateImages/OrderConfirmed.png") : _myorder.OrderStatus == (int)OrderStatus.InShipping ? ("https://shopweb.example/assets/EmailTemplateImages/InShipping.png") : _myorder.OrderStatus == (int)OrderStatus.Shipped ? ("https://shopweb.example/assets/EmailTemplateImages/Shipped.png") : _myorder.OrderStatus == (int)OrderStatus.Delivered ? ("https://shopweb.example/assets/EmailTemplateImages/Delivered.png") : "",
                         OrderPrice = _myorder.TotalPaid == null ? 0 : (double)_myorder.TotalPaid,
                         Discount = _myorder.TotalDiscount == null ? 0 : (double)_myorder.TotalDiscount,
                         OrderItems = new List<ItemViewModel>()
@@ -309,7 +309,7 @@ namespace draritra
                         };
                         // The review action is offered only for status 5, the status shown as
                         // Delivered.
-                        if (_myorder.OrderStatus == 5)
+                        if (_myorder.OrderStatus == (int)OrderStatus.Delivered)
                         {
                             innerItem.ShowReview = true;
                         }
@@ -346,8 +346,8 @@ namespace draritra
                         OrderNum = _myorder.OrderNumber + "رقم .",
                         Orderdate = _myorder.LastUpdatedDate.ToString("MMM dd,yyyy") + "حجز فى ",
                         Icon = _myorder.OrderItems.Where(o => o.Item.IconName != null).Select(o => o.Item.IconName).FirstOrDefault(),
-                        Status = _myorder.OrderStatus == 0 ? Resx.AppResources.StringNotSubmitted : _myorder.OrderStatus == 1 ? Resx.AppResources.StringOrderPlaced : _myorder.OrderStatus == 2 ? Resx.AppResources.StringConfirmed : _myorder.OrderStatus == 3 ? Resx.AppResources.StringInShipping : _myorder.OrderStatus == 4 ? Resx.AppResources.StringShipped : _myorder.OrderStatus == 5 ? Resx.AppResources.StringDelivered : _myorder.OrderStatus == 6 ? Resx.AppResources.StringRequest : "",
-                        StatusIcon = _myorder.OrderStatus == 0 ? "" : _myorder.OrderStatus == 1 ? ("https://shopweb.example/assets/EmailTemplateImages/OrderPlaced.png") : _myorder.OrderStatus == 2 ? ("https://shopweb.example/assets/EmailTemplateImages/OrderConfirmed.png") : _myorder.OrderStatus == 3 ? ("https://shopweb.example/assets/EmailTemplateImages/InShipping.png") : _myorder.OrderStatus == 4 ? ("https://shopweb.example/assets/EmailTemplateImages/Shipped.png") : _myorder.OrderStatus == 5 ? ("https://shopweb.example/assets/EmailTemplateImages/Delivered.png") : "",
+                        Status = _myorder.OrderStatus == (int)OrderStatus.NotSubmitted ? Resx.AppResources.StringNotSubmitted : _myorder.OrderStatus == (int)OrderStatus.Submitted ? Resx.AppResources.StringOrderPlaced : _myorder.OrderStatus == (int)OrderStatus.Confirmed ? Resx.AppResources.StringConfirmed : _myorder.OrderStatus == (int)OrderStatus.InShipping ? Resx.AppResources.StringInShipping : _myorder.OrderStatus == (int)OrderStatus.Shipped ? Resx.AppResources.StringShipped : _myorder.OrderStatus == (int)OrderStatus.Delivered ? Resx.AppResources.StringDelivered : _myorder.OrderStatus == (int)OrderStatus.Request ? Resx.AppResources.StringRequest : "",
+                        StatusIcon = _myorder.OrderStatus == (int)OrderStatus.NotSubmitted ? "" : _myorder.OrderStatus == (int)OrderStatus.Submitted ? ("https://shopweb.example/assets/EmailTemplateImages/OrderPlaced.png") : _myorder.OrderStatus == (int)OrderStatus.Confirmed ? ("https://shopweb.example/assets/EmailTemplateImages/OrderConfirmed.png") : _myorder.OrderStatus == (int)OrderStatus.InShipping ? ("https://shopweb.example/assets/EmailTemplateImages/InShipping.png") : _myorder.OrderStatus == (int)OrderStatus.Shipped ? ("https://shopweb.example/assets/EmailTemplateImages/Shipped.png") : _myorder.OrderStatus == (int)OrderStatus.Delivered ? ("https://shopweb.example/assets/EmailTemplateImages/Delivered.png") : "",
                         OrderPrice = _myorder.TotalPaid == null ? 0 : (double)_myorder.TotalPaid,
                         Discount = _myorder.TotalDiscount == null ? 0 : (double)_myorder.TotalDiscount,
                         OrderItems = new List<ItemViewModel>()
@@ -365,7 +365,7 @@ namespace draritra
                         };
                         // Status 5 alone enables review, the same rule as the left-to-right
                         // builder.
-                        if (_myorder.OrderStatus == 5)
+                        if (_myorder.OrderStatus == (int)OrderStatus.Delivered)
                         {
                             innerItem.ShowReview = true;
                         }
