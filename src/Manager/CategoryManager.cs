@@ -18,13 +18,13 @@ namespace draritra.Manager
         /// app's lifetime.
         /// </summary>
         static CategoryManager defaultInstance = new CategoryManager();
-        private ICategoryServices apiResponse;
+        private ICategoryServices apiService;
 
         private CategoryManager()
         {
             // The Refit client is bound to CurrentService at construction, so changing that
             // property later does not affect this instance.
-            apiResponse = RestService.For<ICategoryServices>(CurrentService);
+            apiService = RestService.For<ICategoryServices>(CurrentService);
         }
 
         public static CategoryManager DefaultManager
@@ -52,7 +52,7 @@ namespace draritra.Manager
                 var source = new CancellationTokenSource();
                 source.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken cancellationToken = source.Token;
-                var response = await apiResponse.GetAllParents(cancellationToken);
+                var response = await apiService.GetAllParents(cancellationToken);
                 // A null response sets App.CategoriesList to null instead of leaving the old list.
                 App.CategoriesList = response?.result;
             }
@@ -77,7 +77,7 @@ namespace draritra.Manager
                 var source = new CancellationTokenSource();
                 source.CancelAfter(TimeSpan.FromSeconds(10));
                 CancellationToken cancellationToken = source.Token;
-                var response = await apiResponse.GetAllBrands(cancellationToken);
+                var response = await apiService.GetAllBrands(cancellationToken);
                 // Without a body the brands already loaded are kept.
                 if (response?.Result == null)
                     return;
@@ -114,7 +114,7 @@ namespace draritra.Manager
                 var source = new CancellationTokenSource();
                 source.CancelAfter(TimeSpan.FromSeconds(15));
                 CancellationToken cancellationToken = source.Token;
-                var response = await apiResponse.GetLatestItems(cancellationToken);
+                var response = await apiService.GetLatestItems(cancellationToken);
                 App.LatestItem = response.result;
 
             }
@@ -143,7 +143,7 @@ namespace draritra.Manager
                 var source = new CancellationTokenSource();
                 source.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken cancellationToken = source.Token;
-                response = await apiResponse.GetAllCategoryByBrandId(brandId, cancellationToken);
+                response = await apiService.GetAllCategoryByBrandId(brandId, cancellationToken);
 
             }
             catch (ApiException ex)
@@ -171,7 +171,7 @@ namespace draritra.Manager
                 var source = new CancellationTokenSource();
                 source.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken cancellationToken = source.Token;
-                response = await apiResponse.GetAllCategoriesByParentId(ParentId, cancellationToken);
+                response = await apiService.GetAllCategoriesByParentId(ParentId, cancellationToken);
 
             }
             catch (ApiException ex)

@@ -15,11 +15,11 @@ namespace draritra.Manager
     public class ItemsManager
     {
         static ItemsManager defaultInstance = new ItemsManager();
-        private IItemsServices apiResponse;
+        private IItemsServices apiService;
 
         private ItemsManager()
         {
-            apiResponse = RestService.For<IItemsServices>(CurrentService);
+            apiService = RestService.For<IItemsServices>(CurrentService);
         }
 
         public static ItemsManager DefaultManager
@@ -49,7 +49,7 @@ namespace draritra.Manager
             CancellationToken cancellationToken = source.Token;
             try
             {
-                return await apiResponse.GetCategoryItems(CatId, cancellationToken);
+                return await apiService.GetCategoryItems(CatId, cancellationToken);
 
             }
             catch (ApiException ex)
@@ -73,7 +73,7 @@ namespace draritra.Manager
             source.CancelAfter(TimeSpan.FromSeconds(20));
             try
             {
-                return await apiResponse.GetItemDetails(Id, source.Token);
+                return await apiService.GetItemDetails(Id, source.Token);
             }
             catch (Exception ex)
             {
@@ -91,7 +91,7 @@ namespace draritra.Manager
             source.CancelAfter(TimeSpan.FromSeconds(20));
             try
             {
-                return await apiResponse.GetRelatedAccessories(itemID, source.Token);
+                return await apiService.GetRelatedAccessories(itemID, source.Token);
             }
             catch (Exception ex)
             {
@@ -109,7 +109,7 @@ namespace draritra.Manager
             source.CancelAfter(TimeSpan.FromSeconds(20));
             try
             {
-                return await apiResponse.GetItemRates(itemID, source.Token);
+                return await apiService.GetItemRates(itemID, source.Token);
             }
             catch (Exception ex)
             {
@@ -131,7 +131,7 @@ namespace draritra.Manager
             {
                 // s is only built for inspection; the request serializes its own new wrapper.
                 var s = JsonConvert.SerializeObject(new OdooPriceMatchModel { @params = priceMatchModel });
-                var response = await apiResponse.SendPriceMatch(new OdooPriceMatchModel { @params = priceMatchModel }, cancellationToken);
+                var response = await apiService.SendPriceMatch(new OdooPriceMatchModel { @params = priceMatchModel }, cancellationToken);
                 return response?.result;
             }
             catch (ApiException ex)
@@ -155,7 +155,7 @@ namespace draritra.Manager
             try
             {
                 var s = JsonConvert.SerializeObject(new OdooItemRateModel { @params = rateModel });
-                var response = await apiResponse.EvaluteProduct(new OdooItemRateModel { @params = rateModel }, cancellationToken);
+                var response = await apiService.EvaluteProduct(new OdooItemRateModel { @params = rateModel }, cancellationToken);
                 return response?.result;
             }
             catch (ApiException ex)
@@ -178,7 +178,7 @@ namespace draritra.Manager
             source.CancelAfter(TimeSpan.FromSeconds(20));
             try
             {
-                return await apiResponse.GetAutoCompleteList(searchText, source.Token);
+                return await apiService.GetAutoCompleteList(searchText, source.Token);
             }
             catch (Exception ex)
             {
@@ -200,7 +200,7 @@ namespace draritra.Manager
             try
             {
                 var s = JsonConvert.SerializeObject(new OdooFilterDTO { @params = filterDTO });
-                var response = await apiResponse.FilterSearchResult(new OdooFilterDTO { @params = filterDTO }, cancellationToken);
+                var response = await apiService.FilterSearchResult(new OdooFilterDTO { @params = filterDTO }, cancellationToken);
 
 
                 // Filtering runs only when the list has entries, so null or empty lists are left
