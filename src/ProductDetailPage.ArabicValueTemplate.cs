@@ -9,7 +9,7 @@ namespace draritra
         private DataTemplate LoadArabicValueItemTemplate()
         {
             // Every bound item gets its own label and grid.
-            var template = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var grid = new Grid
                 {
@@ -38,8 +38,6 @@ namespace draritra
                 grid.Children.Add(text);
                 return new ViewCell { View = grid };
             });
-
-            return template;
         }
     }
 }
