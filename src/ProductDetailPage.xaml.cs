@@ -295,7 +295,7 @@ namespace draritra
                     {
                         OrderModel orderModel = new OrderModel();
                         orderModel.clientID = UserSettings.ClientId;
-                        orderModel.orderStatus = 0;
+                        orderModel.orderStatus = (int)OrderStatus.NotSubmitted;
                         orderModel.orderItems = new List<OrderItemModel>() { new OrderItemModel() { itemID = value.Id, itemPrice = value.ItemPrice, quantity = qty } };
                         orderModel.paymentMethod = 0;
                         var json = Newtonsoft.Json.JsonConvert.SerializeObject(orderModel);
