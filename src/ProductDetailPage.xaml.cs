@@ -245,9 +245,9 @@ namespace draritra
                                         cfg.CreateMap<OrderItem, OrderItemModel>();
                                     });
                                     var mapper = config.CreateMapper();
-                                    var sourceimageList = mapper.Map<Order, OrderModel>(App.Lastorder);
-                                    sourceimageList.orderItems.Add(orderItemModel);
-                                    var response = await OrdersManager.DefaultManager.UpdateOrder(sourceimageList);
+                                    var newLastOrder = mapper.Map<Order, OrderModel>(App.Lastorder);
+                                    newLastOrder.orderItems.Add(orderItemModel);
+                                    var response = await OrdersManager.DefaultManager.UpdateOrder(newLastOrder);
                                     if (response?.IsSubmittedSuccessfully == true)
                                     {
                                         // Reloads the cart from the server so the cart list
