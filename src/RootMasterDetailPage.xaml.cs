@@ -52,24 +52,24 @@ namespace draritra
                 image.Source = UserSettings.ClientImage;
 
              
-                var label2 = Master.FindByName<Label>("EamilLbL");
-                label2.Text = UserSettings.Email;
+                var emailLabel = Master.FindByName<Label>("EamilLbL");
+                emailLabel.Text = UserSettings.Email;
 
                 // Exactly one of the Login and Logout grids is left visible.
                 if (UserSettings.IsLoggedUser)
                 {
-                    var indcator =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Logout");
-                    indcator.IsVisible = true;
-                    var indcator2 =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Login");
-                    indcator2.IsVisible = false;
+                    var logoutGrid =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Logout");
+                    logoutGrid.IsVisible = true;
+                    var loginGrid =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Login");
+                    loginGrid.IsVisible = false;
                  
                 }
                 else
                 {
-                    var indcator =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Logout");
-                    indcator.IsVisible = false;
-                    var indcator2 =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Login");
-                    indcator2.IsVisible = true;
+                    var logoutGrid =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Logout");
+                    logoutGrid.IsVisible = false;
+                    var loginGrid =  (Application.Current.MainPage as MasterDetailPage).Master.FindByName<Grid>("Login");
+                    loginGrid.IsVisible = true;
                 
                 }
             }
