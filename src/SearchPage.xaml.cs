@@ -376,14 +376,14 @@ namespace draritra
             SearchingMessageGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
             SearchingMessageGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
 
-            Label SmmLabel = new Label();
-            Grid.SetRow(SmmLabel, 0);
-            SmmLabel.Opacity = 0.8;
-            SmmLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
-            SmmLabel.SetBinding(Label.TextProperty, new Binding("ItemsCount"));
-            SmmLabel.FontSize = new OnIdiom<double> { Phone = 11, Tablet = 14 };
-            SmmLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
-            SearchingMessageGrid.Children.Add(SmmLabel);
+            Label itemsCountLabel = new Label();
+            Grid.SetRow(itemsCountLabel, 0);
+            itemsCountLabel.Opacity = 0.8;
+            itemsCountLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
+            itemsCountLabel.SetBinding(Label.TextProperty, new Binding("ItemsCount"));
+            itemsCountLabel.FontSize = new OnIdiom<double> { Phone = 11, Tablet = 14 };
+            itemsCountLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
+            SearchingMessageGrid.Children.Add(itemsCountLabel);
 
             BoxView LineBox = new BoxView();
             Grid.SetRow(LineBox, 1);
@@ -454,22 +454,22 @@ namespace draritra
             AutoListView.HeightRequest = 400;
             AutoListView.ItemTemplate = new DataTemplate(() =>
             {
-                Grid totalInvoiceGrid = new Grid
+                Grid autoItemGrid = new Grid
                 {
                     RowSpacing = 0,
                     Padding = new Thickness(10, 0),
                     Margin = new Thickness(0)
                 };
-                totalInvoiceGrid.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
-                Grid invoiceflexLayout = new Grid
+                autoItemGrid.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
+                Grid autoItemContent = new Grid
                 {
                     RowSpacing = 0
                 };
-                invoiceflexLayout.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
+                autoItemContent.SetDynamicResource(Grid.BackgroundColorProperty, "BasePageColor");
 
-                invoiceflexLayout.ColumnSpacing = 10;
-                invoiceflexLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                invoiceflexLayout.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
+                autoItemContent.ColumnSpacing = 10;
+                autoItemContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+                autoItemContent.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
                 Label nameLabel = new Label();
                 nameLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
                 nameLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
@@ -478,10 +478,10 @@ namespace draritra
                 nameLabel.SetBinding(Label.TextProperty, new Binding { Path = "Name" });
                 nameLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
                 nameLabel.FontSize = 14;
-                invoiceflexLayout.Children.Add(nameLabel);
+                autoItemContent.Children.Add(nameLabel);
 
-                totalInvoiceGrid.Children.Add(invoiceflexLayout);
-                return new ViewCell { View = totalInvoiceGrid };
+                autoItemGrid.Children.Add(autoItemContent);
+                return new ViewCell { View = autoItemGrid };
             });
             DataShowingGrid.Children.Add(AutoListView);
 
