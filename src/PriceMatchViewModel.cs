@@ -119,15 +119,15 @@ namespace draritra
             else
             {
                 // Holds the bilingual fallback text; the last non-empty error overwrites it.
-                string _SuccessMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
+                string _ErrorMessage = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
                 foreach (var item in _response.Errors)
                 {
                     if (!string.IsNullOrEmpty(item))
                     {
-                        _SuccessMessage = item + Environment.NewLine;
+                        _ErrorMessage = item + Environment.NewLine;
                     }
                 }
-                SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("Contoso Store", _SuccessMessage);
+                SimpleDialogNoTitleInverse dialog = new SimpleDialogNoTitleInverse("Contoso Store", _ErrorMessage);
                 await PopupNavigation.Instance.PushAsync(dialog);
             }
         }
