@@ -163,7 +163,7 @@ namespace draritra
 			// The cast resolves OnIdiom for the running device. Items are sized to the same value
 			// as HeightRequest, for example 240 on a phone, so each item fills the strip's height.
 			childList.SetValue(Repeater.ItemSizeProperty, (double)new OnIdiom<double> { Phone = 240, Tablet = 300 });
-			childList.SetValue(Repeater.ItemTemplateProperty, CreateSubCategoryTemplate());
+			childList.SetValue(Repeater.ItemTemplateProperty, CreateArabicSubCategoryTemplate());
 			item.Children.Add(childList);
 
 			container.Children.Add(item);

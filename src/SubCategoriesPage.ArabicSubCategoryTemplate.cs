@@ -9,7 +9,7 @@ namespace draritra
 {
     public partial class SubCategoriesPage : ContentPage
     {
-        private DataTemplate CreateSubCategoryTemplate()
+        private DataTemplate CreateArabicSubCategoryTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -8,7 +8,7 @@ namespace draritra
 {
     public partial class SubCategoriesPage : ContentPage
     {
-        private DataTemplate CreateSubCategoryItemTemplate()
+        private DataTemplate CreateEnglishSubCategoryTemplate()
         {
             return new DataTemplate(() =>
             {

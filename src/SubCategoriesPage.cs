@@ -193,9 +193,9 @@ namespace draritra
             // The OnIdiom value is cast to double once, when the cell is built; it matches
             // HeightRequest, giving square items of 240 on phones and 300 on tablets.
             childList.SetValue(Repeater.ItemSizeProperty, (double)new OnIdiom<double> { Phone = 240, Tablet = 300 });
-            // Each child gets a fresh view from CreateSubCategoryView; its binding context is the
-            // child item, not the category.
-            childList.SetValue(Repeater.ItemTemplateProperty, CreateSubCategoryItemTemplate());
+            // Each child gets a fresh view from CreateEnglishSubCategoryTemplate; its binding
+            // context is the child item, not the category.
+            childList.SetValue(Repeater.ItemTemplateProperty, CreateEnglishSubCategoryTemplate());
             item.Children.Add(childList);
 
             container.Children.Add(item);
