@@ -251,7 +251,7 @@ namespace draritra.Tests
             var views = Phone.Views(page).ToList();
             foreach (var list in views.OfType<ListView>().ToList())
             {
-                var items = ((IEnumerable)list.ItemsSource)?.Cast<object>().ToList() ?? new List<object>();
+                var items = list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
                 for (int i = 0; i < items.Count; i++)
                     views.AddRange(Phone.Views(((ITemplatedItemsView<Cell>)list).TemplatedItems[i]));
             }

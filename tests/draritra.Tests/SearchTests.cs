@@ -111,7 +111,7 @@ namespace draritra.Tests
                 Tap(Phone.Views(Row(brands, 0)).OfType<Checkbox>().Single());
                 Tap(tabs[2]);
                 var specs = Phone.Views(filter).OfType<GridView>().First();
-                Tap((View)specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
+                Tap(specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
                 var white = Phone.Views(filter).OfType<GridView>().Last().Children.Single(v => Phone.Texts(v).Contains("White"));
                 Tap(Phone.Views(white).OfType<Checkbox>().Single());
                 Phone.Views(filter).OfType<Button>().Single().SendClicked();
