@@ -24,7 +24,7 @@ namespace draritra.Tests
             ShopServerHost.PaymentsAnswerPaid = false;
             // The store back as seeded for the other tests: client 3's cart, no open carts for 1 and 2.
             OpenCart(3, (104, 1), (109, 3));
-            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID != 3 && o.OrderStatus == 0));
+            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID != 3 && o.OrderStatus == (int)OrderStatus.NotSubmitted));
             Store.Locked(() => Store.Data.Favorites.RemoveAll(f => f.ClientID == 1 && f.ItemID != 105));
             UserSettings.ClearAllData();
         }
@@ -49,7 +49,7 @@ namespace draritra.Tests
         /// <summary>The client's open cart on the server holds just these lines, with no voucher or shipping data.</summary>
         static OrderRow OpenCart(int clientId, params (int item, double qty)[] lines) => Store.Locked(() =>
         {
-            var order = Store.Data.Orders.FirstOrDefault(o => o.ClientID == clientId && o.OrderStatus == 0);
+            var order = Store.Data.Orders.FirstOrDefault(o => o.ClientID == clientId && o.OrderStatus == (int)OrderStatus.NotSubmitted);
             if (order == null)
                 Store.Data.Orders.Add(order = new OrderRow { Id = 9000 + Store.Data.Orders.Count, ClientID = clientId, OrderNumber = "DT-T" + Store.Data.Orders.Count, CreationDate = DateTime.UtcNow, LastUpdatedDate = DateTime.UtcNow });
             order.Lines = lines.Select((l, i) => new LineRow { Id = order.Id * 10 + i, ItemID = l.item, Quantity = l.qty, Price = Store.Data.Items.First(x => x.Id == l.item).Price }).ToList();
@@ -151,7 +151,7 @@ namespace draritra.Tests
 
             vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0);
             Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the voucher removed");
-            Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == 0).ClientVoucherID));
+            Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == (int)OrderStatus.NotSubmitted).ClientVoucherID));
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
         }
 
@@ -159,7 +159,7 @@ namespace draritra.Tests
         public void WishListListsFavouritesAddsOneToTheCartAndRemovesIt()
         {
             Store.Locked(() => { if (!Store.Data.Favorites.Any(f => f.ClientID == 2)) Store.Data.Favorites.Add(new FavoriteRow { Id = 9100, ClientID = 2, ItemID = 105 }); return 0; });
-            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID == 2 && o.OrderStatus == 0));
+            Store.Locked(() => Store.Data.Orders.RemoveAll(o => o.ClientID == 2 && o.OrderStatus == (int)OrderStatus.NotSubmitted));
             var app = StartAs(2);
             var page = Assert.IsType<WishListPage>(OpenMenuEntry(app, "Favorites"));
             var vm = (WishListViewModel)page.BindingContext;
@@ -184,7 +184,7 @@ namespace draritra.Tests
 
                 vm.AddProductToCartListCommand.Execute(item);
                 Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
-                Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == 0).Lines.Single().ItemID));
+                Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == (int)OrderStatus.NotSubmitted).Lines.Single().ItemID));
                 vm.AddProductToCartListCommand.Execute(item);
                 Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
                 var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
@@ -224,7 +224,7 @@ namespace draritra.Tests
         static View DetailsHeart(Page details) => Phone.Views(details).OfType<Label>().Single(l => l.Text == "\uE97D" && l.GestureRecognizers.Count > 0);
 
         static LineRow[] OpenCartLines(int clientId) =>
-            Store.Locked(() => Store.Data.Orders.SingleOrDefault(o => o.ClientID == clientId && o.OrderStatus == 0)?.Lines.ToArray() ?? new LineRow[0]);
+            Store.Locked(() => Store.Data.Orders.SingleOrDefault(o => o.ClientID == clientId && o.OrderStatus == (int)OrderStatus.NotSubmitted)?.Lines.ToArray() ?? new LineRow[0]);
 
         [Fact]
         public void BuyFromDetailsStartsTheCartWithItsQuantityACardAddsToItAndAnItemInTheCartOpensIt()
@@ -346,7 +346,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is HomePage && PopupNavigation.Instance.PopupStack.Count == 1, "home after the order");
             HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
-            Assert.Equal((1, (int?)1), (order.OrderStatus, order.PaymentMethod));
+            Assert.Equal(((int)OrderStatus.Submitted, (int?)(int)Payment.Cash), (order.OrderStatus, order.PaymentMethod));
             Assert.Empty(App.myCartList);
         }
 
@@ -361,7 +361,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the payment's failure");
             HomeLoaded(app);
             Assert.Contains("Sorry we couldn't submit your order now!", LastPopupText());
-            Assert.Equal(0, order.OrderStatus);
+            Assert.Equal((int)OrderStatus.NotSubmitted, order.OrderStatus);
             Assert.Contains(Store.Locked(() => Store.Payments.ToList()), p => p.OrderID == order.Id && p.Gateway == "card" && !p.Paid);
         }
 
@@ -377,7 +377,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the paid order");
             HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
-            Assert.Equal((1, (int?)(int)Payment.Vlau), (order.OrderStatus, order.PaymentMethod));
+            Assert.Equal(((int)OrderStatus.Submitted, (int?)(int)Payment.Vlau), (order.OrderStatus, order.PaymentMethod));
             Assert.Empty(App.myCartList);
         }
 
