@@ -57,7 +57,7 @@ namespace draritra
                 // The translate extension is unwrapped into a Binding so the title follows the
                 // translated text; ProvideValue is given no service provider.
                 voucherPicker.SetBinding(Picker.TitleProperty,
-                    new UXDivers.Grial.TranslateExtension { Key = "StringChooseVoucher" }.ProvideValue(null));
+                    ((IMarkupExtension<Binding>)new UXDivers.Grial.TranslateExtension { Key = "StringChooseVoucher" }).ProvideValue(null));
                 voucherPicker.SetValue(UXDivers.Grial.PickerProperties.BorderStyleProperty, UXDivers.Grial.BorderStyle.RoundRect);
                 voucherPicker.SetValue(UXDivers.Grial.PickerProperties.BorderCornerRadiusProperty, 20.0f);
                 voucherPicker.SetValue(UXDivers.Grial.PickerProperties.HorizontalPaddingProperty, 20.0f);
@@ -92,7 +92,7 @@ namespace draritra
                 Grid.SetColumnSpan(checkoutButton, 2);
                 checkoutButton.Clicked += AddOrderButton_Clicked;
                 checkoutButton.SetBinding(Button.TextProperty,
-                    new UXDivers.Grial.TranslateExtension { Key = "PageTitleCheckOut" }.ProvideValue(null));
+                    ((IMarkupExtension<Binding>)new UXDivers.Grial.TranslateExtension { Key = "PageTitleCheckOut" }).ProvideValue(null));
                 content.Children.Add(checkoutButton);
 
                 wrapper.Children.Add(content);

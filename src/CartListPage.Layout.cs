@@ -16,7 +16,7 @@ namespace draritra
         /// </summary>
         static BindingBase Translate(string key)
         {
-            return new TranslateExtension { Key = key }.ProvideValue(null);
+            return ((IMarkupExtension<Binding>)new TranslateExtension { Key = key }).ProvideValue(null);
         }
 
         /// <summary>
@@ -25,13 +25,13 @@ namespace draritra
         /// </summary>
         static BindingBase ByOrientation(double portraitPhone, double landscapePhone, double portraitTablet, double landscapeTablet)
         {
-            return new OnOrientationDouble
+            return ((IMarkupExtension<Binding>)new OnOrientationDouble
             {
                 PortraitPhone = portraitPhone,
                 LandscapePhone = landscapePhone,
                 PortraitTablet = portraitTablet,
                 LandscapeTablet = landscapeTablet
-            }.ProvideValue(null);
+            }).ProvideValue(null);
         }
 
         /// <summary>

@@ -101,13 +101,13 @@ namespace draritra
 				// same height.
 				nameLabel.MaxLines = 2;
 				nameLabel.LineBreakMode = LineBreakMode.TailTruncation;
-				nameLabel.SetBinding(Label.FontSizeProperty, new OnOrientationDouble
+				nameLabel.SetBinding(Label.FontSizeProperty, ((IMarkupExtension<Binding>)new OnOrientationDouble
 				{
 					PortraitPhone = 12,
 					LandscapePhone = 14,
 					PortraitTablet = 14,
 					LandscapeTablet = 16
-				}.ProvideValue(CreateServiceProvider(new object[] { nameLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
+				}).ProvideValue(CreateServiceProvider(new object[] { nameLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
 				details.Children.Add(nameLabel);
 
 				var priceLabel = new Label();
@@ -122,13 +122,13 @@ namespace draritra
 				priceLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
 				priceLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
 				priceLabel.SetDynamicResource(Label.TextColorProperty, "AccentColor");
-				priceLabel.SetBinding(Label.FontSizeProperty, new OnOrientationDouble
+				priceLabel.SetBinding(Label.FontSizeProperty, ((IMarkupExtension<Binding>)new OnOrientationDouble
 				{
 					PortraitPhone = 10,
 					LandscapePhone = 10,
 					PortraitTablet = 12,
 					LandscapeTablet = 12
-				}.ProvideValue(CreateServiceProvider(new object[] { priceLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
+				}).ProvideValue(CreateServiceProvider(new object[] { priceLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
 				details.Children.Add(priceLabel);
 
 				var brandLabel = new Label();
@@ -138,13 +138,13 @@ namespace draritra
 					CreateServiceProvider(new object[] { brandLabel, details, popularItem }, VisualElement.StyleProperty, nameScope));
 				brandLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionHorizontalTextAlignment");
 				brandLabel.SetDynamicResource(Label.TextColorProperty, "BaseTextColor");
-				brandLabel.SetBinding(Label.FontSizeProperty, new OnOrientationDouble
+				brandLabel.SetBinding(Label.FontSizeProperty, ((IMarkupExtension<Binding>)new OnOrientationDouble
 				{
 					PortraitPhone = 10,
 					LandscapePhone = 10,
 					PortraitTablet = 12,
 					LandscapeTablet = 12
-				}.ProvideValue(CreateServiceProvider(new object[] { brandLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
+				}).ProvideValue(CreateServiceProvider(new object[] { brandLabel, details, popularItem }, Label.FontSizeProperty, nameScope)));
 				details.Children.Add(brandLabel);
 
 				popularItem.Children.Add(details);

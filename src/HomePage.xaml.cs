@@ -358,7 +358,7 @@ namespace draritra
         /// </summary>
         private static BindingBase Translate(string key)
         {
-            return new TranslateExtension { Key = key }.ProvideValue(null);
+            return ((IMarkupExtension<Binding>)new TranslateExtension { Key = key }).ProvideValue(null);
         }
 
         /// <summary>

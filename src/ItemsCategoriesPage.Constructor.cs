@@ -228,13 +228,13 @@ namespace draritra
                 // OnOrientationDouble is turned into a binding so the font size updates when the
                 // device rotates.
                 productNameLabel.SetBinding(Label.FontSizeProperty,
-                    new OnOrientationDouble
+                    ((IMarkupExtension<Binding>)new OnOrientationDouble
                     {
                         PortraitPhone = 14,
                         LandscapePhone = 14,
                         PortraitTablet = 18,
                         LandscapeTablet = 18
-                    }.ProvideValue(null));
+                    }).ProvideValue(null));
 
                 productNameLabel.SetDynamicResource(Label.HorizontalTextAlignmentProperty,
                     "LayoutDirectionHorizontalTextAlignment");
@@ -261,13 +261,13 @@ namespace draritra
                         Path = "ItemPrice",
                     });
                 productPriceLabel.SetBinding(Label.FontSizeProperty,
-                    new OnOrientationDouble
+                    ((IMarkupExtension<Binding>)new OnOrientationDouble
                     {
                         PortraitPhone = 12,
                         LandscapePhone = 12,
                         PortraitTablet = 16,
                         LandscapeTablet = 16
-                    }.ProvideValue(null));
+                    }).ProvideValue(null));
                 detailsLayout.Children.Add(productPriceLabel);
 
                 var productBrand = new Label
@@ -276,13 +276,13 @@ namespace draritra
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
                 productBrand.SetBinding(Label.FontSizeProperty,
-                    new OnOrientationDouble
+                    ((IMarkupExtension<Binding>)new OnOrientationDouble
                     {
                         PortraitPhone = 12,
                         LandscapePhone = 12,
                         PortraitTablet = 16,
                         LandscapeTablet = 16
-                    }.ProvideValue(null));
+                    }).ProvideValue(null));
                 // With a missing BrandName the label still shows the "By " prefix.
                 productBrand.SetBinding(Label.TextProperty, new Binding { StringFormat = "By {0}", Path ="BrandName" });
                 productBrand.SetDynamicResource(Label.HorizontalTextAlignmentProperty,

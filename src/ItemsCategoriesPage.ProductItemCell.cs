@@ -174,7 +174,7 @@ namespace draritra
             };
             // The extension is asked for its binding with no service provider; the Binding it
             // returns is applied to Text.
-            cartLabel.SetBinding(Label.TextProperty, new TranslateExtension { Key = "ButtonAddToCart" }.ProvideValue(null));
+            cartLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<Binding>)new TranslateExtension { Key = "ButtonAddToCart" }).ProvideValue(null));
             cartLabel.SetDynamicResource(Label.TextColorProperty, "OverImageTextColor");
             cartContent.Children.Add(cartLabel);
 

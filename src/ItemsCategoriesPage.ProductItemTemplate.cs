@@ -163,7 +163,7 @@ namespace draritra
 					FontSize = new OnIdiom<double> { Phone = 16, Tablet = 20 }
 				};
 				// The translated text arrives as a binding on the "ButtonAddToCart" key.
-				addToCartLabel.SetBinding(Label.TextProperty, new TranslateExtension { Key = "ButtonAddToCart" }.ProvideValue(null));
+				addToCartLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<Binding>)new TranslateExtension { Key = "ButtonAddToCart" }).ProvideValue(null));
 				addToCartLabel.SetDynamicResource(Label.TextColorProperty, "OverImageTextColor");
 				addToCartContent.Children.Add(addToCartLabel);
 

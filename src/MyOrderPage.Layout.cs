@@ -222,7 +222,7 @@ namespace draritra
         {
             // Builds the translated-text binding in code, with no XAML service provider, hence the
             // null.
-            return new TranslateExtension { Key = key }.ProvideValue(null);
+            return ((IMarkupExtension<Binding>)new TranslateExtension { Key = key }).ProvideValue(null);
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace draritra
 				// The tap target sits inside the cell, whose binding context is the order, so the
 				// command has to come from the list's binding context reached through this
 				// reference.
-				var orderList = new ReferenceExtension { Name = "orderList" }.ProvideValue(
+				var orderList = ((IMarkupExtension)new ReferenceExtension { Name = "orderList" }).ProvideValue(
 					CreateServiceProvider(nameScope, null, tapGesture, buttonBar, orderItem, cell));
 				// The binding context is rebound to the list's context first, so
 				// OrderSelectedCommand below resolves against the page's model and not the order.

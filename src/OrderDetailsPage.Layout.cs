@@ -22,16 +22,16 @@ namespace draritra
         private void InitializeComponent()
         {
             Binding Translate(string key) =>
-                new TranslateExtension { Key = key }.ProvideValue(null);
+                ((IMarkupExtension<Binding>)new TranslateExtension { Key = key }).ProvideValue(null);
 
             Binding OnOrientation(double portraitPhone, double landscapePhone, double portraitTablet, double landscapeTablet) =>
-                new OnOrientationDouble
+                ((IMarkupExtension<Binding>)new OnOrientationDouble
                 {
                     PortraitPhone = portraitPhone,
                     LandscapePhone = landscapePhone,
                     PortraitTablet = portraitTablet,
                     LandscapeTablet = landscapeTablet
-                }.ProvideValue(null);
+                }).ProvideValue(null);
 
             object StaticResource(string key) => Application.Current.Resources[key];
 

@@ -550,18 +550,18 @@ namespace draritra
         {
             // ProvideValue is given a null service provider, so this works only while the
             // extension never reads it.
-            return new TranslateExtension { Key = key }.ProvideValue(null);
+            return ((IMarkupExtension<Binding>)new TranslateExtension { Key = key }).ProvideValue(null);
         }
 
         static Binding OnOrientation(double portraitPhone, double landscapePhone, double portraitTablet, double landscapeTablet)
         {
-            return new OnOrientationDouble
+            return ((IMarkupExtension<Binding>)new OnOrientationDouble
             {
                 PortraitPhone = portraitPhone,
                 LandscapePhone = landscapePhone,
                 PortraitTablet = portraitTablet,
                 LandscapeTablet = landscapeTablet
-            }.ProvideValue(null);
+            }).ProvideValue(null);
         }
 
         object FindStaticResource(string key)

@@ -138,7 +138,7 @@ namespace draritra
 			seeAll.SetBinding(VisualElement.IsVisibleProperty,
 				new Binding("Childs.Count", converter: (IValueConverter)GetStaticResource("MoreThanOneSubCat")));
 			seeAll.SetBinding(Label.TextProperty,
-				new TranslateExtension { Key = "StringSeeAll" }.ProvideValue(null));
+				((IMarkupExtension<Binding>)new TranslateExtension { Key = "StringSeeAll" }).ProvideValue(null));
 			seeAll.SetDynamicResource(Label.TextColorProperty, "OverImageTextColor");
 			seeAll.VerticalOptions = LayoutOptions.FillAndExpand;
 			seeAll.VerticalTextAlignment = TextAlignment.Center;

@@ -169,7 +169,7 @@ namespace draritra
             // Hidden or shown by the MoreThanOneSubCat converter applied to the child count.
             seeAll.SetBinding(VisualElement.IsVisibleProperty, new Binding("Childs.Count", converter: (IValueConverter)FindStaticResource("MoreThanOneSubCat")));
             seeAll.SetDynamicResource(Label.TextColorProperty, "OverImageTextColor");
-            seeAll.SetBinding(Label.TextProperty, new TranslateExtension { Key = "StringSeeAll" }.ProvideValue(null));
+            seeAll.SetBinding(Label.TextProperty, ((IMarkupExtension<Binding>)new TranslateExtension { Key = "StringSeeAll" }).ProvideValue(null));
             seeAll.VerticalOptions = LayoutOptions.FillAndExpand;
             seeAll.VerticalTextAlignment = TextAlignment.Center;
             seeAll.SetDynamicResource(Label.HorizontalTextAlignmentProperty, "LayoutDirectionInverseHorizontalTextAlignment");
