@@ -22,13 +22,13 @@ namespace draritra
         /// DefaultManager read.
         /// </summary>
         private static FavoriteManager defaultInstance = new FavoriteManager();
-        private IFavoriteService apiResponse;
+        private IFavoriteService apiService;
 
         FavoriteManager()
         {
             // CurrentService is read here inside the constructor. Changing the base address later
             // has no effect on this already-built client.
-            apiResponse = RestService.For<IFavoriteService>(CurrentService);
+            apiService = RestService.For<IFavoriteService>(CurrentService);
         }
 
         public static FavoriteManager DefaultManager
@@ -56,7 +56,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                ItemListServiceResponse clientServiceResponse = await apiResponse.GetItemsFavourite(UserSettings.ClientId, ct);
+                ItemListServiceResponse clientServiceResponse = await apiService.GetItemsFavourite(UserSettings.ClientId, ct);
                 // Both a null response and a null result fall through to the empty list.
                 if (clientServiceResponse?.result != null)
                 {
@@ -85,7 +85,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.GetAllFavourite(UserSettings.ClientId, ct);
+                return await apiService.GetAllFavourite(UserSettings.ClientId, ct);
             }
             catch (ApiException)
             {
@@ -106,7 +106,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // Dereferences App.myAccount. If no account is loaded, the resulting
                 // NullReferenceException is caught and the method returns null.
-                return await apiResponse.UnFavoriteItem(id, App.myAccount.id, ct);
+                return await apiService.UnFavoriteItem(id, App.myAccount.id, ct);
             }
             catch (ApiException)
             {
@@ -130,7 +130,7 @@ namespace draritra
                 var serverValue = JsonConvert.SerializeObject(new OdooClientFavoriteModel { @params = clientFavorite });
                 // The server reply wraps the model in a result envelope. Null is returned if
                 // either the reply or its result is missing.
-                return (await apiResponse.AddItemToFavorite(new OdooClientFavoriteModel { @params = clientFavorite }, ct))?.result;
+                return (await apiService.AddItemToFavorite(new OdooClientFavoriteModel { @params = clientFavorite }, ct))?.result;
             }
             catch (ApiException)
             {
@@ -150,11 +150,11 @@ namespace draritra
     public class OrdersManager
     {
         private static OrdersManager defaultInstance = new OrdersManager();
-        private IOrderService apiResponse;
+        private IOrderService apiService;
 
         OrdersManager()
         {
-            apiResponse = RestService.For<IOrderService>(CurrentService);
+            apiService = RestService.For<IOrderService>(CurrentService);
         }
 
         public static OrdersManager DefaultManager
@@ -183,7 +183,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
-                OrderListServiceResponse ordersServiceResponse = await apiResponse.GetCartItems(UserSettings.ClientId, ct);
+                OrderListServiceResponse ordersServiceResponse = await apiService.GetCartItems(UserSettings.ClientId, ct);
 
                 if (ordersServiceResponse?.result?.Count > 0)
                 {
@@ -219,7 +219,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
-                return await apiResponse.GetClientOrders(clientId, ct);
+                return await apiService.GetClientOrders(clientId, ct);
             }
             catch (ApiException)
             {
@@ -239,7 +239,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
 
-                return await apiResponse.GetOrderById(orderId, ct);
+                return await apiService.GetOrderById(orderId, ct);
             }
             catch (ApiException)
             {
@@ -260,7 +260,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The body is rebuilt for the actual call.
                 var serverValue2 = JsonConvert.SerializeObject(new OdooOrderModel { @params = order });
-                return (await apiResponse.UpdateOrder(new OdooOrderModel { @params = order }, ct))?.result;
+                return (await apiService.UpdateOrder(new OdooOrderModel { @params = order }, ct))?.result;
             }
             catch (ApiException)
             {
@@ -285,7 +285,7 @@ namespace draritra
 
                 CancellationToken ct = cts.Token;
                 var serverValue = JsonConvert.SerializeObject(new OdooOrderModel { @params = order });
-                OdooOrderListServiceResponse orderModelRes = await apiResponse.AddOrder(new OdooOrderModel { @params = order }, ct);
+                OdooOrderListServiceResponse orderModelRes = await apiService.AddOrder(new OdooOrderModel { @params = order }, ct);
 
 
                 if (orderModelRes?.result?.Model?.Count > 0 && orderModelRes?.result?.IsSubmittedSuccessfully == true)
@@ -338,7 +338,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.DeleteOrderItem(id, ct);
+                return await apiService.DeleteOrderItem(id, ct);
             }
             catch (ApiException)
             {
@@ -358,11 +358,11 @@ namespace draritra
     public class VoucherManager
     {
         private static VoucherManager defaultInstance = new VoucherManager();
-        private IVoucherService apiResponse;
+        private IVoucherService apiService;
 
         VoucherManager()
         {
-            apiResponse = RestService.For<IVoucherService>(CurrentService);
+            apiService = RestService.For<IVoucherService>(CurrentService);
         }
 
         public static VoucherManager DefaultManager
@@ -386,7 +386,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.GetValidVouchers(ct);
+                return await apiService.GetValidVouchers(ct);
             }
             catch (ApiException)
             {
@@ -407,7 +407,7 @@ namespace draritra
                 CancellationToken ct = cts.Token;
                 // Like the other App.myAccount uses, a null account ends in a swallowed exception
                 // and a null return.
-                return await apiResponse.GetClientVouchers(App.myAccount.id, ct);
+                return await apiService.GetClientVouchers(App.myAccount.id, ct);
             }
             catch (ApiException)
             {
@@ -429,7 +429,7 @@ namespace draritra
                 // The serialized string is not used. The caller's model is sent as-is, already
                 // wrapped in its @params envelope.
                 var serverValue = JsonConvert.SerializeObject(odooClientVoucher);
-                return await apiResponse.RedeemVoucher(odooClientVoucher, ct);
+                return await apiService.RedeemVoucher(odooClientVoucher, ct);
             }
             catch (ApiException)
             {
@@ -452,7 +452,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.ValidatePromoCode(App.myAccount.id, PromoCode, ct);
+                return await apiService.ValidatePromoCode(App.myAccount.id, PromoCode, ct);
             }
             catch (ApiException)
             {
@@ -471,7 +471,7 @@ namespace draritra
                 using CancellationTokenSource cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
-                return await apiResponse.RemoveVoucher(clientVoucherId, ct);
+                return await apiService.RemoveVoucher(clientVoucherId, ct);
             }
             catch (ApiException)
             {

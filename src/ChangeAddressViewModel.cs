@@ -197,14 +197,14 @@ namespace draritra
             try
             {
                 IsBusy = true;
-                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
+                var countriesService = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
 
 
                 var cts = new System.Threading.CancellationTokenSource();
                 // The country list is given a 10 second timeout, while the other calls get 20.
                 cts.CancelAfter(TimeSpan.FromSeconds(10));
 
-                var response = await app.GetAllCountries(cts.Token);
+                var response = await countriesService.GetAllCountries(cts.Token);
 
                 this.Countries = new ObservableCollection<Country>();
 
@@ -252,10 +252,10 @@ namespace draritra
             {
                 IsBusy = true;
 
-                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
+                var countriesService = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
-                var response = await app.GetCountryCities(CountryId, cts.Token);
+                var response = await countriesService.GetCountryCities(CountryId, cts.Token);
 
                 // A new collection replaces the old one each time, so cities from a previously
                 // chosen country never linger in the list.
@@ -302,10 +302,10 @@ namespace draritra
             {
                 IsBusy = true;
 
-                var app = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
+                var countriesService = RestService.For<OnlineServices.ICountriesService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
-                var response = await app.GetCity(CityId, cts.Token);
+                var response = await countriesService.GetCity(CityId, cts.Token);
 
                 // This sets SelectedCity before any city list exists. Its only use is to supply
                 // CountryID for the country lookup in LoadData.
@@ -375,11 +375,11 @@ namespace draritra
                 clientModel.cityID = SelectedCity.Id;
                 clientModel.address = Address;
 
-                var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
+                var accountService = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 
-                var response = await app.UpdateClient(new OdooClientModel { @params = clientModel }, cts.Token);
+                var response = await accountService.UpdateClient(new OdooClientModel { @params = clientModel }, cts.Token);
                 IsBusy = false;
 
                 // Only an explicit true counts as success. A null response or result falls through

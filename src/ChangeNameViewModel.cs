@@ -140,11 +140,11 @@ namespace draritra
                 clientModel.firstName = Name;
                 clientModel.lastName = LastName;
 
-                var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
+                var accountService = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 using var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
 
-                var response = await app.UpdateClient(new OdooClientModel { @params = clientModel }, cts.Token);
+                var response = await accountService.UpdateClient(new OdooClientModel { @params = clientModel }, cts.Token);
                 IsBusy = false;
 
                 // A missing response or result counts as failure, the same as an explicit false.

@@ -91,11 +91,11 @@ namespace draritra
             IsBusy = true;
             try
             {
-                var app = Refit.RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
+                var accountService = Refit.RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var model = new ChangePasswordModel { clientId = App.myAccount.id, oldPassword = OldPassword, newPassword = Password };
-                var response = await app.ChangePassword(new OdooChangePasswordModel { @params = model }, cts.Token);
+                var response = await accountService.ChangePassword(new OdooChangePasswordModel { @params = model }, cts.Token);
                 IsBusy = false;
                 if (response?.result?.IsSubmittedSuccessfully == true)
                 {

@@ -24,10 +24,10 @@ namespace draritra
 
         public string CurrentService => Constant.ShopService("https://draritra.odoo.com");
 
-        private IRegisterService apiResponse;
+        private IRegisterService apiService;
         private ClientManager()
         {
-            apiResponse = RestService.For<IRegisterService>(CurrentService);
+            apiService = RestService.For<IRegisterService>(CurrentService);
         }
 
         public async Task<ClientModelResponseModelBase> ClientLoginAsync(
@@ -43,7 +43,7 @@ namespace draritra
                     @params = clientLoginModel
                 };
                 var modelToJson = JsonConvert.SerializeObject(loginModel);
-                var apiResponseModel = await apiResponse.ClientLogin(loginModel, token);
+                var apiResponseModel = await apiService.ClientLogin(loginModel, token);
                 if (apiResponseModel != null)
                 {
                     if (apiResponseModel?.result?.Model != null)
@@ -105,11 +105,11 @@ namespace draritra
         {
             try
             {
-                var apiResponse = RestService.For<IRegisterService>(Constant.ShopService("https://draritra.odoo.com"));
+                var apiService = RestService.For<IRegisterService>(Constant.ShopService("https://draritra.odoo.com"));
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
-                return await apiResponse.GetClientBySocialId(socialId, token);
+                return await apiService.GetClientBySocialId(socialId, token);
             }
             catch (ApiException ex)
             {
@@ -132,7 +132,7 @@ namespace draritra
                     @params = clientModel
                 };
                 var modelToJson = JsonConvert.SerializeObject(regitrationModel);
-                var apiResponseModel = await apiResponse.RegisterNewClient(regitrationModel, token);
+                var apiResponseModel = await apiService.RegisterNewClient(regitrationModel, token);
                 return apiResponseModel?.result;
             }
             catch (ApiException ex)
@@ -155,7 +155,7 @@ namespace draritra
                     @params = clientModel
                 };
                 var modelToJson = JsonConvert.SerializeObject(regitrationModel);
-                var apiResponseModel = await apiResponse.ActiviateNewClient(regitrationModel, token);
+                var apiResponseModel = await apiService.ActiviateNewClient(regitrationModel, token);
                 return apiResponseModel?.result;
             }
             catch (ApiException ex)
@@ -173,7 +173,7 @@ namespace draritra
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
-                return await apiResponse.SendForgetPasswordCode(mobile, token);
+                return await apiService.SendForgetPasswordCode(mobile, token);
             }
             catch (ApiException ex)
             {
@@ -195,7 +195,7 @@ namespace draritra
                     @params = clientModel
                 };
                 var modelToJson = JsonConvert.SerializeObject(resetModel);
-                var apiResponseModel = await apiResponse.ResetPassword(resetModel, token);
+                var apiResponseModel = await apiService.ResetPassword(resetModel, token);
                 return apiResponseModel?.result;
             }
             catch (ApiException ex)

@@ -20,10 +20,10 @@ namespace draritra
             }
         }
         public string CurrentService => Constant.ShopService("https://draritra.odoo.com");
-        private ICommonService apiResponse;
+        private ICommonService apiService;
         private CommonManager()
         {
-            apiResponse = RestService.For<ICommonService>(CurrentService);
+            apiService = RestService.For<ICommonService>(CurrentService);
         }
         public async Task<ContactUsModelResponseModelBase> SendContactUsMsgAsync(ContactUsModel contactUsModel)
         {
@@ -36,7 +36,7 @@ namespace draritra
                 {
                     @params = contactUsModel
                 };
-                return await apiResponse.SendContactUsMsg(contactUsMsg, token);
+                return await apiService.SendContactUsMsg(contactUsMsg, token);
             }
             catch (ApiException ex)
             {

@@ -34,10 +34,10 @@ namespace draritra
             string message = "Sorry, An error occurred!" + Environment.NewLine + "عذرا، حدث خطأ!" + Environment.NewLine;
             try
             {
-                var app = RestService.For<OnlineServices.IQrCodeService>(Constant.ShopService("https://draritra.odoo.com"));
+                var qrCodeService = RestService.For<OnlineServices.IQrCodeService>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
-                var response = await app.ValidateQrCode(new OdooQrCodeModel { @params = new QrCodeModel { QRCode = InvoiceCode, clientID = App.myAccount.id } }, cts.Token);
+                var response = await qrCodeService.ValidateQrCode(new OdooQrCodeModel { @params = new QrCodeModel { QRCode = InvoiceCode, clientID = App.myAccount.id } }, cts.Token);
                 if (response?.result?.IsSubmittedSuccessfully == true)
                 {
                     message = "Success!" + Environment.NewLine;

@@ -99,10 +99,10 @@ namespace draritra
                 IsBusy = true;
                 CartitemCount = App.myCartList.Count;
 
-                var app = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
+                var accountService = RestService.For<OnlineServices.IAccountServices>(Constant.ShopService("https://draritra.odoo.com"));
                 var cts = new System.Threading.CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
-                var client = await app.GetAccount(App.myAccount.id, cts.Token);
+                var client = await accountService.GetAccount(App.myAccount.id, cts.Token);
                 // The points are kept on the account, where the redeem list compares each voucher
                 // with them.
                 App.myAccount.points = client?.Result?.points ?? 0;
