@@ -60,8 +60,8 @@ namespace draritra
                         // apology.
                         if ((bool)response?.IsSubmittedSuccessfully && (bool)response?.Model?.isActive)
                         {
-                            var disply1 = new SimpleDialogNoTitleInverse("DrariTra", "The account has been activated"+Environment.NewLine+"تم تفعيل الحساب");
-                            await this.Navigation.PushPopupAsync(disply1);
+                            var dialog = new SimpleDialogNoTitleInverse("DrariTra", "The account has been activated"+Environment.NewLine+"تم تفعيل الحساب");
+                            await this.Navigation.PushPopupAsync(dialog);
 
                             try
                             {

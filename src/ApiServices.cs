@@ -259,7 +259,7 @@ namespace draritra
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 CancellationToken ct = cts.Token;
                 // The serialized string is not used. The body is rebuilt for the actual call.
-                var serverValue2 = JsonConvert.SerializeObject(new OdooOrderModel { @params = order });
+                var serverValue = JsonConvert.SerializeObject(new OdooOrderModel { @params = order });
                 return (await apiService.UpdateOrder(new OdooOrderModel { @params = order }, ct))?.result;
             }
             catch (ApiException)

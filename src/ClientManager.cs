@@ -55,8 +55,8 @@ namespace draritra
                 {
                     return apiResponseModel?.result;
                 }
-                var popup2 = new SimpleDialogNoTitleInverse("DrariTra", "Sorry we couldn't login now!");
-                await PopupNavigation.Instance.PushAsync(popup2);
+                var popup = new SimpleDialogNoTitleInverse("DrariTra", "Sorry we couldn't login now!");
+                await PopupNavigation.Instance.PushAsync(popup);
             }
             catch (ApiException ex)
             {
