@@ -83,8 +83,8 @@ namespace draritra.Tests
                 "the points less the voucher's 250 and one voucher more");
 
             Tap(Phone.Views(overview).OfType<Label>().Single(l => l.Text == "Redeem"));
-            var rows2 = RedeemRows(Assert.IsType<RedeemVoucherPage>(overview.Navigation.NavigationStack.Last()));
-            Assert.False(rows2.Single(r => r.voucher.Title == "10% off").redeem.IsVisible);
+            var rowsAfterRedeem = RedeemRows(Assert.IsType<RedeemVoucherPage>(overview.Navigation.NavigationStack.Last()));
+            Assert.False(rowsAfterRedeem.Single(r => r.voucher.Title == "10% off").redeem.IsVisible);
             overview.Navigation.PopAsync().Wait();
 
             var myVouchersLink = Phone.Views(overview).OfType<StackLayout>().Single(s => s.GestureRecognizers.Count > 0);
