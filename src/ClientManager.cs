@@ -105,7 +105,6 @@ namespace draritra
         {
             try
             {
-                var apiService = RestService.For<IRegisterService>(Constant.ShopService("https://draritra.odoo.com"));
                 using var cts = new CancellationTokenSource();
                 cts.CancelAfter(TimeSpan.FromSeconds(20));
                 var token = cts.Token;
