@@ -72,7 +72,7 @@ namespace draritra.Tests
             ((TapGestureRecognizer)cartIcon.GestureRecognizers.Single()).SendTapped(cartIcon);
             Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart page");
             var page = (CartListPage)Phone.Screen(app);
-            Phone.WaitUntil(() => ((CartListViewModel)page.BindingContext).CartList?.Count > 0 && !((CartListViewModel)page.BindingContext).IsBusy, "the cart lines");
+            Phone.WaitUntil(() => page.BindingContext is CartListViewModel cart && cart.CartList?.Count > 0 && !cart.IsBusy, "the cart lines");
             return page;
         }
 
