@@ -14,8 +14,11 @@ namespace draritra.Tests
     {
         static void Tap(View view)
         {
-            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                tap.SendTapped(view);
+            Phone.OnMainThread(() =>
+            {
+                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    tap.SendTapped(view);
+            });
         }
 
         static Label LabelWith(Page page, string text) => Phone.Views(page).OfType<Label>().First(l => l.Text == text || l.FormattedText?.ToString().Contains(text) == true);
@@ -33,17 +36,17 @@ namespace draritra.Tests
         static void Activate(App app, string mobile)
         {
             var activate = Assert.IsType<ActivateClientPage>(Top(app));
-            activate.FindByName<Button>("ActivationBtn").SendClicked();
+            Phone.OnMainThread(() => activate.FindByName<Button>("ActivationBtn").SendClicked());
             Assert.True(activate.FindByName<RoundedLabel>("codeVldLbL").IsVisible);
-            activate.FindByName<Entry>("codeEntry").Text = ShopServerHost.ActivationCode(mobile);
-            activate.FindByName<Button>("ActivationBtn").SendClicked();
+            Phone.OnMainThread(() => activate.FindByName<Entry>("codeEntry").Text = ShopServerHost.ActivationCode(mobile));
+            Phone.OnMainThread(() => activate.FindByName<Button>("ActivationBtn").SendClicked());
             Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the activation to log in");
         }
 
         static void Focus(VisualElement view)
         {
             var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            ((IElementController)view).SetValueFromRenderer(key, true);
+            Phone.OnMainThread(() => ((IElementController)view).SetValueFromRenderer(key, true));
         }
 
         /// <summary>Phone.WaitUntil with a longer limit: the first calls of a run are slow.</summary>
@@ -62,13 +65,13 @@ namespace draritra.Tests
             }
         }
 
-        /// <summary>Acts on the phone's main thread, where the user's touches arrive.</summary>
-        static void OnMain(System.Action action) => PhoneDevice.MainThread.Send(_ => action(), null);
-
         static void ClosePopups()
         {
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
+            Phone.OnMainThread(() =>
+            {
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync();
+            });
         }
 
         static Page Modal(App app) => app.MainPage.Navigation.ModalStack.LastOrDefault() is NavigationPage nav ? nav.CurrentPage : null;
@@ -83,21 +86,21 @@ namespace draritra.Tests
         static void LogIn(LoginPage login, string phone, string password)
         {
             var entries = Phone.Views(login).OfType<Entry>().ToList();
-            entries[0].Text = phone;
-            entries[1].Text = password;
-            Phone.Views(login).OfType<Button>().Single().Command.Execute(null);
+            Phone.OnMainThread(() => entries[0].Text = phone);
+            Phone.OnMainThread(() => entries[1].Text = password);
+            Phone.OnMainThread(() => Phone.Views(login).OfType<Button>().Single().Command.Execute(null));
         }
 
         static string MenuName(App app)
         {
-            Phone.Root(app).IsPresented = true;
+            Phone.OnMainThread(() => Phone.Root(app).IsPresented = true);
             return Phone.Root(app).Master.FindByName<Label>("NameLbL").Text;
         }
 
         static T Open<T>(App app, string menuEntry) where T : Page
         {
             var menu = (MainMenuViewModel)Phone.Root(app).Master.BindingContext;
-            menu.MainMenuSelectedItem = menu.MainMenuEntries.Single(e => e.Name == menuEntry);
+            Phone.OnMainThread(() => menu.MainMenuSelectedItem = menu.MainMenuEntries.Single(e => e.Name == menuEntry));
             return Assert.IsType<T>(Phone.Screen(app));
         }
 
@@ -151,12 +154,12 @@ namespace draritra.Tests
                 Tap(LabelWith(OpenLogin(app), "Sign"));
                 var signUp = Assert.IsType<TabbedLoginPage>(Top(app));
                 var entries = Phone.Views(signUp).OfType<Entry>().ToList();
-                entries[3].Text = "Laila";
-                entries[4].Text = "Hassan";
-                entries[5].Text = "01555000111";
-                entries[6].Text = "laila@example.com";
-                entries[7].Text = "Laila#2024";
-                Phone.Views(signUp).OfType<Button>().Last().SendClicked();
+                Phone.OnMainThread(() => entries[3].Text = "Laila");
+                Phone.OnMainThread(() => entries[4].Text = "Hassan");
+                Phone.OnMainThread(() => entries[5].Text = "01555000111");
+                Phone.OnMainThread(() => entries[6].Text = "laila@example.com");
+                Phone.OnMainThread(() => entries[7].Text = "Laila#2024");
+                Phone.OnMainThread(() => Phone.Views(signUp).OfType<Button>().Last().SendClicked());
                 Wait(() => Top(app) is ActivateClientPage, "the activation page");
 
                 Activate(app, "01555000111");
@@ -187,28 +190,30 @@ namespace draritra.Tests
                 Assert.False(Phone.Views(login).OfType<Grid>().Single(g => g.Children.OfType<Image>().Any(i => i.Source is FileImageSource f && f.File == "appleIcon.png")).IsVisible);
 
                 Plugin.FacebookClient.CrossFacebookClient.SignedInUserId = "fb-9999";
-                buttons[0].Command.Execute(null);
+                Phone.OnMainThread(() => buttons[0].Command.Execute(null));
                 Wait(() => Top(app) is TabbedLoginPage, "the sign-up for an unknown Facebook user");
-                Top(app).Navigation.PopAsync();
+                Phone.OnMainThread(() => Top(app).Navigation.PopAsync());
 
                 Plugin.FacebookClient.CrossFacebookClient.SignedInUserId = "fb-1001";
-                buttons[0].Command.Execute(null);
+                Phone.OnMainThread(() => buttons[0].Command.Execute(null));
                 Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the Facebook login");
                 Assert.Equal("Mona Adel", MenuName(app));
 
                 UserSettings.ClearAllData();
                 PhoneDevice.GoogleUser = new AppleAccount { UserId = "g-2002", Name = "Sara Nabil", Email = "sara@example.com" };
-                Phone.Views(OpenLogin(app)).OfType<ImageButton>().ElementAt(1).Command.Execute(null);
+                login = OpenLogin(app);
+                Phone.OnMainThread(() => Phone.Views(login).OfType<ImageButton>().ElementAt(1).Command.Execute(null));
                 Wait(() => Top(app) is AppleSignUpPage, "the sign-up of a new Google user");
                 var appleSignUp = Top(app);
-                Phone.Views(appleSignUp).OfType<Entry>().First().Text = "01555000222";
-                Phone.Views(appleSignUp).OfType<Button>().Single().SendClicked();
+                Phone.OnMainThread(() => Phone.Views(appleSignUp).OfType<Entry>().First().Text = "01555000222");
+                Phone.OnMainThread(() => Phone.Views(appleSignUp).OfType<Button>().Single().SendClicked());
                 Wait(() => Top(app) is ActivateClientPage, "the activation page");
                 Activate(app, "01555000222");
                 Assert.Equal("Sara Nabil", MenuName(app));
 
                 UserSettings.ClearAllData();
-                Phone.Views(OpenLogin(app)).OfType<ImageButton>().ElementAt(1).Command.Execute(null);
+                login = OpenLogin(app);
+                Phone.OnMainThread(() => Phone.Views(login).OfType<ImageButton>().ElementAt(1).Command.Execute(null));
                 Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the Google login of the new account");
                 Assert.True(UserSettings.IsLoggedUser);
             }
@@ -229,24 +234,24 @@ namespace draritra.Tests
                 var app = Phone.StartApp();
                 Tap(LabelWith(OpenLogin(app), "Forgot Password?"));
                 var forget = Assert.IsType<ForgetPasswordPage>(Top(app));
-                forget.FindByName<Entry>("phoneEntry").Text = "01223334444";
-                forget.FindByName<Button>("SendBtn").SendClicked();
+                Phone.OnMainThread(() => forget.FindByName<Entry>("phoneEntry").Text = "01223334444");
+                Phone.OnMainThread(() => forget.FindByName<Button>("SendBtn").SendClicked());
                 Wait(() => Top(app) is ResetPasswordPage, "the reset page");
 
                 var reset = Top(app);
                 var send = reset.FindByName<Button>("SendBtn");
-                send.SendClicked();
+                Phone.OnMainThread(send.SendClicked);
                 Assert.True(reset.FindByName<RoundedLabel>("codeVldLbL").IsVisible);
-                reset.FindByName<Entry>("codeEntry").Text = ShopServerHost.ForgetPasswordCode("01223334444");
-                reset.FindByName<Entry>("newPasswordEntry").Text = "Short#1";
-                send.SendClicked();
+                Phone.OnMainThread(() => reset.FindByName<Entry>("codeEntry").Text = ShopServerHost.ForgetPasswordCode("01223334444"));
+                Phone.OnMainThread(() => reset.FindByName<Entry>("newPasswordEntry").Text = "Short#1");
+                Phone.OnMainThread(send.SendClicked);
                 Assert.Equal("Password must be at least 8 characters", reset.FindByName<RoundedLabel>("newPassVldLbL").Text);
-                reset.FindByName<Entry>("newPasswordEntry").Text = "Secret#123";
-                reset.FindByName<Entry>("confirmationPasswordEntry").Text = "Secret#321";
+                Phone.OnMainThread(() => reset.FindByName<Entry>("newPasswordEntry").Text = "Secret#123");
+                Phone.OnMainThread(() => reset.FindByName<Entry>("confirmationPasswordEntry").Text = "Secret#321");
                 Assert.True(reset.FindByName<RoundedLabel>("confPassVldLbL").IsVisible);
-                send.SendClicked();
-                reset.FindByName<Entry>("confirmationPasswordEntry").Text = "Secret#123";
-                send.SendClicked();
+                Phone.OnMainThread(send.SendClicked);
+                Phone.OnMainThread(() => reset.FindByName<Entry>("confirmationPasswordEntry").Text = "Secret#123");
+                Phone.OnMainThread(send.SendClicked);
                 Wait(() => PopupNavigation.Instance.PopupStack.Count > 0, "the reset confirmation");
                 Assert.Contains("Your password has been reset!", Phone.Texts(PopupNavigation.Instance.PopupStack.Last()).Last());
                 ClosePopups();
@@ -298,8 +303,8 @@ namespace draritra.Tests
                 var name = Open<UpdateClientNamePage>(app, "Update Name");
                 var entries = Phone.Views(name).OfType<Entry>().ToList();
                 Assert.Equal("Hany", entries[0].Text);
-                entries[1].Text = "Fawzy Co";
-                Phone.Views(name).OfType<Button>().Single().Command.Execute(null);
+                Phone.OnMainThread(() => entries[1].Text = "Fawzy Co");
+                Phone.OnMainThread(() => Phone.Views(name).OfType<Button>().Single().Command.Execute(null));
                 Wait(() => Phone.Root(app).Master.FindByName<Label>("NameLbL").Text == "Hany Fawzy Co", "the new name in the menu");
                 Wait(() => Phone.Screen(app) is HomePage, "Home after the save");
 
@@ -308,9 +313,9 @@ namespace draritra.Tests
                 var address = Open<UpdateClientAddressPage>(app, "Update Default Address");
                 var pickers = Phone.Views(address).OfType<Picker>().ToList();
                 Wait(() => (pickers[1].SelectedItem as City)?.Name == "Alexandria", "the client's city");
-                OnMain(() => pickers[0].SelectedIndex = pickers[0].ItemsSource.Cast<Country>().ToList().FindIndex(c => c.Name == "Saudi Arabia"));
+                Phone.OnMainThread(() => pickers[0].SelectedIndex = pickers[0].ItemsSource.Cast<Country>().ToList().FindIndex(c => c.Name == "Saudi Arabia"));
                 Wait(() => pickers[1].ItemsSource?.Cast<City>().Any(c => c.Name == "Riyadh") == true, "the Saudi cities");
-                OnMain(() =>
+                Phone.OnMainThread(() =>
                 {
                     pickers[1].SelectedIndex = pickers[1].ItemsSource.Cast<City>().ToList().FindIndex(c => c.Name == "Riyadh");
                     Phone.Views(address).OfType<Entry>().Single().Text = "King Fahd Rd";
@@ -344,10 +349,10 @@ namespace draritra.Tests
                 var error = Phone.Views(page).OfType<RoundedLabel>().Single();
                 void Change(string old, string password, string confirmation)
                 {
-                    entries[0].Text = old;
-                    entries[1].Text = password;
-                    entries[2].Text = confirmation;
-                    Phone.Views(page).OfType<Button>().Single().Command.Execute(null);
+                    Phone.OnMainThread(() => entries[0].Text = old);
+                    Phone.OnMainThread(() => entries[1].Text = password);
+                    Phone.OnMainThread(() => entries[2].Text = confirmation);
+                    Phone.OnMainThread(() => Phone.Views(page).OfType<Button>().Single().Command.Execute(null));
                     Wait(() => !((ChangePasswordViewModel)page.BindingContext).IsBusy, "the change");
                 }
 
@@ -381,19 +386,20 @@ namespace draritra.Tests
             Focus(signUp.FindByName<Entry>("phoneCodeEntry"));
             var picker = Assert.IsType<SearchCountryPage>(Top(app));
             var list = picker.FindByName<ListView>("CountrieslistView");
-            picker.FindByName<SearchBar>("searchBar").Text = "zimb";
+            Phone.OnMainThread(() => picker.FindByName<SearchBar>("searchBar").Text = "zimb");
             Assert.Equal("263", Assert.Single(list.ItemsSource.Cast<CountryCode>()).Code);
-            picker.FindByName<SearchBar>("searchBar").Text = "saudi";
-            list.SelectedItem = Assert.Single(list.ItemsSource.Cast<CountryCode>());
+            Phone.OnMainThread(() => picker.FindByName<SearchBar>("searchBar").Text = "saudi");
+            var saudi = Assert.Single(list.ItemsSource.Cast<CountryCode>());
+            Phone.OnMainThread(() => list.SelectedItem = saudi);
             Wait(() => Top(app) == signUp, "the picker to close");
             Assert.Equal("966", signUp.FindByName<Entry>("phoneCodeEntry").Text);
 
             var entries = Phone.Views(signUp).OfType<Entry>().ToList();
-            entries[3].Text = "Omar";
-            entries[4].Text = "Saleh";
-            entries[5].Text = "0501234567";
-            entries[7].Text = "Omar#2024x";
-            Phone.Views(signUp).OfType<Button>().Last().SendClicked();
+            Phone.OnMainThread(() => entries[3].Text = "Omar");
+            Phone.OnMainThread(() => entries[4].Text = "Saleh");
+            Phone.OnMainThread(() => entries[5].Text = "0501234567");
+            Phone.OnMainThread(() => entries[7].Text = "Omar#2024x");
+            Phone.OnMainThread(() => Phone.Views(signUp).OfType<Button>().Last().SendClicked());
             Wait(() => Top(app) is ActivateClientPage, "the activation page");
             Assert.Equal("+9660501234567", ShopServerHost.SentSms.Last().Mobile);
         }
@@ -406,7 +412,7 @@ namespace draritra.Tests
                 var app = Phone.StartApp();
                 var name = Open<UpdateClientNamePage>(app, "Update Name");
                 Connectivity.NetworkAccess = NetworkAccess.None;
-                Phone.Views(name).OfType<Button>().Single().Command.Execute(null);
+                Phone.OnMainThread(() => Phone.Views(name).OfType<Button>().Single().Command.Execute(null));
                 Wait(() => Phone.Screen(app) is NoInternetConnectionPage, "the no-connection page");
             }
             finally
@@ -422,15 +428,16 @@ namespace draritra.Tests
             {
                 var app = Phone.StartApp();
                 PhoneDevice.AlertAnswer = false;
-                Phone.Screen(app).SendBackButtonPressed();
+                Phone.OnMainThread(() => Phone.Screen(app).SendBackButtonPressed());
                 Wait(() => PhoneDevice.Alerts.Contains("DrariTra: Are you sure you want to exit DrariTra?"), "the exit question");
                 Assert.False(PhoneDevice.Closed);
                 PhoneDevice.AlertAnswer = true;
-                Phone.Screen(app).SendBackButtonPressed();
+                Phone.OnMainThread(() => Phone.Screen(app).SendBackButtonPressed());
                 Wait(() => PhoneDevice.Closed, "the app to close");
 
                 PhoneDevice.Closed = false;
-                OpenLogin(app).SendBackButtonPressed();
+                var login = OpenLogin(app);
+                Phone.OnMainThread(() => login.SendBackButtonPressed());
                 Wait(() => PhoneDevice.Closed, "the app to close from the login");
             }
             finally

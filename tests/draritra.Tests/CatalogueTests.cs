@@ -23,7 +23,7 @@ namespace draritra.Tests
             Assert.Equal(new[] { "Refrigerators", "Cookers" }, subCategories.Categories.Select(c => c.Name));
 
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Categories");
+            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Categories"));
             Assert.IsType<CategoriesPage>(Phone.Screen(app));
 
             var categories = Phone.Screen(app);
@@ -36,10 +36,10 @@ namespace draritra.Tests
             var list = Phone.Screen(app);
             var products = list.FindByName<GridView>("ProductList");
             var sort = list.FindByName<Picker>("SortPicker");
-            sort.SelectedIndex = 0;
+            Phone.OnMainThread(() => sort.SelectedIndex = 0);
             Assert.Equal(new[] { 111, 102, 101 }, products.Children.Select(c => ((Item)c.BindingContext).Id));
             Assert.Contains("Bosch No Frost Fridge 505L", Phone.Texts(products));
-            sort.SelectedIndex = 1;
+            Phone.OnMainThread(() => sort.SelectedIndex = 1);
             Assert.Equal(new[] { 101, 102, 111 }, products.Children.Select(c => ((Item)c.BindingContext).Id));
             Assert.Equal(3, ((NavigationPage)Phone.Root(app).Detail).Navigation.NavigationStack.Count);
         }
@@ -55,12 +55,12 @@ namespace draritra.Tests
             Assert.Equal("Samsung", ((CategoriesViewModel)Phone.Screen(app).BindingContext).ParentCategoryName);
 
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Brands");
+            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Brands"));
             var brands = Assert.IsType<CompanyBrandPage>(Phone.Screen(app));
             Assert.Equal(new[] { "Bosch", "Samsung", "LG" }, Phone.Texts(brands).Intersect(new[] { "Bosch", "Samsung", "LG", "0", "Legacy Cool" }));
 
             var bosch = Phone.Views(brands).OfType<Grid>().First(g => (g.BindingContext as CompanyBrand)?.Name == "Bosch" && g.GestureRecognizers.Count > 0);
-            ((TapGestureRecognizer)bosch.GestureRecognizers[0]).SendTapped(bosch);
+            Phone.OnMainThread(() => ((TapGestureRecognizer)bosch.GestureRecognizers[0]).SendTapped(bosch));
             Phone.WaitUntil(() => Phone.Screen(app) is SubCategoriesPage, "Bosch's categories");
             var boschCategories = (CategoriesViewModel)Phone.Screen(app).BindingContext;
             Assert.Equal(new[] { "Kitchen Appliances", "Home Appliances", "Accessories" }, boschCategories.Categories.Select(c => c.Name));
@@ -93,17 +93,17 @@ namespace draritra.Tests
             var add = details.FindByName<Button>("AddBtn");
             var remove = details.FindByName<Button>("RemoveBtn");
             Assert.False(remove.IsVisible);
-            add.SendClicked();
-            add.SendClicked();
+            Phone.OnMainThread(add.SendClicked);
+            Phone.OnMainThread(add.SendClicked);
             Assert.Equal("3", qty.Text);
             Assert.True(remove.IsVisible);
-            remove.SendClicked();
-            remove.SendClicked();
+            Phone.OnMainThread(remove.SendClicked);
+            Phone.OnMainThread(remove.SendClicked);
             Assert.Equal("1", qty.Text);
             Assert.False(remove.IsVisible);
 
             var image = Phone.Views(details).OfType<FFImageLoading.Forms.CachedImage>().First();
-            ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image);
+            Phone.OnMainThread(() => ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image));
             Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the full-screen image");
             var fullScreen = (ViewImageFullScreenPage)((NavigationPage)details.Navigation.ModalStack[0]).CurrentPage;
             Assert.Equal(image.Source, fullScreen.FindByName<Image>("img").Source);
@@ -120,21 +120,21 @@ namespace draritra.Tests
             var errors = Phone.Views(page).OfType<RoundedLabel>().ToList();
             var send = Phone.Views(page).OfType<Button>().Single();
 
-            Phone.Views(page).OfType<Editor>().Single().Text = "Too short";
-            send.SendClicked();
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Editor>().Single().Text = "Too short");
+            Phone.OnMainThread(send.SendClicked);
             Assert.Equal(new[] { true, false }, errors.Select(e => e.IsVisible));
 
-            Phone.Views(page).OfType<Editor>().Single().Text = "Seen cheaper at another shop";
-            Phone.Views(page).OfType<Entry>().Single().Text = "http://x";
-            send.SendClicked();
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Editor>().Single().Text = "Seen cheaper at another shop");
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Entry>().Single().Text = "http://x");
+            Phone.OnMainThread(send.SendClicked);
             Assert.Equal(new[] { false, true }, errors.Select(e => e.IsVisible));
 
-            Phone.Views(page).OfType<Entry>().Single().Text = "https://other.example/fridge-505";
-            send.SendClicked();
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Entry>().Single().Text = "https://other.example/fridge-505");
+            Phone.OnMainThread(send.SendClicked);
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the answer");
             Assert.Contains("Thank you! We received your price match request and will contact you soon.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
             Phone.WaitUntil(() => Phone.Screen(app) == details && Loaded(details, before), "the page to close and the product to reload");
-            PopupNavigation.Instance.PopAsync();
+            Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync());
         }
 
         [Fact]
@@ -145,7 +145,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the login");
             Assert.IsType<LoginPage>(((NavigationPage)details.Navigation.ModalStack[0]).CurrentPage);
             Assert.Same(details, Phone.Screen(app));
-            details.Navigation.PopModalAsync();
+            Phone.OnMainThread(() => details.Navigation.PopModalAsync());
             Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
 
             Phone.LogIn(3);
@@ -158,13 +158,13 @@ namespace draritra.Tests
                 var before = details.BindingContext;
                 var stars = Phone.Views(review).OfType<Label>().Where(l => l.GestureRecognizers.Count > 0).ToList();
                 var fourth = (TapGestureRecognizer)stars[3].GestureRecognizers[0];
-                fourth.SendTapped(stars[3]);
+                Phone.OnMainThread(() => fourth.SendTapped(stars[3]));
                 Assert.Equal(new[] { "★", "★", "★", "★", "☆" }, stars.Select(s => s.Text));
-                Phone.Views(review).OfType<Editor>().Single().Text = "Very quiet, keeps food fresh.";
-                Phone.Views(review).OfType<Button>().Single().SendClicked();
+                Phone.OnMainThread(() => Phone.Views(review).OfType<Editor>().Single().Text = "Very quiet, keeps food fresh.");
+                Phone.OnMainThread(() => Phone.Views(review).OfType<Button>().Single().SendClicked());
 
                 Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) == details, "the review to be sent");
-                PopupNavigation.Instance.PopAsync();
+                Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync());
                 Phone.WaitUntil(() => Loaded(details, before), "the product to reload");
                 Assert.Contains("Very quiet, keeps food fresh.", Phone.Texts(details));
             }
@@ -181,13 +181,13 @@ namespace draritra.Tests
             TapText(details, "Price Matching");
             Phone.WaitUntil(() => Phone.Screen(app) is PriceMatchPage, "the price match page");
             var page = Phone.Screen(app);
-            Phone.Views(page).OfType<Editor>().Single().Text = "Seen cheaper at another shop";
-            Phone.Views(page).OfType<Entry>().Single().Text = "ftp://other.example/fridge";
-            Phone.Views(page).OfType<Button>().Single().SendClicked();
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Editor>().Single().Text = "Seen cheaper at another shop");
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Entry>().Single().Text = "ftp://other.example/fridge");
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Button>().Single().SendClicked());
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the refusal");
             Assert.Contains("Please enter the link of the offer (http or https).", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
             Assert.Same(page, Phone.Screen(app));
-            PopupNavigation.Instance.PopAsync();
+            Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync());
 
             Phone.LogIn(3);
             try
@@ -196,11 +196,11 @@ namespace draritra.Tests
                 TapText(details, "Write a Review");
                 Phone.WaitUntil(() => Phone.Screen(app) is ReviewProductPage, "the review page");
                 var review = Phone.Screen(app);
-                Phone.Views(review).OfType<Button>().Single().SendClicked();
+                Phone.OnMainThread(() => Phone.Views(review).OfType<Button>().Single().SendClicked());
                 Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the refusal");
                 Assert.Contains("The rate must be between 1 and 5 stars.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).SelectMany(t => t.Split(Environment.NewLine)));
                 Assert.Same(review, Phone.Screen(app));
-                PopupNavigation.Instance.PopAsync();
+                Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync());
             }
             finally
             {
@@ -232,7 +232,7 @@ namespace draritra.Tests
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                     if (tap.CommandParameter?.GetType().GetProperty("Name")?.GetValue(tap.CommandParameter) as string == name)
                     {
-                        tap.SendTapped(view);
+                        Phone.OnMainThread(() => tap.SendTapped(view));
                         return;
                     }
             throw new InvalidOperationException("No tile for " + name);
@@ -241,7 +241,7 @@ namespace draritra.Tests
         static void TapText(Page page, string text)
         {
             var view = AllViews(page).OfType<View>().First(v => v.GestureRecognizers.Count > 0 && Phone.Texts(v).Contains(text));
-            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+            Phone.OnMainThread(() => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view));
         }
 
         /// <summary>The page's views, with the rows of its lists created as the phone shows them.</summary>
@@ -251,8 +251,11 @@ namespace draritra.Tests
             foreach (var list in views.OfType<ListView>().ToList())
             {
                 var items = list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
-                for (int i = 0; i < items.Count; i++)
-                    views.AddRange(Phone.Views(((ITemplatedItemsView<Cell>)list).TemplatedItems[i]));
+                Phone.OnMainThread(() =>
+                {
+                    for (int i = 0; i < items.Count; i++)
+                        views.AddRange(Phone.Views(((ITemplatedItemsView<Cell>)list).TemplatedItems[i]));
+                });
             }
             return views;
         }

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading;
-using draritra.Phone;
 using UXDivers.Grial;
 using Xunit;
 
@@ -29,7 +28,7 @@ namespace draritra.Tests
             var position = brands.ScrollPosition;
             Thread.Sleep(6500);
             Assert.Equal(position, brands.ScrollPosition);
-            PhoneDevice.MainThread.Send(_ => search.Navigation.PopAsync(), null);
+            Phone.OnMainThread(() => search.Navigation.PopAsync());
             Phone.WaitUntil(() => brands.ScrollPosition != position, "the brands to scroll again");
         }
 

@@ -18,14 +18,14 @@ namespace draritra.Tests
         static void OpenFromMenu(App app, string name)
         {
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name);
+            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));
         }
 
         internal static void TapMenuLabel(App app, string text)
         {
             var label = Phone.Views(Phone.Root(app).Master).OfType<Label>().Single(l => l.Text == text);
             Assert.True(label.IsVisible);
-            label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label);
+            Phone.OnMainThread(() => label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label));
         }
 
         static App StartOnHome(bool firstStart = false)
@@ -69,8 +69,11 @@ namespace draritra.Tests
         internal static void ForgetEarlierStarts()
         {
             var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            typeof(DefaultCultureService).GetField(nameof(DefaultCultureService.CurrentCultureChanged), flags).SetValue(DefaultCultureService.Instance, null);
-            typeof(DefaultLayoutDirectionService).GetField(nameof(DefaultLayoutDirectionService.LayoutDirectionChanged), flags).SetValue(DefaultLayoutDirectionService.Instance, null);
+            Phone.OnMainThread(() =>
+            {
+                typeof(DefaultCultureService).GetField(nameof(DefaultCultureService.CurrentCultureChanged), flags).SetValue(DefaultCultureService.Instance, null);
+                typeof(DefaultLayoutDirectionService).GetField(nameof(DefaultLayoutDirectionService.LayoutDirectionChanged), flags).SetValue(DefaultLayoutDirectionService.Instance, null);
+            });
         }
 
         [Fact]
@@ -107,7 +110,7 @@ namespace draritra.Tests
             finally
             {
                 if (CultureSettings.CultureService.CurrentCulture.Name != "en")
-                    CultureSettings.SetCulture("en");
+                    Phone.OnMainThread(() => CultureSettings.SetCulture("en"));
             }
         }
 
@@ -142,24 +145,24 @@ namespace draritra.Tests
             var error = Phone.Views(page).OfType<RoundedLabel>().Single();
             var send = Phone.Views(page).OfType<Button>().Single();
 
-            entries[0].Text = "Mona Adel";
-            entries[1].Text = "mona@example.com";
-            Phone.Views(page).OfType<Editor>().Single().Text = "Is the split AC in stock?";
-            send.SendClicked();
+            Phone.OnMainThread(() => entries[0].Text = "Mona Adel");
+            Phone.OnMainThread(() => entries[1].Text = "mona@example.com");
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Editor>().Single().Text = "Is the split AC in stock?");
+            Phone.OnMainThread(send.SendClicked);
             Assert.True(error.IsVisible);
             Assert.Equal("Please enter a subject", error.Text);
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             Assert.Equal(before, messages.Count);
 
-            entries[2].Text = "Stock";
-            send.SendClicked();
+            Phone.OnMainThread(() => entries[2].Text = "Stock");
+            Phone.OnMainThread(send.SendClicked);
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the answer");
             Assert.False(error.IsVisible);
             Assert.Contains("Thank you! Your message has been sent.", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
             var kept = messages.Last();
             Assert.Equal(before + 1, messages.Count);
             Assert.Equal(("contact-us", "Mona Adel", "mona@example.com", "Stock", "Is the split AC in stock?"), (kept.Kind, kept.Name, kept.Email, kept.Subject, kept.Text));
-            PopupNavigation.Instance.PopAsync();
+            Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync());
         }
 
         [Fact]

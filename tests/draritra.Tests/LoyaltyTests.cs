@@ -24,15 +24,18 @@ namespace draritra.Tests
         public void Dispose()
         {
             PhoneDevice.CameraCode = null;
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync(false).Wait();
+            Phone.OnMainThread(() =>
+            {
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync(false);
+            });
             UserSettings.ClearAllData();
         }
 
         void OpenFromMenu(string name)
         {
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name);
+            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));
         }
 
         /// <summary>Opens the points and vouchers overview and waits for its numbers: (points, vouchers).</summary>
@@ -51,16 +54,18 @@ namespace draritra.Tests
         }
 
         static void Tap(Element view) =>
-            ((View)view).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped((View)view);
+            Phone.OnMainThread(() => ((View)view).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped((View)view));
 
         /// <summary>The voucher rows of the redeem list: each voucher and its "Redeem" link.</summary>
         static List<(Voucher voucher, Label redeem)> RedeemRows(RedeemVoucherPage page)
         {
             var list = page.FindByName<ListView>("VoucherList");
             var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            return Enumerable.Range(0, cells.Count)
+            List<(Voucher voucher, Label redeem)> rows = null;
+            Phone.OnMainThread(() => rows = Enumerable.Range(0, cells.Count)
                 .Select(i => ((Voucher)cells[i].BindingContext, Phone.Views(cells[i]).OfType<Label>().Single(l => l.Text == "Redeem")))
-                .ToList();
+                .ToList());
+            return rows;
         }
 
         [Fact]
@@ -85,7 +90,7 @@ namespace draritra.Tests
             Tap(Phone.Views(overview).OfType<Label>().Single(l => l.Text == "Redeem"));
             var rowsAfterRedeem = RedeemRows(Assert.IsType<RedeemVoucherPage>(overview.Navigation.NavigationStack.Last()));
             Assert.False(rowsAfterRedeem.Single(r => r.voucher.Title == "10% off").redeem.IsVisible);
-            overview.Navigation.PopAsync().Wait();
+            Phone.OnMainThread(() => overview.Navigation.PopAsync());
 
             var myVouchersLink = Phone.Views(overview).OfType<StackLayout>().Single(s => s.GestureRecognizers.Count > 0);
             Tap(myVouchersLink);
@@ -109,7 +114,7 @@ namespace draritra.Tests
             Tap(getPoints);
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the result");
             Assert.Contains("Success!", Phone.Texts(PopupNavigation.Instance.PopupStack[0]).Select(t => t.Trim()));
-            PopupNavigation.Instance.PopAsync(false).Wait();
+            Phone.OnMainThread(() => PopupNavigation.Instance.PopAsync(false));
 
             // The same invoice a second time: the server's reason shows and no points are added.
             Tap(getPoints);

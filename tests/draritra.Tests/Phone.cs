@@ -47,12 +47,12 @@ namespace draritra.Tests
                 UserSettings.IntroShowed = true;
             PhoneDevice.Alerts.Clear();
             App app = null;
-            // The phone opens the app on its main thread; the test then acts as that thread does.
-            PhoneDevice.MainThread.Send(_ =>
+            // The phone opens the app on its main thread, where the test's steps run too (OnMainThread).
+            OnMainThread(() =>
             {
                 app = new App();
                 PhoneDevice.Start(app);
-            }, null);
+            });
             SynchronizationContext.SetSynchronizationContext(PhoneDevice.MainThread);
             return app;
         }
@@ -79,11 +79,17 @@ namespace draritra.Tests
 
         public static Page Screen(App app) => ((NavigationPage)Root(app).Detail).CurrentPage;
 
+        /// <summary>
+        /// Runs a step on the phone's main thread, where the user's touches arrive and the app's own
+        /// work runs, and waits for it.
+        /// </summary>
+        public static void OnMainThread(Action step) => PhoneDevice.MainThread.Send(_ => step(), null);
+
         /// <summary>The views under an element, depth first, as the main thread sees them.</summary>
         public static List<Element> Views(Element element)
         {
             var views = new List<Element>();
-            PhoneDevice.MainThread.Send(_ => Walk(element, views), null);
+            OnMainThread(() => Walk(element, views));
             return views;
         }
 
@@ -113,11 +119,13 @@ namespace draritra.Tests
         {
             try
             {
-                return condition();
+                var holds = false;
+                OnMainThread(() => holds = condition());
+                return holds;
             }
             catch (InvalidOperationException)
             {
-                return false; // the screen changed while it was read
+                return false; // what the condition reads is not on the screen yet
             }
         }
     }

@@ -15,21 +15,27 @@ namespace draritra.Tests
         {
             var bar = Phone.Views(Phone.Screen(app)).OfType<SearchBar>().Single();
             var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
-            ((IVisualElementController)bar).SetValueFromRenderer(key, true);
+            Phone.OnMainThread(() => ((IVisualElementController)bar).SetValueFromRenderer(key, true));
             Phone.WaitUntil(() => Phone.Screen(app) is SearchPage, "the search page");
             return (SearchPage)Phone.Screen(app);
         }
 
         internal static List<ListView> Lists(Page page) => Phone.Views(page).OfType<ListView>().ToList();
 
-        internal static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+        /// <summary>A row of the list, created on the main thread as the phone shows it.</summary>
+        internal static View Row(ListView list, int index)
+        {
+            View row = null;
+            Phone.OnMainThread(() => row = ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View);
+            return row;
+        }
 
-        static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        static void Tap(View view) => Phone.OnMainThread(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
 
         /// <summary>Types the text and taps the suggestion with this name.</summary>
         internal static void Search(SearchPage page, string text, string suggestion)
         {
-            Phone.Views(page).OfType<SearchBar>().Single().Text = text;
+            Phone.OnMainThread(() => Phone.Views(page).OfType<SearchBar>().Single().Text = text);
             var auto = Lists(page)[1];
             Phone.WaitUntil(() => auto.IsVisible && auto.ItemsSource.Cast<CategoryDTO>().Any(c => c.Name == suggestion), "the suggestions");
             var index = auto.ItemsSource.Cast<CategoryDTO>().ToList().FindIndex(c => c.Name == suggestion);
@@ -59,7 +65,7 @@ namespace draritra.Tests
                 Assert.Equal("12", Count(page));
                 var more = (Button)Lists(page)[0].Footer;
                 Assert.True(more.IsVisible);
-                more.SendClicked();
+                Phone.OnMainThread(more.SendClicked);
                 Phone.WaitUntil(() => Results(page).Count == 12, "the next page");
                 Assert.False(more.IsVisible);
                 Assert.Contains("LG Washer 10", Phone.Texts(Row(Lists(page)[0], 11)));
@@ -114,7 +120,7 @@ namespace draritra.Tests
                 Tap(specs.Children.Single(v => Phone.Texts(v).Contains("Color")));
                 var white = Phone.Views(filter).OfType<GridView>().Last().Children.Single(v => Phone.Texts(v).Contains("White"));
                 Tap(Phone.Views(white).OfType<Checkbox>().Single());
-                Phone.Views(filter).OfType<Button>().Single().SendClicked();
+                Phone.OnMainThread(() => Phone.Views(filter).OfType<Button>().Single().SendClicked());
 
                 Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count == 1, "the filtered results");
                 Assert.Equal(new[] { "Bosch Serie 4 Washer 8kg" }, Results(page));
@@ -123,7 +129,7 @@ namespace draritra.Tests
                 // With nothing ticked the filter still keeps to the search's category: no drain pump.
                 Tap(Phone.Views(page).OfType<Label>().Single(l => l.Text == "\uE9FA"));
                 Phone.WaitUntil(() => Phone.Screen(app) is FilterPage, "the filter page again");
-                Phone.Views(Phone.Screen(app)).OfType<Button>().Single().SendClicked();
+                Phone.OnMainThread(() => Phone.Views(Phone.Screen(app)).OfType<Button>().Single().SendClicked());
                 Phone.WaitUntil(() => Phone.Screen(app) is SearchPage && Results(page).Count > 1, "the unfiltered results");
                 Assert.Equal(new[] { "LG Front Load Washer 9kg", "Bosch Serie 4 Washer 8kg", "Washer Stand" }, Results(page));
             }

@@ -15,8 +15,11 @@ namespace draritra.Tests
         public ShoppingTests()
         {
             Phone.LogIn(1);
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
+            Phone.OnMainThread(() =>
+            {
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync();
+            });
         }
 
         public void Dispose()
@@ -62,14 +65,14 @@ namespace draritra.Tests
         static Page OpenMenuEntry(App app, string name)
         {
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name);
+            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));
             return Phone.Screen(app);
         }
 
         static CartListPage OpenCartFromHome(App app)
         {
             var cartIcon = (View)Phone.Views(Phone.Screen(app)).OfType<Badge>().Single().Parent;
-            ((TapGestureRecognizer)cartIcon.GestureRecognizers.Single()).SendTapped(cartIcon);
+            Phone.OnMainThread(() => ((TapGestureRecognizer)cartIcon.GestureRecognizers.Single()).SendTapped(cartIcon));
             Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart page");
             var page = (CartListPage)Phone.Screen(app);
             Phone.WaitUntil(() => page.BindingContext is CartListViewModel cart && cart.CartList?.Count > 0 && !cart.IsBusy, "the cart lines");
@@ -94,17 +97,17 @@ namespace draritra.Tests
             Assert.Equal(21450 + 3 * 420, vm.Totalprice);
             Assert.Contains("Bosch Serie 4 Washer 8kg", Phone.Texts(CartRow(page, 0)));
 
-            vm.AddItemQtyCommand.Execute(vm.CartList[1]);
+            Phone.OnMainThread(() => vm.AddItemQtyCommand.Execute(vm.CartList[1]));
             Phone.WaitUntil(() => vm.CartList[1].Quantity == 4, "quantity 4");
             Assert.Equal(21450 + 4 * 420, vm.Totalprice);
-            vm.RemoveItemQtyCommand.Execute(vm.CartList[1]);
+            Phone.OnMainThread(() => vm.RemoveItemQtyCommand.Execute(vm.CartList[1]));
             Phone.WaitUntil(() => vm.CartList[1].Quantity == 3, "quantity 3");
-            vm.RemoveItemQtyCommand.Execute(vm.CartList[0]);
+            Phone.OnMainThread(() => vm.RemoveItemQtyCommand.Execute(vm.CartList[0]));
             Phone.WaitUntil(() => !vm.IsBusy, "the cart");
             Assert.Equal(1, vm.CartList[0].Quantity);
             Assert.Equal(1, Store.FindOrder(502).Lines.Single(l => l.ItemID == 104).Quantity);
 
-            vm.RemoveProductFromCartListCommand.Execute(vm.CartList[0]);
+            Phone.OnMainThread(() => vm.RemoveProductFromCartListCommand.Execute(vm.CartList[0]));
             Phone.WaitUntil(() => vm.CartList.Count == 1, "the deleted line");
             Assert.Equal(109, vm.CartList.Single().ItemID);
             Assert.Equal(1260, vm.Totalprice);
@@ -117,7 +120,7 @@ namespace draritra.Tests
             }
             finally
             {
-                CultureSettings.SetCulture("en");
+                Phone.OnMainThread(() => CultureSettings.SetCulture("en"));
             }
         }
 
@@ -129,27 +132,27 @@ namespace draritra.Tests
             var vm = (CartListViewModel)OpenCartFromHome(app).BindingContext;
             Phone.WaitUntil(() => vm.ClientVoucher?.Count > 1, "the client's vouchers");
 
-            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off");
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off"));
             Phone.WaitUntil(() => vm.TotalDiscount == 500, "the voucher's discount");
             Assert.Equal(760, vm.Totalprice);
 
-            vm.PromoCode = " ";
-            vm.OnApplyPromoCodeCommand.Execute(null);
+            Phone.OnMainThread(() => vm.PromoCode = " ");
+            Phone.OnMainThread(() => vm.OnApplyPromoCodeCommand.Execute(null));
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1, "the blank code's message");
             Assert.Contains("Please Enter Valid PromoCode!", LastPopupText());
 
-            vm.PromoCode = "WELCOME5";
-            vm.OnApplyPromoCodeCommand.Execute(null);
+            Phone.OnMainThread(() => vm.PromoCode = "WELCOME5");
+            Phone.OnMainThread(() => vm.OnApplyPromoCodeCommand.Execute(null));
             Phone.WaitUntil(() => vm.SelectedVoucher?.Voucher?.Title == "Welcome 5%" && vm.TotalDiscount == 63, "the promo code's discount");
             Assert.Equal(1197, vm.Totalprice);
 
             // Another voucher over the partner's promo code: the code is released and the pick kept.
-            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off");
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off"));
             Phone.WaitUntil(() => vm.TotalDiscount == 500 && !vm.IsBusy, "the voucher picked over the promo code");
             Assert.Equal("500 EGP off", vm.SelectedVoucher?.Voucher?.Title);
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
 
-            vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0);
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0));
             Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the voucher removed");
             Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == (int)OrderStatus.NotSubmitted).ClientVoucherID));
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
@@ -182,22 +185,22 @@ namespace draritra.Tests
                 Assert.Contains("سامسونج", row);
                 Assert.Contains("بارد ساخن", row);
 
-                vm.AddProductToCartListCommand.Execute(item);
+                Phone.OnMainThread(() => vm.AddProductToCartListCommand.Execute(item));
                 Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
                 Assert.Equal(105, Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 2 && o.OrderStatus == (int)OrderStatus.NotSubmitted).Lines.Single().ItemID));
-                vm.AddProductToCartListCommand.Execute(item);
+                Phone.OnMainThread(() => vm.AddProductToCartListCommand.Execute(item));
                 Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the item is in it already");
                 var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
                 Phone.WaitUntil(() => cartVm.CartList?.Count == 1 && !cartVm.IsBusy, "the cart's line");
 
-                Phone.Screen(app).Navigation.PopAsync();
-                vm.RemoveProductToWishListCommand.Execute(item);
+                Phone.OnMainThread(() => Phone.Screen(app).Navigation.PopAsync());
+                Phone.OnMainThread(() => vm.RemoveProductToWishListCommand.Execute(item));
                 Phone.WaitUntil(() => vm.IsNoWishItem, "the empty wish list");
                 Assert.DoesNotContain(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 2);
             }
             finally
             {
-                CultureSettings.SetCulture("en");
+                Phone.OnMainThread(() => CultureSettings.SetCulture("en"));
             }
         }
 
@@ -215,8 +218,11 @@ namespace draritra.Tests
         /// <summary>A user's tap: every tap recognizer of the view hears it.</summary>
         static void Tap(View view)
         {
-            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                tap.SendTapped(view);
+            Phone.OnMainThread(() =>
+            {
+                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    tap.SendTapped(view);
+            });
         }
 
         static View CardCartButton(ProductCardItemTemplate card) => Phone.Views(card).OfType<Grid>().Single(g => g.GestureRecognizers.Count > 0 && !(g is UXDivers.Grial.CardView));
@@ -231,10 +237,10 @@ namespace draritra.Tests
         {
             var app = StartAs(1);
             var details = OpenFridgeDetails(app);
-            details.FindByName<Button>("AddBtn").SendClicked();
-            details.FindByName<Button>("AddBtn").SendClicked();
+            Phone.OnMainThread(() => details.FindByName<Button>("AddBtn").SendClicked());
+            Phone.OnMainThread(() => details.FindByName<Button>("AddBtn").SendClicked());
             var buy = Phone.Views(details).OfType<Button>().ElementAt(2);
-            buy.SendClicked();
+            Phone.OnMainThread(buy.SendClicked);
             Phone.WaitUntil(() => OpenCartLines(1).Length == 1, "the new cart order");
             Assert.Equal((101, 3d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
             Phone.WaitUntil(() => details.FindByName<Badge>("CartCount").Text == "1", "the cart badge");
@@ -243,7 +249,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => OpenCartLines(1).Length == 2 && details.FindByName<Badge>("CartCount").Text == "2", "the accessory in the cart and the badge");
             Assert.Equal(new[] { (101, 3d), (107, 1d) }, OpenCartLines(1).Select(l => (l.ItemID, l.Quantity)));
 
-            buy.SendClicked();
+            Phone.OnMainThread(buy.SendClicked);
             Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the fridge is in it already");
             var cartVm = (CartListViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => cartVm.CartList?.Count == 2 && !cartVm.IsBusy, "the cart's lines");
@@ -280,10 +286,10 @@ namespace draritra.Tests
             foreach (var tap in new Action[] { () => Phone.Views(details).OfType<Button>().ElementAt(2).SendClicked(), () => Tap(CardCartButton(card)),
                 () => Tap(DetailsHeart(details)), () => Tap(Phone.Views(card).OfType<UXDivers.Grial.Checkbox>().Single()) })
             {
-                tap();
+                Phone.OnMainThread(tap);
                 Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the login");
                 Assert.IsType<LoginPage>(((NavigationPage)details.Navigation.ModalStack[0]).CurrentPage);
-                details.Navigation.PopModalAsync();
+                Phone.OnMainThread(() => details.Navigation.PopModalAsync());
                 Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 0, "the login to close");
             }
             Assert.Same(details, Phone.Screen(app));
@@ -314,7 +320,7 @@ namespace draritra.Tests
         {
             var cart = OpenCartFromHome(app);
             var footer = Phone.Views(cart).OfType<ListView>().Single().FooterElement;
-            Phone.Views(footer).OfType<Button>().Single().SendClicked();
+            Phone.OnMainThread(() => Phone.Views(footer).OfType<Button>().Single().SendClicked());
             Phone.WaitUntil(() => Phone.Screen(app) is OrderShippingDataPage, "the shipping data page");
             var page = (OrderShippingDataPage)Phone.Screen(app);
             var vm = (OrderShippingViewModel)page.BindingContext;
@@ -334,15 +340,15 @@ namespace draritra.Tests
             Assert.Equal("12 Tahrir St.", vm.Address);
             Assert.Equal("+20", vm.CountryPrefix);
 
-            Phone.Views(page).OfType<Entry>().ElementAt(3).Text = "01005556666";
-            PageButton(page, 0).SendClicked();
+            Phone.OnMainThread(() => Phone.Views(page).OfType<Entry>().ElementAt(3).Text = "01005556666");
+            Phone.OnMainThread(() => PageButton(page, 0).SendClicked());
             Phone.WaitUntil(() => vm.ShippingFees > 0 && !vm.IsBusy, "the shipping fee");
             Assert.Equal(40 + 2 * 3, vm.ShippingFees); // 2.4 kg to Cairo: base fee + per started kg
             Assert.Equal(1260 + 46, vm.TotalPrice);
             var saved = Store.Locked(() => Store.Data.ShippingData.Single(s => s.OrderID == order.Id));
             Assert.Equal(("+20", "01005556666", 1, "12 Tahrir St."), (saved.CountryPrefix, saved.ContactPhone, saved.CityID, saved.Address));
 
-            PageButton(page, 1).SendClicked();
+            Phone.OnMainThread(() => PageButton(page, 1).SendClicked());
             Phone.WaitUntil(() => Phone.Screen(app) is HomePage && PopupNavigation.Instance.PopupStack.Count == 1, "home after the order");
             HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
@@ -357,7 +363,7 @@ namespace draritra.Tests
             var app = StartAs(1);
             var page = Checkout(app);
 
-            PageButton(page, 2).SendClicked();
+            Phone.OnMainThread(() => PageButton(page, 2).SendClicked());
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the payment's failure");
             HomeLoaded(app);
             Assert.Contains("Sorry we couldn't submit your order now!", LastPopupText());
@@ -373,7 +379,7 @@ namespace draritra.Tests
             var app = StartAs(1);
             var page = Checkout(app);
 
-            PageButton(page, 3).SendClicked();
+            Phone.OnMainThread(() => PageButton(page, 3).SendClicked());
             Phone.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && Phone.Screen(app) is HomePage, "the paid order");
             HomeLoaded(app);
             Assert.Contains("Your order has been added successfully", LastPopupText());
@@ -391,7 +397,7 @@ namespace draritra.Tests
             var delivered = vm.Orders.Single(o => o.Id == 501);
             Assert.Equal(("Delivered", Store.Locked(() => Store.Totals(Store.FindOrder(501)).Paid)), (delivered.Status, delivered.OrderPrice));
 
-            vm.OrderSelectedCommand.Execute(delivered);
+            Phone.OnMainThread(() => vm.OrderSelectedCommand.Execute(delivered));
             Phone.WaitUntil(() => Phone.Screen(app) is OrderDetailsPage, "the order's details");
             var details = (OrdersViewModel)Phone.Screen(app).BindingContext;
             Phone.WaitUntil(() => details.Orders?.Count == 1, "the order's items");
@@ -401,9 +407,9 @@ namespace draritra.Tests
             Assert.Contains("Fridge Water Filter", Phone.Texts(SearchTests.Row(items, 1)));
             Assert.All(details.Orders[0].OrderItems, i => Assert.True(i.ShowReview));
 
-            details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]);
+            Phone.OnMainThread(() => details.ItemSelectedCommand.Execute(details.Orders[0].OrderItems[0]));
             Phone.WaitUntil(() => (Phone.Screen(app).BindingContext as ProductViewModel)?.Item != null, "the ordered product's details");
-            Phone.Views(Phone.Screen(app)).OfType<Button>().ElementAt(2).SendClicked();
+            Phone.OnMainThread(() => Phone.Views(Phone.Screen(app)).OfType<Button>().ElementAt(2).SendClicked());
             Phone.WaitUntil(() => OpenCartLines(1).Length == 1, "the ordered product bought again");
             Assert.Equal((101, 1d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
         }
