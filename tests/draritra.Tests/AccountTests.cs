@@ -12,7 +12,8 @@ namespace draritra.Tests
 {
     public class AccountTests
     {
-        static void Tap(View view)
+        /// <summary>A user's tap: every tap recognizer of the view hears it.</summary>
+        internal static void Tap(View view)
         {
             Phone.OnMainThread(() =>
             {
@@ -43,7 +44,8 @@ namespace draritra.Tests
             Wait(() => app.MainPage.Navigation.ModalStack.Count == 0, "the activation to log in");
         }
 
-        static void Focus(VisualElement view)
+        /// <summary>The view gets the focus, as the phone's renderer reports it.</summary>
+        internal static void Focus(VisualElement view)
         {
             var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Phone.OnMainThread(() => ((IElementController)view).SetValueFromRenderer(key, true));
@@ -65,7 +67,7 @@ namespace draritra.Tests
             }
         }
 
-        static void ClosePopups()
+        internal static void ClosePopups()
         {
             Phone.OnMainThread(() =>
             {

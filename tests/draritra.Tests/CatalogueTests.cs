@@ -22,8 +22,7 @@ namespace draritra.Tests
             var subCategories = (CategoriesViewModel)Phone.Screen(app).BindingContext;
             Assert.Equal(new[] { "Refrigerators", "Cookers" }, subCategories.Categories.Select(c => c.Name));
 
-            var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Categories"));
+            InformationTests.OpenFromMenu(app, "Categories");
             Assert.IsType<CategoriesPage>(Phone.Screen(app));
 
             var categories = Phone.Screen(app);
@@ -54,8 +53,7 @@ namespace draritra.Tests
             Phone.WaitUntil(() => Phone.Screen(app) is SubCategoriesPage, "Samsung's categories");
             Assert.Equal("Samsung", ((CategoriesViewModel)Phone.Screen(app).BindingContext).ParentCategoryName);
 
-            var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == "Brands"));
+            InformationTests.OpenFromMenu(app, "Brands");
             var brands = Assert.IsType<CompanyBrandPage>(Phone.Screen(app));
             Assert.Equal(new[] { "Bosch", "Samsung", "LG" }, Phone.Texts(brands).Intersect(new[] { "Bosch", "Samsung", "LG", "0", "Legacy Cool" }));
 

@@ -15,7 +15,7 @@ namespace draritra.Tests
     /// <summary>About us, our customers, the language switch, the intro and the app-store update check.</summary>
     public class InformationTests
     {
-        static void OpenFromMenu(App app, string name)
+        internal static void OpenFromMenu(App app, string name)
         {
             var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
             Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));

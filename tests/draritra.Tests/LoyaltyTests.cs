@@ -32,11 +32,7 @@ namespace draritra.Tests
             UserSettings.ClearAllData();
         }
 
-        void OpenFromMenu(string name)
-        {
-            var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));
-        }
+        void OpenFromMenu(string name) => InformationTests.OpenFromMenu(app, name);
 
         /// <summary>Opens the points and vouchers overview and waits for its numbers: (points, vouchers).</summary>
         (int points, int vouchers) OpenPoints()

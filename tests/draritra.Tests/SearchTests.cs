@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ShopServer;
 using UXDivers.Grial;
 using Xamarin.Forms;
@@ -14,8 +13,7 @@ namespace draritra.Tests
         internal static SearchPage OpenSearch(App app)
         {
             var bar = Phone.Views(Phone.Screen(app)).OfType<SearchBar>().Single();
-            var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
-            Phone.OnMainThread(() => ((IVisualElementController)bar).SetValueFromRenderer(key, true));
+            AccountTests.Focus(bar);
             Phone.WaitUntil(() => Phone.Screen(app) is SearchPage, "the search page");
             return (SearchPage)Phone.Screen(app);
         }

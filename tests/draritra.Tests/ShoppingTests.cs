@@ -15,11 +15,7 @@ namespace draritra.Tests
         public ShoppingTests()
         {
             Phone.LogIn(1);
-            Phone.OnMainThread(() =>
-            {
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync();
-            });
+            AccountTests.ClosePopups();
         }
 
         public void Dispose()
@@ -64,8 +60,7 @@ namespace draritra.Tests
 
         static Page OpenMenuEntry(App app, string name)
         {
-            var menu = Phone.Views(Phone.Root(app).Master).OfType<ListView>().Single();
-            Phone.OnMainThread(() => menu.SelectedItem = menu.ItemsSource.Cast<MainMenuEntry>().Single(e => e.Name == name));
+            InformationTests.OpenFromMenu(app, name);
             return Phone.Screen(app);
         }
 
@@ -218,16 +213,6 @@ namespace draritra.Tests
         static ProductCardItemTemplate Card(Page details, int itemId) =>
             Phone.Views(details).OfType<ProductCardItemTemplate>().Single(c => ((Item)c.BindingContext).Id == itemId);
 
-        /// <summary>A user's tap: every tap recognizer of the view hears it.</summary>
-        static void Tap(View view)
-        {
-            Phone.OnMainThread(() =>
-            {
-                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                    tap.SendTapped(view);
-            });
-        }
-
         static View CardCartButton(ProductCardItemTemplate card) => Phone.Views(card).OfType<Grid>().Single(g => g.GestureRecognizers.Count > 0 && !(g is UXDivers.Grial.CardView));
 
         static View DetailsHeart(Page details) => Phone.Views(details).OfType<Label>().Single(l => l.Text == "\uE97D" && l.GestureRecognizers.Count > 0);
@@ -248,7 +233,7 @@ namespace draritra.Tests
             Assert.Equal((101, 3d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
             Phone.WaitUntil(() => details.FindByName<Badge>("CartCount").Text == "1", "the cart badge");
 
-            Tap(CardCartButton(Card(details, 107)));
+            AccountTests.Tap(CardCartButton(Card(details, 107)));
             Phone.WaitUntil(() => OpenCartLines(1).Length == 2 && details.FindByName<Badge>("CartCount").Text == "2", "the accessory in the cart and the badge");
             Assert.Equal(new[] { (101, 3d), (107, 1d) }, OpenCartLines(1).Select(l => (l.ItemID, l.Quantity)));
 
@@ -265,15 +250,15 @@ namespace draritra.Tests
             var details = OpenFridgeDetails(app);
             int[] Favourites() => Store.Locked(() => Store.Data.Favorites.Where(f => f.ClientID == 1).Select(f => f.ItemID).OrderBy(i => i).ToArray());
 
-            Tap(DetailsHeart(details));
+            AccountTests.Tap(DetailsHeart(details));
             Phone.WaitUntil(() => Favourites().Length == 2 && App.myWishList.Count == 2, "the fridge in the wish list");
-            Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
+            AccountTests.Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
             Phone.WaitUntil(() => Favourites().Length == 3 && App.myWishList.Count == 3, "the accessory in the wish list");
             Assert.Equal(new[] { 101, 105, 107 }, Favourites());
 
-            Tap(DetailsHeart(details));
+            AccountTests.Tap(DetailsHeart(details));
             Phone.WaitUntil(() => Favourites().Length == 2 && App.myWishList.Count == 2, "the fridge out of the wish list");
-            Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
+            AccountTests.Tap(Phone.Views(Card(details, 107)).OfType<UXDivers.Grial.Checkbox>().Single());
             Phone.WaitUntil(() => Favourites().Length == 1 && App.myWishList.Count == 1, "the accessory out of the wish list");
             Assert.Equal(new[] { 105 }, Favourites());
         }
@@ -286,8 +271,8 @@ namespace draritra.Tests
             HomeLoaded(app);
             var details = OpenFridgeDetails(app);
             var card = Card(details, 107);
-            foreach (var tap in new Action[] { () => Phone.Views(details).OfType<Button>().ElementAt(2).SendClicked(), () => Tap(CardCartButton(card)),
-                () => Tap(DetailsHeart(details)), () => Tap(Phone.Views(card).OfType<UXDivers.Grial.Checkbox>().Single()) })
+            foreach (var tap in new Action[] { () => Phone.Views(details).OfType<Button>().ElementAt(2).SendClicked(), () => AccountTests.Tap(CardCartButton(card)),
+                () => AccountTests.Tap(DetailsHeart(details)), () => AccountTests.Tap(Phone.Views(card).OfType<UXDivers.Grial.Checkbox>().Single()) })
             {
                 Phone.OnMainThread(tap);
                 Phone.WaitUntil(() => details.Navigation.ModalStack.Count == 1, "the login");
@@ -308,13 +293,13 @@ namespace draritra.Tests
             var row = SearchTests.Row(SearchTests.Lists(page)[0], 1);
             var cart = Phone.Views(row).OfType<Grid>().Single(g => g.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command == vm.AddProductToCartListCommand));
 
-            Tap(Phone.Views(row).OfType<UXDivers.Grial.Checkbox>().Single());
+            AccountTests.Tap(Phone.Views(row).OfType<UXDivers.Grial.Checkbox>().Single());
             Phone.WaitUntil(() => App.myWishList.Count == 2, "the fridge in the wish list");
             Assert.Contains(Store.Locked(() => Store.Data.Favorites.ToList()), f => f.ClientID == 1 && f.ItemID == 102);
-            Tap(cart);
+            AccountTests.Tap(cart);
             Phone.WaitUntil(() => App.myCartList.Count == 1, "the new cart");
             Assert.Equal((102, 1d), (OpenCartLines(1)[0].ItemID, OpenCartLines(1)[0].Quantity));
-            Tap(cart);
+            AccountTests.Tap(cart);
             Phone.WaitUntil(() => Phone.Screen(app) is CartListPage, "the cart, as the fridge is in it already");
         }
 
