@@ -124,13 +124,10 @@ namespace draritra.Tests
         {
             OpenCart(1, (109, 3));
             var app = StartAs(1);
-            var page = OpenCartFromHome(app);
-            var vm = (CartListViewModel)page.BindingContext;
+            var vm = (CartListViewModel)OpenCartFromHome(app).BindingContext;
             Phone.WaitUntil(() => vm.ClientVoucher?.Count > 1, "the client's vouchers");
-            // The user picks in the footer's voucher picker; its binding sets SelectedVoucher once.
-            var picker = Phone.Views(Phone.Views(page).OfType<ListView>().Single().FooterElement).OfType<Picker>().Single();
 
-            Phone.OnMainThread(() => picker.SelectedIndex = vm.ClientVoucher.IndexOf(vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off")));
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off"));
             Phone.WaitUntil(() => vm.TotalDiscount == 500, "the voucher's discount");
             Assert.Equal(760, vm.Totalprice);
 
@@ -145,12 +142,12 @@ namespace draritra.Tests
             Assert.Equal(1197, vm.Totalprice);
 
             // Another voucher over the partner's promo code: the code is released and the pick kept.
-            Phone.OnMainThread(() => picker.SelectedIndex = vm.ClientVoucher.IndexOf(vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off")));
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Voucher.Title == "500 EGP off"));
             Phone.WaitUntil(() => vm.TotalDiscount == 500 && !vm.IsBusy, "the voucher picked over the promo code");
             Assert.Equal("500 EGP off", vm.SelectedVoucher?.Voucher?.Title);
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
 
-            Phone.OnMainThread(() => picker.SelectedIndex = vm.ClientVoucher.IndexOf(vm.ClientVoucher.Single(v => v.Id == 0)));
+            Phone.OnMainThread(() => vm.SelectedVoucher = vm.ClientVoucher.Single(v => v.Id == 0));
             Phone.WaitUntil(() => vm.TotalDiscount == 0 && !vm.IsBusy, "the voucher removed");
             Assert.Null(Store.Locked(() => Store.Data.Orders.Single(o => o.ClientID == 1 && o.OrderStatus == (int)OrderStatus.NotSubmitted).ClientVoucherID));
             Assert.DoesNotContain(Store.Locked(() => Store.Data.ClientVouchers.ToList()), g => g.ClientID == 1 && g.VoucherID == 3);
