@@ -162,13 +162,12 @@ namespace draritra
             get => _selectedVoucher;
             set
             {
-                SetProperty(ref _selectedVoucher, value);
-
-                // Only a voucher that differs from the one already on App.Lastorder triggers an
-                // order update. GetClientVoucher sets this property to the order's current voucher
-                // after loading, and that assignment compares equal, so loading alone does not
-                // send an update.
-                if (SelectedVoucher?.Id != ClientVoucher?.Where(v => v.Id == App.Lastorder.ClientVoucherID)?.FirstOrDefault()?.Id)
+                // Only a changed voucher that differs from the one already on App.Lastorder
+                // triggers an order update, so the picker echoing a set back sends none.
+                // GetClientVoucher sets this property to the order's current voucher after
+                // loading, and that assignment compares equal, so loading alone does not send an
+                // update.
+                if (SetProperty(ref _selectedVoucher, value) && SelectedVoucher?.Id != ClientVoucher?.Where(v => v.Id == App.Lastorder.ClientVoucherID)?.FirstOrDefault()?.Id)
                 {
                     OnSelecteVoucherCommand.Execute(null);
                 }
