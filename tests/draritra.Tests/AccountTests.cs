@@ -314,7 +314,7 @@ namespace draritra.Tests
                 Assert.Equal("Hany Fawzy Co", MenuName(app));
                 var address = Open<UpdateClientAddressPage>(app, "Update Default Address");
                 var pickers = Phone.Views(address).OfType<Picker>().ToList();
-                Wait(() => (pickers[1].SelectedItem as City)?.Name == "Alexandria", "the client's city");
+                Wait(() => (pickers[1].SelectedItem as City)?.Name == "Alexandria" && pickers[1].SelectedIndex >= 0, "the client's city");
                 Phone.OnMainThread(() => pickers[0].SelectedIndex = pickers[0].ItemsSource.Cast<Country>().ToList().FindIndex(c => c.Name == "Saudi Arabia"));
                 Wait(() => pickers[1].ItemsSource?.Cast<City>().Any(c => c.Name == "Riyadh") == true, "the Saudi cities");
                 Phone.OnMainThread(() =>
